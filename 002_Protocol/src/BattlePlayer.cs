@@ -538,7 +538,7 @@ public class BattlePlayer
 		}
 		// The end protocol state only exists in Normal run type; Update checks for its key before
 		// moving into it, so test runs go from Turn straight to Finale.
-		if (Pj1._gameMgr._runType == GameMgr.RunType.Normal)
+		if (Pj1._gameMgr._runType == GameMgr.RunType.Online)
 		{
 			BtBattleEndProtocolState newState = new BtBattleEndProtocolState(this);
 			newState.Init();
@@ -691,7 +691,7 @@ public class BattlePlayer
 			newState.Init(null);
 			_battlePlayerStateTable.Add(BtBaseState.Type.Turn, newState);
 		}
-		if (Pj1._gameMgr._runType == GameMgr.RunType.Normal)
+		if (Pj1._gameMgr._runType == GameMgr.RunType.Online)
 		{
 			BtBattleEndProtocolState newState = new BtBattleEndProtocolState(this);
 			newState.Init();
@@ -1092,7 +1092,7 @@ public class BattlePlayer
 			}
 			else
 			{
-				if (Pj1._gameMgr._runType != GameMgr.RunType.Normal)
+				if (Pj1._gameMgr._runType != GameMgr.RunType.Online)
 				{
 					DeactivateBattleSeq();
 				}

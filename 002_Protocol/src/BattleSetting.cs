@@ -11,6 +11,13 @@ public class BattleSetting
 
 	public const float kDamageExShowTime = 0.5f;
 
+	public const int kClassType_Warrior = 1, kClassType_Specialist = 2, kClassType_Magician = 3, kClassType_Supporter = 4;
+	// db_hero arm_type
+	public const int kWeaponType_Sword = 1, kWeaponType_Pole = 2, kWeaponType_Axe = 3, kWeaponType_Spear = 4, kWeaponType_MagicCap = 5, kWeaponType_Bow = 6, kWeaponType_Staff = 7, kWeaponType_Book = 8, kWeaponType_MagicBook = 9;
+	public const int kUnitChunkMaxSize = 5, kUnitActionSelectionMaxSize = 2;
+	// viewer action display_type
+	public const string kAttackName_GroupHit_GroupHit = "Atk_GroupHit_GroupHit", kAttackName_Plus_Hit = "Atk_(Hit)+", kAttackName_Hit_Plus = "(Atk_Hit)+";
+
 	//HeroActPart
 	public static float kHeroActPartMoveDur = 0.3f;						//移動の時間
 	public const float kHeroActPartHighlightMovableCellDur = 0.3f;		//移動アクションができるセルをハイライトさせます

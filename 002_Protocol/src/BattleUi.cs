@@ -512,7 +512,7 @@ public class BattleUi
 
         if (visualOnly == false)
         {
-            Util.SetPlayTimeScale(BattleSetting.kNormalPlayTimeScale);
+            Util.SetPlayTimeScale((float)BattleSetting.kNormalPlayTimeScale);
         }
 
         if (isAuto)
@@ -522,7 +522,7 @@ public class BattleUi
             {
                 if (visualOnly == false)
                 {
-                    Util.SetPlayTimeScale(BattleSetting.kAutoFastPlayTimeScale);
+                    Util.SetPlayTimeScale((float)BattleSetting.kAutoFastPlayTimeScale);
                 }
             }
             else

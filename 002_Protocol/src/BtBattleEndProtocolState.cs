@@ -305,10 +305,10 @@ public class BtBattleEndProtocolState : BtBaseState
 			if( prizeNode != null )
 			{				
 				int	prize_id,amulet_id,loot_num,lv,gold,stone,potion_s,potion_l,pickel, prize_attr_id;
-				int	heart,heart_leaf,heart_hp,induce_sp,skill_book,ph,ph_up,skip,hp;
+				int	heart,heart_leaf,heart_hp,induce_sp,skill_book,ph;
 				Util.GetPrizeData(prizeNode, out prize_id, out amulet_id, out loot_num, out lv, out gold, out stone,
 					out potion_s, out potion_l, out pickel, out prize_attr_id, out heart, out heart_leaf, out heart_hp,
-					out induce_sp, out skill_book, out ph, out ph_up, out skip, out hp, true);
+					out induce_sp, out skill_book, out ph, true);
 			}
 
 			

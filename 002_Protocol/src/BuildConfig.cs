@@ -6,7 +6,9 @@ public class BuildConfig
 	{
 		Unity,
 		Android,
-		iPhone
+		iPhone,
+		PC,
+		Editor
 	}
 
 	public static Platform _platform = Platform.Android;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using XmlParser;
-using DDOL_Data;
-using ItemData;
+using static ItemData;
 
 //========================================//
 /// <summary>
@@ -431,7 +429,7 @@ public class CommonItem{
 		// This flag makes Uninit destroy the item instead of looking for it in the pool.
 		commonItem._singleCreate = true;
 	}
-	public static void  CreatedLinkItem( GameObject slotGo, out CommonItem item, OnSelectEventHandler onSelectEventHandler )
+	public static void  CreatedLinkItem( GameObject slotGo, out CommonItem item, OnSelectEventHandler onSelectEventHandler = null )
 	{
 		CommonItem	commonItem = null;
 		for( int i=0; i<slotGo.transform.childCount; ++i)
@@ -458,7 +456,7 @@ public class CommonItem{
 		public OnCreateItemFuntor onCreateItemFuntor;
 		public ArrayList arrayList;
 	}	
-	public static void  CreatedBufferItem( GameObject slotParent, List<CommonItem> itemList, OnClickEventHandler onClickEventHandler, OnSelectEventHandler onSelectEventHandler, OnCreateItemFuntor onCreateItemFuntor, ArrayList arrayList )
+	public static void  CreatedBufferItem( GameObject slotParent, List<CommonItem> itemList, OnClickEventHandler onClickEventHandler, OnSelectEventHandler onSelectEventHandler, OnCreateItemFuntor onCreateItemFuntor, ArrayList arrayList = null )
 	{	//! 메모리 사용 줄이기위해 이렇게 만들었음
 		// itemList is emptied now and filled by the CreatedItem(SendItemData) coroutine over later
 		// frames. Reading it right after this call can give a partial list.

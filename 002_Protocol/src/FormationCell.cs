@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Pj1;
+using static Pj1;
 
 /// <summary>
 /// One hero slot in a formation. A null go makes every setter store its value without touching the

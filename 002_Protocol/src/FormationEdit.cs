@@ -256,7 +256,7 @@ public class FormationEdit
 
         for (int i = 0; i < _cellList.Count; ++i)
         {
-            _cellList[i].CanClick = (_cellList[i].Hero == null ? FormationCell.Click.갱신불가 : FormationCell.Click.버튼띄움);
+            _cellList[i].CanClick = (_cellList[i].Hero == null ? FormationCell.Click.선택불가 : FormationCell.Click.Invalid);
         }
 
         _selectCell = null;

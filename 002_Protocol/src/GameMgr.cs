@@ -397,6 +397,7 @@ public class GameMgr : MonoBehaviour {
         yield return null;
 
         XmlRes.Init();
+        BattleSetting.Init();
         _initvalue = 0.725f;
 		yield return null;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
 using System;
-using Pj1;
+using static Pj1;
 
 public partial class HeroBook
 {

@@ -307,7 +307,7 @@ public class HeroFirePage
     
     private void RequestHeroFire()
     {
-        string input = Protocol.HeroDelete.MakeInput(_hero._id.ToString());
+        XmlDocument input = Protocol.HeroDelete.MakeInput(_hero._id.ToString());
         Pj1.RequestWww("hero_delete", input, true);
     }
 

@@ -210,6 +210,15 @@ public class Pj1
     public const int kBgUiLayerIdx = -2;
     public const int kPopupUiLayerIdx = 10;
 
+    public enum Layer
+    {
+        Stage = kMainCamLayerIdx,
+        Popup = kPopupUiLayerIdx,
+        Max = 3,
+        Catharsis = 30,
+        Thanos = 31,
+    }
+
     /// <summary>
     /// Index of _languageCode in kLanguageTextCodeString. When no code matches, it returns the
     /// array length, which is past the last valid index.

@@ -258,6 +258,18 @@ public class ResourcesBundle
 	{
 		Resources.UnloadAsset(obj);
 	}
+
+	/// <summary>
+	/// Unloads the loaded textures of that name, e.g. a page's atlas once the page is destroyed.
+	/// </summary>
+	public static void UnloadTexture(string textureName)
+	{
+		foreach (Texture texture in UnityEngine.Object.FindObjectsOfTypeIncludingAssets(typeof(Texture)))
+		{
+			if (texture.name == textureName)
+				UnloadAsset(texture);
+		}
+	}
 	
 	//메모리 정리
 	public static void UnloadAllMemoryData(bool sizeCheck = false, bool unloadSound = true)

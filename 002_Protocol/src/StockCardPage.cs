@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pj1;
+using static Pj1;
 
 /// <summary>
 /// Card tab of the storage screen. Init must run once before Active, and Active must run before

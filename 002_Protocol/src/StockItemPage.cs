@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Pj1;
+using static Pj1;
 
 /// <summary>
 /// Equipment tab: a grid of 100 slots. Slots past the owned slot count are shown as overflow or

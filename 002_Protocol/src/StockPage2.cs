@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Pj1;
+using static Pj1;
 
 /// <summary>
 /// Storage screen holding the item and card tabs. An unknown or Invalid tab opens the item tab.

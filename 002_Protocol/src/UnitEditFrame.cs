@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml;
 using System;
 using System.Collections.Generic;
-using CsProtocol;
 
 /// <summary>
 /// Expedition team screen: places and swaps heroes, changes the leader, shows the enemy team and

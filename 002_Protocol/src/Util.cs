@@ -602,7 +602,7 @@ public class Util
 	/// Instantiates prefab under parent with a local identity transform. With a null parent the
 	/// object stays at the scene root, because CreateGameObject is called with direct set to true.
 	/// </summary>
-	public static GameObject AddChild (GameObject parent, GameObject prefab, bool resetLayerAsParent)
+	public static GameObject AddChild (GameObject parent, GameObject prefab, bool resetLayerAsParent = true)
 	{
 		GameObject go 					= CreateGameObject (prefab, null, true);
 		
@@ -2449,6 +2449,16 @@ public class Util
 	public static void RestorePlayTimeScale()
 	{
 		SetPlayTimeScale(_defaultPlayTimeScale);
+	}
+
+	public static bool IsNull(UnityEngine.Object obj)
+	{
+		return obj == null;
+	}
+
+	public static bool IsNotNull(UnityEngine.Object obj)
+	{
+		return obj != null;
 	}
 
 	public static bool			_applicationQuit					= false;

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+/// <summary>
+/// The camp's main page; its buttons open the other camp pages.
+/// </summary>
+public class CampMainPage : BasePage
+{
+	/// <summary>
+	/// Set while a popup over the camp is open, so the camp view is not dragged under it.
+	/// </summary>
+	public static bool dragLock = false;
+
+	private GameObject _pageGo;
+
+	public override string GetPageName()
+	{
+		return "CampMainPage";
+	}
+
+	public override void Init()
+	{
+		base.Init();
+
+		_pageGo = Util.AddUiPage(9, "UiPage/UI_CampMainPage", true, true, true, true);
+		_pageGo.SetActive(false);
+	}
+
+	public override void Uninit()
+	{
+		base.Uninit();
+
+		GameObject.Destroy(_pageGo);
+		_pageGo = null;
+	}
+
+	public override void Activate()
+	{
+		if (!_isInit)
+			Init();
+
+		base.Activate();
+
+		_pageGo.SetActive(true);
+		CommonUi._waitingPopup.SetActive(false);
+		Pj1._soundMgr.AddBgm("bgm_camp");
+		CheckNewMessage();
+	}
+
+	public override void Deactivate()
+	{
+		base.Deactivate();
+
+		_pageGo.SetActive(false);
+	}
+
+	public void CheckNewMessage()
+	{
+		_pageGo.transform.Find("Anchor/Bn_Message/New").gameObject.SetActive(GameData._messageData.GetCount() > 0);
+	}
+
+	public void SetVisibleAsBackground(bool visible)
+	{
+		_pageGo.SetActive(visible);
+	}
+
+	public override void OnClick(GameObject uiObj)
+	{
+		if (!IsActive())
+			return;
+
+		switch (uiObj.name)
+		{
+		case "Bn_Hero": SetNextPage("HeroPage"); break;
+		case "Bn_Friend": SetNextPage("FriendsPage"); break;
+		case "Bn_PvP": SetNextPage("PvPLobbyPage"); break;
+		case "Bn_Stock": SetNextPage("StockPage2"); break;
+		case "Bn_Thessia": SetNextPage("ThessiaPage"); break;
+		case "Bn_Book": SetNextPage("BookPage"); break;
+		case "Bn_Shop": SetNextPage("ShopCashPage"); break;
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// The daily quest list; it shows only on the Thessia page, and hides again back in the camp.
+/// </summary>
+public class DailyQuestUi
+{
+	public enum DQUITYPE
+	{
+		CAMP,
+		THESSIA,
+	}
+
+	private GameObject _pageGo;
+
+	public void Init()
+	{
+		_pageGo = Util.AddUiPage(20, "UiPage/UI_DailyQuest", true, true, true, true);
+		_pageGo.SetActive(false);
+	}
+
+	public void Uninit()
+	{
+		Object.Destroy(_pageGo);
+		_pageGo = null;
+	}
+
+	public void Activate(DQUITYPE uiType)
+	{
+		_pageGo.SetActive(uiType == DQUITYPE.THESSIA);
+	}
+
+	public void Update()
+	{
+		if (_pageGo.activeSelf)
+			_pageGo.transform.Find("Anchor/Label_Quest").GetComponent<UILabel>().text = Pj1._dailyQuestMgr.GetQuestText();
+	}
+}

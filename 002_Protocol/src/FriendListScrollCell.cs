@@ -1,0 +1,152 @@
+using UnityEngine;
+
+/// <summary>
+/// One row of the friend list: gives a friend point once a day, takes a point the friend sent,
+/// shows the friend's unit and breaks the friendship after a confirm.
+/// </summary>
+public class FriendListScrollCell : VerticalScrollCell
+{
+	public delegate void OnTakeHandler();
+	public delegate void OnDeleteHandler(VerticalScrollCell cell);
+
+	public OnDeleteHandler _onDelteHandler;
+
+	private OnTakeHandler _onTakeHandler;
+	private GameObject _verItemGo;
+	// Set when this row sent the break, because the break reply carries no data.
+	private bool _isBreakRequested = false;
+
+	public void Init(GameObject scrollView, GameObject addCellItem, Friend.FriendData friendData, OnTakeHandler takeHandler)
+	{
+		_onTakeHandler = takeHandler;
+		Data = friendData;
+		Index = Friend.GetFriendIndex(friendData, Friend.FRIEND_TYPE.FRIEND);
+
+		_verItemGo = Util.AddUiObj(scrollView.transform.Find("scroll_view_item_parent").gameObject, addCellItem, true);
+		width = _verItemGo.GetComponent<BoxCollider>().size.x;
+		height = _verItemGo.GetComponent<BoxCollider>().size.y;
+		Gap = Vector3.one * 8f;
+
+		ReflashData();
+		_verItemGo.SetActive(true);
+
+		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
+		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
+	}
+
+	public override void ReflashData()
+	{
+		Friend.FriendData friend = Data as Friend.FriendData;
+
+		UITexture texture = _verItemGo.transform.Find("Sprite_Profile").GetComponent<UITexture>();
+		Util.SetHeroThumb(texture, string.Format("thumb{0}", Util.GetThreeFiguresHeroPersonCodeStr(friend._person_code.ToString(), true)), UIDrawCall.Clipping.AlphaClip);
+		_verItemGo.transform.Find("Label_Name").GetComponent<UILabel>().text = string.Format("Lv{0}. {1}", friend._level, friend._sid);
+		_verItemGo.transform.Find("Label_ConnectTime").GetComponent<UILabel>().text = string.Format(TableData.GetStr("db_text_ui", "text_recent_login", "text"), Util.GetTimeString(friend._last_login_date));
+
+		_verItemGo.transform.Find("Bn_Give").gameObject.SetActive(CanGivePoint(friend));
+		_verItemGo.transform.Find("Bn_Take").gameObject.SetActive(friend._has_received_point);
+
+		Active();
+	}
+
+	/// <summary>
+	/// One point a friend a day: the last send must be before today.
+	/// </summary>
+	private static bool CanGivePoint(Friend.FriendData friend)
+	{
+		long lastSend;
+		if (!long.TryParse(friend._last_point_send, out lastSend) || lastSend == 0)
+		{
+			return true;
+		}
+		return Util.GetDateTime(lastSend).Date < Util.GetDateTimeNow().Date;
+	}
+
+	public override void Uninit()
+	{
+		base.Uninit();
+
+		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
+		Pj1._gameMgr.UnregisterGameEventHandler(this);
+
+		_onTakeHandler = null;
+		_onDelteHandler = null;
+
+		UnityEngine.Object.Destroy(_verItemGo);
+		_verItemGo = null;
+	}
+
+	public override GameObject GetGameObject()
+	{
+		return _verItemGo;
+	}
+
+	public bool OnGameEvent(Pj1.GameEvent gameEvent, System.Object eventData)
+	{
+		if (!IsActive() || !_isBreakRequested) return false;
+
+		if (gameEvent == Pj1.GameEvent.FriendBreakOutput)
+		{
+			_isBreakRequested = false;
+
+			Friend.DeleteFriend(Friend.GetFriendIndex(Data as Friend.FriendData, Friend.FRIEND_TYPE.FRIEND), Friend.FRIEND_TYPE.FRIEND);
+			Friend._curFriendCount = Friend.GetFriendCount(Friend.FRIEND_TYPE.FRIEND);
+
+			OnDeleteHandler deleteHandler = _onDelteHandler;
+			Uninit();
+			if (deleteHandler != null)
+			{
+				deleteHandler(this);
+			}
+			return true;
+		}
+		return false;
+	}
+
+	public void OnClick(GameObject uiObj)
+	{
+		// Every row gets every click; a button counts only for the row that holds it.
+		if (!IsActive() || uiObj.transform.parent == null || uiObj.transform.parent.gameObject != _verItemGo) return;
+
+		Friend.FriendData friend = Data as Friend.FriendData;
+
+		switch (uiObj.name)
+		{
+			case "Bn_Give":
+				Pj1.RequestWww("friend2_point_give", Protocol.FriendPointGive.MakeInput(friend._nid), true);
+				break;
+
+			case "Bn_Take":
+				Pj1.RequestWww("friend2_point_take", Protocol.FriendPointTake.MakeInput(friend._nid), true);
+				friend._has_received_point = false;
+				ReflashData();
+				if (_onTakeHandler != null)
+				{
+					_onTakeHandler();
+				}
+				break;
+
+			case "Bn_UnitInfo":
+				{
+					FriendsPage friendsPage = Pj1._gameMgr._stageMgr._curStage._curPage as FriendsPage;
+					CommonTooltip tooltip = new CommonTooltip();
+					tooltip.Init(friendsPage._pageGo.transform.Find("Anchor/Tooltips").gameObject, CommonUi._tooltipRightPos, true, false);
+					tooltip.SetFrame(new CommonUnit(), friend._nid, friend._sid, friend._level.ToString(), false, false, true);
+					break;
+				}
+
+			case "Bn_Delete":
+				CommonUi._basicMsgBox.Activate(OnResultMsgBox, 45, new string[] { friend._sid }, "BreakFriend");
+				break;
+		}
+	}
+
+	public void OnResultMsgBox(BasicMsgBox.Button button, object customData01, object customData02)
+	{
+		if (button == BasicMsgBox.Button.LeftButtonOrOk && customData01 as string == "BreakFriend" && _verItemGo != null)
+		{
+			_isBreakRequested = true;
+			Pj1.RequestWww("friend2_break", Protocol.FriendBreak.MakeInput((Data as Friend.FriendData)._nid), true);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of mail message.
+/// </summary>
+public enum MsgType
+{
+	Normal,
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the daily dungeon battle retry call.
+	/// </summary>
+	public class DailyDungeonBattleRetry
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "dailydungeon_battle_retry_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonBattleRetryOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the daily dungeon cherry pick-up call.
+	/// </summary>
+	public class DailyDungeonCherryAcquire
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "dailydungeon_cherry_acquire_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonCherryAcuqireOutput, outputDoc);
+		}
+	}
+}

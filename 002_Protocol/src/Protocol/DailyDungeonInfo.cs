@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the daily dungeon info call.
+	/// </summary>
+	public class DailyDungeonInfo
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "dailydungeon_info_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonInfoOutput, outputDoc);
+		}
+	}
+}

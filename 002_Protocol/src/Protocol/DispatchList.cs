@@ -1,0 +1,41 @@
+namespace Protocol
+{
+	using System;
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the dispatch list call. SetSlotList applies the dispatch_list node that every
+	/// dispatch reply carries.
+	/// </summary>
+	public class DispatchList
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "dispatch_list_output"))
+			{
+				SetSlotList (outputDoc.DocumentElement["dispatch_list"]);
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DispatchListOutput, outputDoc);
+			}
+		}
+
+		/// <summary>
+		/// The running dispatches are replaced: one slot node (id, complete_time, hero children with
+		/// id) each.
+		/// </summary>
+		public static void SetSlotList (XmlNode dispatchListNode)
+		{
+			if (dispatchListNode == null) return;
+
+			GameData._dispatchData._slotList.Clear ();
+			foreach (XmlNode n in dispatchListNode.SelectNodes ("slot"))
+			{
+				DispatchData.Slot slot = new DispatchData.Slot ();
+				slot._id = Convert.ToInt32 (n.Attributes["id"].Value);
+				slot._completeTime = Convert.ToInt64 (n.Attributes["complete_time"].Value);
+				foreach (XmlNode h in n.SelectNodes ("hero"))
+					slot._heroIdList.Add (Convert.ToUInt32 (h.Attributes["id"].Value));
+				GameData._dispatchData._slotList.Add (slot);
+			}
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the daily gold supply claim call.
+	/// </summary>
+	public class GoldSupplyAcquire
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "daily_gold_acquire_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.GoldSupplyAcquireOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the hero picture sale call.
+	/// </summary>
+	public class HeropicSell
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "heropic2_sell_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeropicSellOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the item gamble list call.
+	/// </summary>
+	public class ItemGambleList
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "item_gamble_list_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemGambleListOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,47 @@
+namespace Protocol
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the item sale call. The page credits the silver itself; the reply's user node
+	/// then sets the server's total.
+	/// </summary>
+	public class ItemSell
+	{
+		public static XmlDocument MakeInput (List<ItemData.Item> itemList)
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			XmlNode command = Common.WriteInputHeader (inputDoc, "item_sell_input", true, true);
+
+			XmlElement item_sell = command.AppendChild (inputDoc.CreateElement ("item_sell")) as XmlElement;
+			foreach (ItemData.Item item in itemList)
+			{
+				XmlElement itemNode = item_sell.AppendChild (inputDoc.CreateElement ("item")) as XmlElement;
+				itemNode.SetAttribute ("id", item._id.ToString ());
+			}
+			return inputDoc;
+		}
+
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "item_sell_output"))
+			{
+				RemoveItems (outputDoc.DocumentElement["item_sell"]);
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemSellOutput, outputDoc);
+			}
+		}
+
+		/// <summary>
+		/// Drops the item of each item child's id from the item list.
+		/// </summary>
+		public static void RemoveItems (XmlNode node)
+		{
+			if (node == null) return;
+
+			foreach (XmlNode n in node.SelectNodes ("item"))
+				GameData._itemData._eqItemDataList.Remove (GameData.GetEqItemData (Convert.ToUInt32 (n.Attributes["id"].Value)));
+		}
+	}
+}

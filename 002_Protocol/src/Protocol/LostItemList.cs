@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the lost item list call.
+	/// </summary>
+	public class LostItemList
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "lostitem_list_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.LostItemListOutput, outputDoc);
+		}
+	}
+}

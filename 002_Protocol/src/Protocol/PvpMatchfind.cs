@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the pvp match find call.
+	/// </summary>
+	public class PvpMatchfind
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "pvp_matchfind_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpMatchfindOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the pvp battle records call.
+	/// </summary>
+	public class PvpRecord
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "pvp_battle_records_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRecordOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the pvp records call.
+	/// </summary>
+	public class PvpRecords
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "pvp_records_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRecordsOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the pvp review call.
+	/// </summary>
+	public class PvpReview
+	{
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "pvp_review_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpReviewOutput, outputDoc);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+namespace Protocol
+{
+	using System.Xml;
+
+	/// <summary>
+	/// Client side of the tutorial info call. Listeners get the reply's root node and read
+	/// tutorial's state from it.
+	/// </summary>
+	public class TutorialInfo
+	{
+		public static XmlDocument MakeInput ()
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			Common.WriteInputHeader (inputDoc, "tutorial_info_input", true, true);
+
+			return inputDoc;
+		}
+
+		public static void ProcessOutput (XmlDocument outputDoc)
+		{
+			if (Common.IsSuccess (outputDoc, "tutorial_info_output"))
+				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.TutorialInfoOutput, outputDoc.DocumentElement);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Random-acquire effects (e.g. a picture pack opening) report their end through CallBack.
+/// </summary>
+public class RandomAcquireDefaultIcon
+{
+	public delegate void CallBack();
+}

@@ -1,0 +1,7 @@
+// Stands in for the SmoothMoves bone animation package: its component, with no state the code reads.
+namespace SmoothMoves
+{
+	public class BoneAnimation : UnityEngine.MonoBehaviour
+	{
+	}
+}
