@@ -7,19 +7,22 @@ using UnityEngine;
 /// <summary>
 /// The start. It does the host's part and no more: builds the objects that the main scene holds,
 /// runs the frame loop, passes typed input and prints what the screen shows.
-/// Usage: player [--run RunType] ; then commands on standard input (see Host.Help).
+/// Usage: player [--run RunType | --scene ToolScene] ; then commands on standard input (see Host.Help).
 /// </summary>
 public static class Program
 {
 	public static int Main (string[] args)
 	{
 		GameMgr.RunType runType = GameMgr.RunType.Online;
+		string toolScene = null;
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--run") runType = (GameMgr.RunType)Enum.Parse (typeof(GameMgr.RunType), args[i + 1]);
+			if (args[i] == "--scene") toolScene = args[i + 1];
 		}
 
-		Scene.Build (runType);
+		if (toolScene == null) Scene.Build (runType);
+		else if (!ToolScene.Build (toolScene)) { Console.WriteLine ("no tool scene " + toolScene); return 1; }
 		Host host = new Host (Console.Out);
 		host.Execute ("sec 3");
 		host.Execute ("screen");
@@ -49,6 +52,8 @@ public static class Scene
 		GameObject mainCam = Child (main, "Main Camera", 0);
 		mainCam.tag = "MainCamera";
 		mainCam.AddComponent<Camera> ();
+		mainCam.AddComponent<Animator> ().enabled = false;
+		Child (root, "HeroModelPool", 0);
 		Child (main, "Camera_Popup", 10).AddComponent<Camera> ();
 		Child (main, "Camera_UI_Bg", 8).AddComponent<Camera> ();
 		for (int i = 0; i < 10; i++)

@@ -23,11 +23,6 @@ public class CinemaPlayer
 		_bubbleMgr.Init();
 	}
 
-	public bool IsPlaying()
-	{
-		return _isPlaying;
-	}
-
 	/// <summary>
 	/// The cinema tool (isTool) plays without reporting the story step to the server.
 	/// </summary>

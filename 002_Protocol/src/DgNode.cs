@@ -17,12 +17,10 @@ public class DgNode
 		}
 	}
 
-	public Transform _nodeTr;
 	NodeId _nodeId;
 
 	public DgNode(Transform nodeTr)
 	{
-		_nodeTr = nodeTr;
 		string[] parts = nodeTr.name.Split('_');
 		_nodeId = new NodeId(Util.ToInt32(parts[1]), Util.ToInt32(parts[2]));
 	}

@@ -23,7 +23,8 @@ public class Dungeon
 	DgNode _curNode;
 
 	/// <summary>
-	/// The type is "normal" for a chapter map and "temple" for a daily dungeon.
+	/// The type is "normal" for a chapter map and "temple" for a daily dungeon. Pj1._dungeon must
+	/// already be this dungeon, since the map builder reads its camera and path.
 	/// </summary>
 	public void Init(int mapId, string dungeonTypeName, int curPathId, int curNodeNo)
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One row of the friend list: gives a friend point once a day, takes a point the friend sent,
-/// shows the friend's unit and breaks the friendship after a confirm.
+/// shows the friend's unit and, after a confirm, breaks the friendship and takes the row out.
 /// </summary>
 public class FriendListScrollCell : VerticalScrollCell
 {
@@ -13,8 +13,6 @@ public class FriendListScrollCell : VerticalScrollCell
 
 	private OnTakeHandler _onTakeHandler;
 	private GameObject _verItemGo;
-	// Set when this row sent the break, because the break reply carries no data.
-	private bool _isBreakRequested = false;
 
 	public void Init(GameObject scrollView, GameObject addCellItem, Friend.FriendData friendData, OnTakeHandler takeHandler)
 	{
@@ -31,7 +29,6 @@ public class FriendListScrollCell : VerticalScrollCell
 		_verItemGo.SetActive(true);
 
 		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
-		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
 	}
 
 	public override void ReflashData()
@@ -67,7 +64,6 @@ public class FriendListScrollCell : VerticalScrollCell
 		base.Uninit();
 
 		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
-		Pj1._gameMgr.UnregisterGameEventHandler(this);
 
 		_onTakeHandler = null;
 		_onDelteHandler = null;
@@ -79,28 +75,6 @@ public class FriendListScrollCell : VerticalScrollCell
 	public override GameObject GetGameObject()
 	{
 		return _verItemGo;
-	}
-
-	public bool OnGameEvent(Pj1.GameEvent gameEvent, System.Object eventData)
-	{
-		if (!IsActive() || !_isBreakRequested) return false;
-
-		if (gameEvent == Pj1.GameEvent.FriendBreakOutput)
-		{
-			_isBreakRequested = false;
-
-			Friend.DeleteFriend(Friend.GetFriendIndex(Data as Friend.FriendData, Friend.FRIEND_TYPE.FRIEND), Friend.FRIEND_TYPE.FRIEND);
-			Friend._curFriendCount = Friend.GetFriendCount(Friend.FRIEND_TYPE.FRIEND);
-
-			OnDeleteHandler deleteHandler = _onDelteHandler;
-			Uninit();
-			if (deleteHandler != null)
-			{
-				deleteHandler(this);
-			}
-			return true;
-		}
-		return false;
 	}
 
 	public void OnClick(GameObject uiObj)
@@ -145,8 +119,19 @@ public class FriendListScrollCell : VerticalScrollCell
 	{
 		if (button == BasicMsgBox.Button.LeftButtonOrOk && customData01 as string == "BreakFriend" && _verItemGo != null)
 		{
-			_isBreakRequested = true;
-			Pj1.RequestWww("friend2_break", Protocol.FriendBreak.MakeInput((Data as Friend.FriendData)._nid), true);
+			Friend.FriendData friend = Data as Friend.FriendData;
+			Pj1.RequestWww("friend2_break", Protocol.FriendBreak.MakeInput(friend._nid), true);
+
+			// The row goes at once, as the reply only refreshes the count (FriendsList).
+			Friend.DeleteFriend(Friend.GetFriendIndex(friend, Friend.FRIEND_TYPE.FRIEND), Friend.FRIEND_TYPE.FRIEND);
+			Friend._curFriendCount = Friend.GetFriendCount(Friend.FRIEND_TYPE.FRIEND);
+
+			OnDeleteHandler deleteHandler = _onDelteHandler;
+			Uninit();
+			if (deleteHandler != null)
+			{
+				deleteHandler(this);
+			}
 		}
 	}
 }

@@ -74,9 +74,10 @@ public class FriendReqListScrollCell : VerticalScrollCell
 		Friend.FriendData friend = Data as Friend.FriendData;
 		if (friendNode == null || friendNode.Attributes["nid"].Value != friend._nid) return false;
 
+		// A new friend: the friend list is fetched again, which gives the new friend count.
 		if (gameEvent == Pj1.GameEvent.FriendAcceptOutput)
 		{
-			Friend._curFriendCount++;
+			Pj1.RequestWww("friend2_list", Protocol.FriendList.MakeInput(), true);
 		}
 		Friend.DeleteFriend(Friend.GetFriendIndex(friend, Friend.FRIEND_TYPE.FRIEND_REQ), Friend.FRIEND_TYPE.FRIEND_REQ);
 

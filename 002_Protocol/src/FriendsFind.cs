@@ -121,9 +121,7 @@ public class FriendsFind
 		switch (uiObj.name)
 		{
 		case "Bn_Recommend_Friend":
-			// This sends the recommend command but builds its input with FriendRequestList, while
-			// Active uses FriendRecommendList.
-			Pj1.RequestWww("friend2_recommend_list", Protocol.FriendRequestList.MakeInput(), true);
+			Pj1.RequestWww("friend2_recommend_list", Protocol.FriendRecommendList.MakeInput(), true);
             _input.value = "";
 		    break;
 		

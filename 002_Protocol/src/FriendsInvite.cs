@@ -114,7 +114,7 @@ public class FriendsInvite
 		ClearData();
 		_inviteScroll.ClearItem(true);
 
-		Dictionary<string, object> resultDict = result.Error == null ? Json.Deserialize(result.Text) as Dictionary<string, object> : null;
+		Dictionary<string, object> resultDict = Json.Deserialize(result.Text) as Dictionary<string, object>;
 		_facebookFriendInfoList = new List<object>();
 		if (resultDict != null && resultDict.ContainsKey("data"))
 		{

@@ -34,6 +34,12 @@ public class titleMain : MonoBehaviour
 			_pageGo.SetActive(false);
 		}
 
+		public void Uninit()
+		{
+			Deactive();
+			Object.Destroy(_pageGo);
+		}
+
 		private void OnClick(GameObject uiObj)
 		{
 			if (uiObj.name == "Bn_Retry")
@@ -63,6 +69,10 @@ public class titleMain : MonoBehaviour
 
 			_titlePopup = new TitlePopup();
 			_titlePopup.Init();
+
+			// Loaded again on the way back to the intro, it only brings the background page.
+			if (Pj1._gameMgr.IsInit())
+				return;
 
 			_downloadPageGo = Util.AddUiPage(9, "UiPage/UI_Intro_Download", true, true, true, true);
 			_downloadMgr = new DownloadMgr();
@@ -102,7 +112,7 @@ public class titleMain : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		_titlePopup.Deactive();
+		_titlePopup.Uninit();
 		Destroy(_downloadPageGo);
 	}
 }

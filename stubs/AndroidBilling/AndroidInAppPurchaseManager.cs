@@ -14,17 +14,15 @@ public class GoogleProductTemplate
 
 public class GooglePurchaseTemplate
 {
-	public string SKU, orderId, developerPayload, token, originalJson, signature = string.Empty;
+	public string SKU, originalJson, signature = string.Empty;
 }
 
 public class BillingResult
 {
-	public const int BILLING_RESPONSE_RESULT_OK = 0, BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
-	public int response;
-	public string message;
-	public GooglePurchaseTemplate purchase;
-	public bool isSuccess => response == BILLING_RESPONSE_RESULT_OK;
-	public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null) { this.response = response; this.message = message; this.purchase = purchase; }
+	public readonly bool isSuccess;
+	public readonly string message;
+	public readonly GooglePurchaseTemplate purchase;
+	public BillingResult(bool isSuccess, string message, GooglePurchaseTemplate purchase = null) { this.isSuccess = isSuccess; this.message = message; this.purchase = purchase; }
 }
 
 public class AndroidInventory
@@ -55,7 +53,7 @@ public class AndroidInAppPurchaseManager
 	public void loadStore(string base64EncodedPublicKey)
 	{
 		inventory = new AndroidInventory();
-		ActionBillingSetupFinished?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_OK, "Setup successful."));
+		ActionBillingSetupFinished?.Invoke(new BillingResult(true, "Setup successful."));
 	}
 
 	// Details for the registered SKUs that the store setting lists.
@@ -66,20 +64,19 @@ public class AndroidInAppPurchaseManager
 			.Where(f => f.Length == 3 && _skus.Contains(f[0]) && long.TryParse(f[1], out _))
 			.Select(f => new GoogleProductTemplate { SKU = f[0], priceAmountMicros = long.Parse(f[1]), priceCurrencyCode = f[2] })
 			.ToList();
-		ActionRetrieveProducsFinished?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_OK, "Inventory refresh done."));
+		ActionRetrieveProducsFinished?.Invoke(new BillingResult(true, "Inventory refresh done."));
 	}
 
-	public void purchase(string SKU, string DeveloperPayload = "")
+	public void purchase(string SKU)
 	{
 		if (!_paid || !inventory.products.Any(p => p.SKU == SKU))
 		{
-			ActionProductPurchased?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_USER_CANCELED, "Not paid."));
+			ActionProductPurchased?.Invoke(new BillingResult(false, "Not paid."));
 			return;
 		}
-		GooglePurchaseTemplate p = new GooglePurchaseTemplate { SKU = SKU, developerPayload = DeveloperPayload, orderId = "test." + Guid.NewGuid().ToString("N"), token = Guid.NewGuid().ToString("N") };
-		p.originalJson = System.Text.Json.JsonSerializer.Serialize(new { orderId = p.orderId, productId = SKU, purchaseToken = p.token, developerPayload = DeveloperPayload });
+		GooglePurchaseTemplate p = new GooglePurchaseTemplate { SKU = SKU, originalJson = System.Text.Json.JsonSerializer.Serialize(new { orderId = "test." + Guid.NewGuid().ToString("N"), productId = SKU, purchaseToken = Guid.NewGuid().ToString("N") }) };
 		inventory.purchases.Add(p);
-		ActionProductPurchased?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_OK, "Paid (test).", p));
+		ActionProductPurchased?.Invoke(new BillingResult(true, "Paid (test).", p));
 	}
 
 	public void consume(string SKU)
@@ -87,10 +84,10 @@ public class AndroidInAppPurchaseManager
 		GooglePurchaseTemplate p = inventory.purchases.FirstOrDefault(x => x.SKU == SKU);
 		if (!_paid || p == null)
 		{
-			ActionProductConsumed?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_USER_CANCELED, "Not paid."));
+			ActionProductConsumed?.Invoke(new BillingResult(false, "Not paid."));
 			return;
 		}
 		inventory.purchases.Remove(p);
-		ActionProductConsumed?.Invoke(new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_OK, "Consumed (test).", p));
+		ActionProductConsumed?.Invoke(new BillingResult(true, "Consumed (test).", p));
 	}
 }

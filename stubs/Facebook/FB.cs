@@ -34,24 +34,24 @@ public static class FB
 
 	public static void Logout() { IsLoggedIn = false; }
 
-	// "me" (or "/me") with an optional "?fields=a,b" gives the user's id and name.
-	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback, Dictionary<string, string> formData = null)
+	// Paths with an optional "?fields=a,b": "me" gives the user's id and name, "me/friends" and
+	// "me/invitable_friends" an empty "data" list (the local user knows nobody); others, or no
+	// sign-in, give an error.
+	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback)
 	{
 		string[] parts = query.TrimStart('/').Split('?');
-		FBResult r;
-		if (!IsLoggedIn)
-			r = new FBResult(null, "not logged in");
-		else if (parts[0] != "me")
-			r = new FBResult(null, "unknown path: " + parts[0]);
-		else
+		Dictionary<string, object> r = null;
+		if (parts[0] == "me")
 		{
-			Dictionary<string, object> me = new Dictionary<string, object> { { "id", LocalSignIn.Id }, { "name", LocalSignIn.Name } };
+			r = new Dictionary<string, object> { { "id", LocalSignIn.Id }, { "name", LocalSignIn.Name } };
 			string fields = parts.Skip(1).SelectMany(p => p.Split('&')).Where(p => p.StartsWith("fields=")).Select(p => p.Substring(7)).FirstOrDefault();
 			if (fields != null)
-				me = me.Where(kv => kv.Key == "id" || fields.Split(',').Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
-			r = new FBResult(Facebook.MiniJSON.Json.Serialize(me));
+				r = r.Where(kv => kv.Key == "id" || fields.Split(',').Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
 		}
-		callback?.Invoke(r);
+		else if (parts[0] == "me/friends" || parts[0] == "me/invitable_friends")
+			r = new Dictionary<string, object> { { "data", new List<object>() } };
+		string error = !IsLoggedIn ? "not logged in" : r == null ? "unknown path: " + parts[0] : null;
+		callback?.Invoke(error != null ? new FBResult(null, error) : new FBResult(Facebook.MiniJSON.Json.Serialize(r)));
 	}
 }
 

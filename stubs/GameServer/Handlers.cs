@@ -36,7 +36,7 @@ namespace GameServer
 			R("secure_type_report", null, c => { });
 			R("client_step_report", null, c => { });
 			R("event_notice_info", null, c => { });
-			R("event_bonus_info", null, c => c.Add(X("event_bonus_info", S.Events.Select(e => X("event", "silver_rate", e[0], "exp_rate", e[1], "start_time", e[2], "end_time", e[3]))))); 
+			R("event_bonus_info", null, c => c.Add(X("event_bonus_info", S.Events.Select(e => X("event", "silver_rate", e[0], "exp_rate", e[1], "start_time", e[2], "end_time", e[3])))));
 			R("event_prize_acquire", null, EventPrizeAcquire);
 			R("item_list", null, ItemList);
 			R("item_sell", null, ItemSell);
@@ -49,14 +49,13 @@ namespace GameServer
 			R("card_buy", null, CardBuy);
 			R("food_buy", null, FoodBuy);
 			R("silver_buy", null, c => { if (Pay(c, "gold", c.I("gold", 10))) c.A.Silver += c.I("gold", 10) * 100; });
-			R("marker_buy", null, c => { int n = c.I("count", 1); if (n > 0 && Pay(c, "gold", 10 * n)) c.Add(X("marker_buy", "count", n)); else if (n <= 0) c.Fail("invalid_count"); });
-			R("scoch_stone_buy", null, c => { int n = c.I("count", 1); if (n > 0 && Pay(c, "gold", 20 * n)) c.A.Stone += n; else if (n <= 0) c.Fail("invalid_count"); });
+			R("marker_buy", null, c => { int n = c.I("count", 1); if (Pay(c, "gold", 10 * n)) c.Add(X("marker_buy", "count", c.A.Markers += n)); });
+			R("scoch_stone_buy", null, c => { int n = c.I("count", 1); if (Pay(c, "gold", 20 * n)) c.A.Stone += n; });
 			foreach (string p in new[] { "gold_buy", "daily_gold_buy", "limited_sale_buy" })
 			{
 				// The store receipt can't be checked here (the billing stand-in never pays): a purchase
 				// opens, but its confirming steps are refused and nothing is granted.
-				string e = p;
-				R(p + "_step1", null, c => c.Add(X(e, "product_id", c.S("product_id"))));
+				R(p + "_step1", null, c => c.Add(X(p, "product_id", c.S("product_id"))));
 				R(p + "_step2", null, c => c.Fail("not_available"));
 				R(p + "_step3", null, c => c.Fail("not_available"));
 			}
@@ -67,6 +66,9 @@ namespace GameServer
 			R("hero_delete", null, HeroDelete);
 			R("heropic2_list", "heropic_list_output", c => c.Add(X("heropic_list", c.A.Pics.Select(p => X("pic", "id", p.Id, "hero_code", p.Code)))));
 			R("heropic2_consume", null, HeroPicConsume);
+			R("heropic2_buy", null, c => { if (!Tables.HeroCodes.Contains(c.U("code"))) c.Fail("invalid_pic"); else if (Pay(c, "gold", 30)) c.Add(X("heropic_list", PicNode(c.A, c.U("code")))); });
+			R("heropic2_sell", null, c => { Pic p = MyPic(c); if (p == null) c.Fail("invalid_pic"); else { c.A.Pics.Remove(p); c.A.Silver += 100; c.Add(X("heropic2_sell", X("pic", "id", p.Id))); } });
+			R("hero_basic_info", null, c => c.Add(X("hero", "code", c.U("code"), "person_code", Tables.PersonCode(c.U("code")), "class", Tables.Int("db_hero", c.U("code"), "class"))));
 			R("heropic2_use", null, HeroPicUse);
 			R("herobook_info", null, HeroBookInfo);
 			R("herobook_page_prize", null, HeroBookPrize);
@@ -97,6 +99,7 @@ namespace GameServer
 			R("quest_npc_prize", null, QuestPrize);
 			R("quest_reset", null, c => { c.A.Quests.RemoveAll(q => q.End <= Tables.Now); c.Add(X("quest_info", c.A.Quests.Select(QuestNode))); });
 			R("map_info", null, c => c.Add(X("map_info", c.A.Maps.Select(kv => X("history", "index", kv.Key, kv.Value.Select(s => X("map", "step", s)))))));
+			RegisterBattles();
 		}
 
 		public static XElement X(string name, params object[] a)
@@ -150,7 +153,7 @@ namespace GameServer
 		{
 			Account a = c.A;
 			int have = what == "gold" ? a.Gold : what == "silver" ? a.Silver : what == "food" ? a.Food : a.FriendPoint;
-			if (price < 0)
+			if (price <= 0)
 				return c.Fail("invalid_" + what);
 			if (have < price)
 				return c.Fail("not_enough_" + what);
@@ -195,7 +198,7 @@ namespace GameServer
 			case 5: a.Stone += p.Count; break;
 			case 6: string k = kCherries[Math.Clamp(p.Param1, 0, kCherries.Length - 1)]; a.Cherry[k] = a.Cherry.GetValueOrDefault(k) + p.Count; break;
 			case 7: a.Cards[(uint)p.Param1] = a.Cards.GetValueOrDefault((uint)p.Param1) + p.Count; cards.Add((uint)p.Param1); break;
-			case 201: for (int n = 0; n < Math.Max(1, p.Count); ++n) a.Pics.Add(new Pic { Id = S.NewId(), Code = (uint)p.Param1 }); break;
+			case 201: for (int n = 0; n < Math.Max(1, p.Count); ++n) PicNode(a, (uint)p.Param1); break;
 			case 301: for (int n = 0; n < Math.Max(1, p.Count); ++n) items.Add(S.AddItem(a, (uint)p.Param1)); break;
 			case 348: heroes.Add(S.AddHero(a, (uint)p.Param1)); break;
 			}
@@ -317,6 +320,9 @@ namespace GameServer
 		static void CampInitialize(Ctx c)
 		{
 			c.Add(HeroList(c.A.Heroes), Teams(c.A), X("dispatch_list"));
+			if (S.SaleStart <= Tables.Now && Tables.Now < S.SaleEnd)
+				c.Add(X("limited_sale", "start_date", S.SaleStart, "end_date", S.SaleEnd, "cur_purchase_count", c.A.SaleCount,
+					X("packages", S.SalePackages.Select(kv => X("package", "id", kv.Key, X("prizes", kv.Value.Select(PrizeNode)))))));
 		}
 
 		static void EventPrizeAcquire(Ctx c)
@@ -574,6 +580,13 @@ namespace GameServer
 					i.HeroId = 0;
 				c.A.Cherry["exp1"] = c.A.Cherry.GetValueOrDefault("exp1") + Math.Max(1, h.Level / 2);
 			}
+		}
+
+		static XElement PicNode(Account a, uint code)
+		{
+			Pic p = new Pic { Id = S.NewId(), Code = code };
+			a.Pics.Add(p);
+			return X("pic", "id", p.Id, "hero_code", p.Code);
 		}
 
 		static Pic MyPic(Ctx c) => c.A.Pics.FirstOrDefault(p => p.Id.ToString() == c.S("pic_id"));

@@ -24,7 +24,7 @@ namespace GameServer
 		public string Nid, Name = "", Pwd = "", Platform = "", MemberId = "", Secure = "", PlatformToken = "", Token = "", Sid = "";
 		public int Symbol = -1, Level = 1, Exp, Gold, Silver, Food = 100, FoodMax = 100, Stone, FriendPoint, PvpTicket = 5, PvpScore = 1000, Tutorial, StockSlot = 20, AttendDay;
 		public long FoodTime, FoodBuyTime, PvpTime, LastLogin, LastAttend, InviteDay;
-		public int InvitesToday, InvitesTotal;
+		public int InvitesToday, InvitesTotal, SaleCount, Markers;
 		public string PvpTarget = "";
 		public Dictionary<string, int> Cherry = new Dictionary<string, int>();
 		public List<Hero> Heroes = new List<Hero>();
@@ -40,7 +40,8 @@ namespace GameServer
 		public List<int> EventPrizes = new List<int>();
 		public List<Quest> Quests = new List<Quest>();
 		public int ExpLevel = 1, ExpLastStage;
-		public List<uint> ExpHeroes = new List<uint>();
+		public List<uint> ExpHeroes = new List<uint>(), ExpTeam = new List<uint>();
+		public List<int> ExpPrizes = new List<int>();
 		public Dictionary<uint, int> ExpHp = new Dictionary<uint, int>();
 	}
 
@@ -55,6 +56,8 @@ namespace GameServer
 		public List<Account> Accounts = new List<Account>();
 		public List<string[]> Notices = new List<string[]>();
 		public List<long[]> Events = new List<long[]>();
+		public long SaleStart, SaleEnd;
+		public Dictionary<int, List<Prize>> SalePackages = new Dictionary<int, List<Prize>>();
 
 		static readonly JsonSerializerOptions kJson = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
@@ -132,6 +135,11 @@ namespace GameServer
 				a.FriendPoint = 20;
 				a.Tutorial = 5;
 				a.Stone = 3;
+				foreach (Hero h in a.Heroes)
+				{
+					h.Level = a.Level;
+					Tables.Heal(h);
+				}
 				foreach (uint code in Tables.ItemCodes.Take(3))
 					AddItem(a, code);
 				foreach (uint code in Tables.CardCodes)
@@ -147,6 +155,9 @@ namespace GameServer
 			Accounts[0].Maps[1] = new List<int> { 1 };
 			Notices.Add(new[] { "1", "Welcome to the test server." });
 			Events.Add(new long[] { 150, 100, Tables.Now - 3600, Tables.Now + 30 * 86400 });
+			SaleStart = Tables.Now - 3600;
+			SaleEnd = Tables.Now + 30 * 86400;
+			SalePackages[1] = new List<Prize> { new Prize { Code = 1, Count = 100 }, new Prize { Code = 2, Count = 10000 } };
 		}
 	}
 

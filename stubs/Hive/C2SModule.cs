@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class C2SModule
 {
-	public enum Api { Sns_Login, Sns_Logout, Sns_Show }
+	public enum Api { Sns_Login, Sns_Show }
 
 	public class Parameter : Dictionary<string, object>
 	{
@@ -13,27 +13,16 @@ public static class C2SModule
 
 	public class Error
 	{
-		public int code;
 		public string message;
-		public override string ToString() { return string.Format("Error {0}: {1}", code, message); }
+		public override string ToString() { return "Error: " + message; }
 	}
 
 	public delegate void ResultDelegate(Api api, Parameter arg, Error error);
 
-	static bool _signedIn;
-
 	// The result carries type (the login type asked for), vid, sessionToken and name.
 	public static void Sns_Login(string loginType, ResultDelegate resultDelegate)
 	{
-		_signedIn = true;
 		resultDelegate?.Invoke(Api.Sns_Login, new Parameter { { "type", loginType }, { "vid", LocalSignIn.Id }, { "sessionToken", LocalSignIn.Token("hive") }, { "name", LocalSignIn.Name } }, null);
-	}
-
-	public static void Sns_Logout(ResultDelegate resultDelegate)
-	{
-		Error e = _signedIn ? null : new Error { code = 1, message = "not signed in" };
-		_signedIn = false;
-		resultDelegate?.Invoke(Api.Sns_Logout, new Parameter(), e);
 	}
 
 	// SNS pages (inquiry, notices...) open nowhere here; the call is printed.

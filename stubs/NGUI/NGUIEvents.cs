@@ -87,7 +87,7 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	public UILabel label;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
-	string mValue = "";
+	[SerializeField] string mValue = "";
 
 	public string value
 	{
@@ -111,7 +111,7 @@ public class UIInput : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-	float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float value { get { return mValue; } set { mValue = System.Math.Clamp(value, 0f, 1f); } }
 }

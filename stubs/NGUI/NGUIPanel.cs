@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	Vector4 mClipRange;
+	[SerializeField] Vector4 mClipRange;
 	public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
 	public int depth;
 	public float alpha = 1f;

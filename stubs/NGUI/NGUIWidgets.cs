@@ -13,8 +13,8 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 	public int depth;
-	protected int mWidth = 100;
-	protected int mHeight = 100;
+	[SerializeField] protected int mWidth = 100;
+	[SerializeField] protected int mHeight = 100;
 
 	public float alpha { get { return color.a; } set { color.a = value; } }
 	public int width { get { return mWidth; } set { mWidth = value; OnResize(); } }
@@ -32,7 +32,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget
 {
-	Shader mShader;
+	[SerializeField] Shader mShader;
 	public Texture mainTexture;
 	public Material material;
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
@@ -49,10 +49,10 @@ public class UILabel : UIWidget
 {
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 
-	string mText = "";
-	int mFontSize = 16;
-	int mMaxLineCount;
-	Overflow mOverflow = Overflow.ShrinkContent;
+	[SerializeField] string mText = "";
+	[SerializeField] int mFontSize = 16;
+	[SerializeField] int mMaxLineCount;
+	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
 	public UIFont bitmapFont;
 	public Font trueTypeFont;
 

@@ -20,9 +20,7 @@ namespace Spine
 	public class SkeletonData
 	{
 		static float? _len;
-		public string name;
 		public List<Animation> Animations = new List<Animation>();
-		public SkeletonData(string name) { this.name = name; }
 
 		public Animation FindAnimation(string animationName)
 		{
@@ -75,11 +73,11 @@ namespace Spine
 
 	public class AnimationState
 	{
-		public delegate void StartEndDelegate(AnimationState state, int trackIndex);
+		public delegate void EndDelegate(AnimationState state, int trackIndex);
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
 		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
-		public event StartEndDelegate Start, End;
-		public event EventDelegate Event;
+		public event EndDelegate End;
+		public event EventDelegate Event; // raised by an animation's event keys; blank data has none
 		public event CompleteDelegate Complete;
 
 		readonly List<TrackEntry> _tracks = new List<TrackEntry>();
@@ -88,15 +86,13 @@ namespace Spine
 
 		public TrackEntry GetCurrent(int trackIndex) { return trackIndex < _tracks.Count ? _tracks[trackIndex] : null; }
 
-		Animation Find(string animationName)
+		TrackEntry NewEntry(string animationName, bool loop)
 		{
 			Animation a = Data.skeletonData.FindAnimation(animationName);
 			if (a == null)
 				throw new ArgumentException("Animation not found: " + animationName);
-			return a;
+			return new TrackEntry { Animation = a, Loop = loop, EndTime = a.duration };
 		}
-
-		static TrackEntry NewEntry(Animation a, bool loop) { return new TrackEntry { Animation = a, Loop = loop, EndTime = a.duration }; }
 
 		void SetCurrent(int i, TrackEntry e)
 		{
@@ -106,25 +102,19 @@ namespace Spine
 			if (cur != null)
 				End?.Invoke(this, i);
 			_tracks[i] = e;
-			if (e != null)
-				Start?.Invoke(this, i);
 		}
 
-		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) { return SetAnimation(trackIndex, Find(animationName), loop); }
-
-		public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
+		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			TrackEntry e = NewEntry(animation, loop);
+			TrackEntry e = NewEntry(animationName, loop);
 			SetCurrent(trackIndex, e);
 			return e;
 		}
 
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) { return AddAnimation(trackIndex, Find(animationName), loop, delay); }
-
 		// Queued after the track's last entry; a delay <= 0 counts from that entry's end.
-		public TrackEntry AddAnimation(int trackIndex, Animation animation, bool loop, float delay)
+		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
-			TrackEntry e = NewEntry(animation, loop), last = GetCurrent(trackIndex);
+			TrackEntry e = NewEntry(animationName, loop), last = GetCurrent(trackIndex);
 			if (last == null)
 			{
 				SetCurrent(trackIndex, e);
@@ -161,9 +151,7 @@ namespace Spine
 				float end = cur.EndTime, time = cur.Time + delta;
 				cur.Time = time;
 				if (end > 0 && (cur.Loop ? (int)(cur.LastTime / end) < (int)(time / end) : cur.LastTime < end && time >= end))
-				{
 					Complete?.Invoke(this, i, (int)(time / end));
-				}
 				TrackEntry next = cur.next;
 				if (next != null && time >= next.Delay)
 				{
@@ -179,7 +167,7 @@ namespace Spine
 	}
 }
 
-// The Unity side: a data asset that builds named skeleton data, and the playing component.
+// The Unity side: a data asset that builds blank skeleton data, and the playing component.
 public class SkeletonDataAsset : UnityEngine.Object
 {
 	Spine.SkeletonData _data;
@@ -187,7 +175,7 @@ public class SkeletonDataAsset : UnityEngine.Object
 	public Spine.SkeletonData GetSkeletonData(bool quiet)
 	{
 		lock (this)
-			return _data ??= new Spine.SkeletonData(name);
+			return _data ??= new Spine.SkeletonData();
 	}
 }
 
@@ -223,7 +211,7 @@ public class SkeletonAnimation : MonoBehaviour
 	{
 		if (_state != null)
 			return;
-		Spine.SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new Spine.SkeletonData(name);
+		Spine.SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new Spine.SkeletonData();
 		_skeleton = new Spine.Skeleton(data);
 		_state = new Spine.AnimationState(new Spine.AnimationStateData(data));
 		if (!string.IsNullOrEmpty(_animationName))

@@ -109,7 +109,10 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) => false;
+		internal static string _pressed;
+		// Stand-in only: the host presses the button of this text for the next OnGUI pass.
+		public static void Press(string text) => _pressed = text;
+		public static bool Button(Rect position, string text) => text == _pressed;
 	}
 
 	public static class Social

@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		public static string ResourcesPath = FindRepo() is string r ? Path.Combine(r, "Resources") : "Resources";
-		public static string DataPath = FindRepo() is string d ? Path.Combine(d, ".data") : ".data";
+		public static string DataPath = Environment.GetEnvironmentVariable("PJ1_DATA") ?? (FindRepo() is string d ? Path.Combine(d, ".data") : ".data");
 		public static float FrameStep = 1f / 30f;
 		public static bool QuitRequested { get; internal set; }
 		public static IEnumerable<GameObject> Roots => _roots.Select(t => t.gameObject).ToArray();
@@ -75,6 +75,8 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunAll("LateUpdate");
 			RunCoroutines(true);
+			RunAll("OnGUI");
+			GUI._pressed = null;
 			foreach ((Object o, double at) d in _destroys.ToArray())
 				if (d.at <= _time)
 				{

@@ -111,7 +111,7 @@ namespace UnityEngine
 	public static class Caching
 	{
 		public static bool ready => true;
-		internal static string File(string url, int version) => Path.Combine(Application.persistentDataPath, "Cache", Uri.EscapeDataString(url) + "." + version);
+		internal static string File(string url, int version) => Path.Combine(Application.persistentDataPath, "Cache", System.Text.RegularExpressions.Regex.Replace(url, "[^A-Za-z0-9.]", "_") + "." + version);
 		public static bool IsVersionCached(string url, int version) => System.IO.File.Exists(File(url, version));
 		public static bool MarkAsUsed(string url, int version)
 		{

@@ -1,0 +1,314 @@
+// Stand-in for the game's server: maps, node battles, PvP, expeditions and raids. A battle start
+// answers the node_battle_start the battle core runs (config, init_stat with both teams); a battle
+// end reads the winner from the battle result the client sends and grants exp and gold.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace GameServer
+{
+	public static partial class Handlers
+	{
+		const int kMapFood = 5, kStages = 5;
+
+		static void RegisterBattles()
+		{
+			R("chapter_list", null, c => c.Add(X("chapter_list", c.A.Maps.Keys.DefaultIfEmpty(1).Select(k => X("chapter", "index", k, "clear", c.A.Maps.GetValueOrDefault(k)?.Count ?? 0)))));
+			R("map_initialize", null, MapInitialize);
+			R("map_clear", null, MapClear);
+			R("node_battle_start", null, NodeBattleStart);
+			R("node_battle", null, NodeBattleStart);
+			R("node_battle_end", null, NodeBattleEnd);
+			R("node_revive", null, NodeRevive);
+			R("pvp_info", null, c => c.Add(PvpInfo(c.A)));
+			R("pvp_life_restore", null, c => { if (c.A.PvpTicket >= kPvpMax) c.Fail("full_ticket"); else if (Pay(c, "gold", 10)) { c.A.PvpTicket = kPvpMax; c.Add(PvpInfo(c.A)); } });
+			R("pvp_battle_target_list", null, c => c.Add(X("pvp_battle_target_list", S.Accounts.Where(b => b != c.A && b.Sid.Length > 0 && b.Teams.Any(t => t.Heroes.Count > 0))
+				.OrderBy(b => Math.Abs(b.PvpScore - c.A.PvpScore)).Take(10).Select(Target))));
+			R("pvp_ranking_list", null, c => c.Add(X("pvp_ranking_list", S.Accounts.Where(b => b.Sid.Length > 0).OrderByDescending(b => b.PvpScore).Take(50).Select(Target))));
+			R("pvp_battle_start", null, PvpBattleStart);
+			R("pvp_battle_end", null, PvpBattleEnd);
+			R("expedition_info", null, c => c.Add(Expedition("expedition_info", c.A)));
+			R("expedition_start", null, ExpeditionStart);
+			R("expedition_battle_start", null, ExpeditionBattleStart);
+			R("expedition_battle_end", null, ExpeditionBattleEnd);
+			R("expedition_prize_acquire", null, ExpeditionPrize);
+			R("expedition_end", null, c => { c.A.ExpHeroes.Clear(); c.A.ExpHp.Clear(); c.A.ExpLastStage = 0; c.Add(Expedition("expedition_end", c.A)); });
+			R("raid_battle_end", null, RaidBattleEnd);
+		}
+
+		// ---- battle documents -------------------------------------------------------------------
+
+		static bool UsesMp(uint code) => Tables.Int("db_hero", code, "class", code / 100 % 10 >= 3 ? 3 : 1) > 2;
+
+		static XElement BtHero(string iid, uint code, int level, int hp, int hpMax, int spMp, int x, int y)
+		{
+			bool mp = UsesMp(code);
+			return X("hero", "iid", iid, "code", code, "level", level, "hp", hp, "hp_max", hpMax, mp ? "mp" : "sp", spMp, mp ? "mp_max" : "sp_max", 100,
+				"spd", 10 + Tables.Int("db_hero", code, "spd") / 3, "x", x, "y", y);
+		}
+
+		static XElement TeamSide(string side, Account a, Team t, Func<Hero, int> hp = null) => X("team", "side", side,
+			t.Heroes.Select(d => (d, h: a.Heroes.FirstOrDefault(h => h.Id == d.Id))).Where(p => p.h != null).Select(p =>
+				BtHero(p.h.Id.ToString(), p.h.Code, p.h.Level, hp == null ? p.h.Hp : hp(p.h), Tables.HpMax(p.h), UsesMp(p.h.Code) ? p.h.Mp : p.h.Sp, side == "left" ? p.d.X : 6 - p.d.X, p.d.Y)));
+
+		// The monsters of a map (or expedition stage) power: the table's later heroes, stronger with it.
+		static XElement Monsters(int power, int count) => X("team", "side", "right", Enumerable.Range(0, count).Select(n =>
+		{
+			uint code = Tables.HeroCodes[(2 + n) % Tables.HeroCodes.Length];
+			int level = Math.Max(1, power);
+			return BtHero((900000 + n).ToString(), code, level, 40 + level * 8, 40 + level * 8, 25, 4 + n % 2, n % 3);
+		}));
+
+		static XElement BattleStart(XElement left, XElement right) =>
+			X("node_battle_start", X("config", X("mode", "normal")), X("init_stat", "user_side", "left", left, right));
+
+		// Won when not given up and the result's winner is the side the battle start gave the user.
+		static bool IsWin(Ctx c)
+		{
+			if (c.S("giveup") == "1")
+				return false;
+			string side = (string)c.In.Descendants("init_stat").FirstOrDefault()?.Attribute("user_side") ?? "left";
+			string winner = (string)c.In.Element("battle_result")?.Descendants("winner").FirstOrDefault()?.Attribute("team");
+			return winner != null && winner == side;
+		}
+
+		// Each hero's hp at the end of the battle, from the result's fin_stat (user side).
+		static int EndHp(Ctx c, Hero h, bool win)
+		{
+			string side = (string)c.In.Descendants("init_stat").FirstOrDefault()?.Attribute("user_side") ?? "left";
+			XElement e = c.In.Element("battle_result")?.Descendants("team").Where(t => (string)t.Attribute("side") == side).Descendants("hero")
+				.FirstOrDefault(x => (string)x.Attribute("iid") == h.Id.ToString());
+			int? hp = (int?)e?.Attribute("hp");
+			return hp ?? (win ? h.Hp : 0);
+		}
+
+		static List<Hero> TeamHeroes(Account a, Team t) => t == null ? new List<Hero>() : a.Heroes.Where(h => t.Heroes.Any(d => d.Id == h.Id)).ToList();
+
+		// The battle's heroes get exp (and the user gold on a win); the reply's node_battle_end holds
+		// the result that all battle end pages read.
+		static XElement BattleEnd(Ctx c, bool win, List<Hero> heroes, int exp, int gold, Func<Hero, XElement> heroNode = null)
+		{
+			foreach (Hero h in heroes)
+				Tables.GiveExp(h, win ? exp : exp / 5);
+			if (win)
+				c.A.Gold += gold;
+			return X("node_battle_end", X("battle_result", X("result", win ? "win" : "lose"), X("gold", win ? gold : 0), X("herolist", heroes.Select(heroNode ?? HeroNode))));
+		}
+
+		static string Dice() => string.Concat(Enumerable.Range(0, 10).Select(n => Random.Shared.Next(1, 7).ToString("00")));
+
+		// ---- map and node battles -----------------------------------------------------------------
+
+		static int MapId(Ctx c) => c.I("map_id", c.I("map", 1010));
+
+		static void MapInitialize(Ctx c)
+		{
+			if (Pay(c, "food", kMapFood))
+			{
+				c.A.Heroes.ForEach(Tables.Heal);
+				c.Add(X("map_initialize", "map_id", MapId(c), "dice", Dice(), X("herolist", c.A.Heroes.Select(HeroNode))));
+			}
+		}
+
+		// <map_clear map_id step/>: map 1010 is history 1, map 0; the best step is kept.
+		static void MapClear(Ctx c)
+		{
+			int id = MapId(c), history = id / 1000, index = id % 1000 / 10 - 1, step = Math.Clamp(c.I("step", 1), 1, 2);
+			if (index < 0)
+			{
+				c.Fail("invalid_map");
+				return;
+			}
+			if (!c.A.Maps.TryGetValue(history, out List<int> steps))
+				c.A.Maps[history] = steps = new List<int>();
+			while (steps.Count <= index)
+				steps.Add(0);
+			steps[index] = Math.Max(steps[index], step);
+			c.Add(X("map_info", X("history", "index", history, steps.Select(s => X("map", "step", s)))));
+		}
+
+		static Team UserTeam(Ctx c) => c.A.Teams.FirstOrDefault(t => t.Id == c.U("team_id")) ?? c.A.Teams.FirstOrDefault(t => t.Heroes.Count > 0);
+
+		static void NodeBattleStart(Ctx c)
+		{
+			Team t = UserTeam(c);
+			if (t == null || t.Heroes.Count == 0)
+				c.Fail("invalid_team");
+			else
+			{
+				int id = MapId(c);
+				c.Add(BattleStart(TeamSide("left", c.A, t), Monsters(id / 1000 * 2 + id % 1000 / 10, 2)));
+			}
+		}
+
+		static void NodeBattleEnd(Ctx c)
+		{
+			bool win = IsWin(c);
+			List<Hero> heroes = TeamHeroes(c.A, UserTeam(c));
+			foreach (Hero h in heroes)
+				h.Hp = Math.Max(win ? 1 : 0, EndHp(c, h, win));
+			c.Add(BattleEnd(c, win, heroes, 50 * c.A.Level, 20 + 5 * c.A.Level), X("dice", Dice()));
+			c.Add(HeroList(heroes));
+		}
+
+		// Brings a team's heroes back to full for 5 gold.
+		static void NodeRevive(Ctx c)
+		{
+			List<Hero> heroes = TeamHeroes(c.A, UserTeam(c));
+			if (Pay(c, "gold", 5))
+			{
+				heroes.ForEach(Tables.Heal);
+				c.Add(HeroList(heroes));
+			}
+		}
+
+		// ---- PvP --------------------------------------------------------------------------------
+
+		static int Rank(Account a) => 1 + S.Accounts.Count(b => b.Sid.Length > 0 && b.PvpScore > a.PvpScore);
+
+		static long NextSeason() => (Tables.Now / (7 * 86400) + 1) * 7 * 86400;
+
+		static XElement PvpInfo(Account a) => X("pvp_info", "ticket", a.PvpTicket, "max_ticket", kPvpMax, "interval", kPvpInterval, "last_update", a.PvpTime,
+			"next_season", NextSeason(), "rank", Rank(a), "score", a.PvpScore);
+
+		static XElement Target(Account b) => X("target", "user_id", b.Nid, "username", b.Sid, "level", b.Level, "person_code", LeaderPerson(b), "score", b.PvpScore, "rank", Rank(b));
+
+		// <pvp_battle_start target_id/> takes a PvP life; the target's first team defends.
+		static void PvpBattleStart(Ctx c)
+		{
+			Account b = S.ByNid(c.S("target_id", c.S("user_id")));
+			Team mine = UserTeam(c), theirs = b?.Teams.FirstOrDefault(t => t.Heroes.Count > 0);
+			if (b == null || b == c.A || theirs == null || mine == null)
+				c.Fail("invalid_target");
+			else if (c.A.PvpTicket <= 0)
+				c.Fail("not_enough_ticket");
+			else
+			{
+				if (c.A.PvpTicket-- >= kPvpMax)
+					c.A.PvpTime = Tables.Now;
+				c.A.PvpTarget = b.Nid;
+				XElement right = TeamSide("right", b, theirs, h => Tables.HpMax(h));
+				foreach (XElement e in right.Elements("hero"))
+					e.SetAttributeValue("iid", 100000 + (int)e.Attribute("iid"));
+				c.Add(X("pvp_battle_start", Target(b)), BattleStart(TeamSide("left", c.A, mine, h => Tables.HpMax(h)), right), PvpInfo(c.A));
+			}
+		}
+
+		// A win takes 20 score from the target; a loss gives it 10.
+		static void PvpBattleEnd(Ctx c)
+		{
+			Account b = S.ByNid(c.A.PvpTarget);
+			if (b == null)
+			{
+				c.Fail("invalid_battle");
+				return;
+			}
+			bool win = IsWin(c);
+			int delta = win ? 20 : -10;
+			c.A.PvpScore = Math.Max(0, c.A.PvpScore + delta);
+			b.PvpScore = Math.Max(0, b.PvpScore - delta);
+			c.A.PvpTarget = "";
+			c.Add(BattleEnd(c, win, TeamHeroes(c.A, UserTeam(c)), 20 * b.Level, 10 * b.Level), X("pvp_battle_end", "score_diff", delta, PvpInfo(c.A)));
+		}
+
+		// ---- expedition ---------------------------------------------------------------------------
+
+		static int ExpHp(Account a, Hero h) => a.ExpHp.TryGetValue(h.Id, out int hp) ? hp : Tables.HpMax(h);
+
+		static XElement ExpHeroNode(Account a, Hero h)
+		{
+			XElement e = HeroNode(h);
+			e.SetAttributeValue("hp", ExpHp(a, h));
+			return e;
+		}
+
+		// The members with their expedition hp and the stages: stage n's monsters grow with n and the
+		// expedition level.
+		static XElement Expedition(string name, Account a) => X(name, "id", 1, "level", a.ExpLevel, "last_clear_stage", a.ExpLastStage,
+			X("herolist", a.Heroes.Where(h => a.ExpHeroes.Contains(h.Id)).Select(h => ExpHeroNode(a, h))),
+			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", Monsters(a.ExpLevel * 3 + n * 2, 2).Elements("hero").Select(m =>
+				X("hero", "id", (string)m.Attribute("iid"), "code", (string)m.Attribute("code"), "level", (string)m.Attribute("level"), "x", (string)m.Attribute("x"), "y", (string)m.Attribute("y"),
+					"hp", (string)m.Attribute("hp"), "hp_max", (string)m.Attribute("hp_max"), "mp", 25, "sp", 25)))))));
+
+		static void ExpeditionStart(Ctx c)
+		{
+			List<uint> ids = c.All("hero").Select(e => (uint?)e.Attribute("id") ?? 0).ToList();
+			if (ids.Count == 0 || ids.Any(id => c.A.Heroes.All(h => h.Id != id)))
+			{
+				c.Fail("invalid_hero");
+				return;
+			}
+			c.A.ExpHeroes = ids;
+			c.A.ExpHp.Clear();
+			c.A.ExpLastStage = 0;
+			c.A.ExpLevel = Math.Max(1, c.A.Level / 5);
+			c.Add(Expedition("expedition_start", c.A));
+		}
+
+		static Team ExpTeam(Ctx c)
+		{
+			XElement te = c.In.Element("team");
+			Team t = new Team { Id = (uint?)te?.Attribute("id") ?? 0, Leader = (uint?)te?.Attribute("leader_hero_id") ?? 0 };
+			foreach (XElement he in te?.Elements("hero") ?? Enumerable.Empty<XElement>())
+				t.Heroes.Add(new TeamHero { Id = (uint?)he.Attribute("id") ?? 0, Code = (uint?)he.Attribute("code") ?? 0, X = (int?)he.Attribute("x") ?? 0, Y = (int?)he.Attribute("y") ?? 0 });
+			return t;
+		}
+
+		// The next stage only, with members still standing.
+		static void ExpeditionBattleStart(Ctx c)
+		{
+			Team t = ExpTeam(c);
+			int stage = c.I("stage");
+			if (stage != c.A.ExpLastStage + 1 || stage > kStages)
+				c.Fail("invalid_stage");
+			else if (t.Heroes.Count == 0 || t.Heroes.Any(d => !c.A.ExpHeroes.Contains(d.Id)) || t.Heroes.All(d => c.A.ExpHp.GetValueOrDefault(d.Id, 1) <= 0))
+				c.Fail("invalid_team");
+			else
+			{
+				c.A.ExpTeam = t.Heroes.Select(d => d.Id).ToList();
+				c.Add(BattleStart(TeamSide("left", c.A, t, h => ExpHp(c.A, h)), Monsters(c.A.ExpLevel * 3 + stage * 2, 2)));
+			}
+		}
+
+		static void ExpeditionBattleEnd(Ctx c)
+		{
+			int stage = c.I("stage");
+			if (stage != c.A.ExpLastStage + 1)
+			{
+				c.Fail("invalid_stage");
+				return;
+			}
+			bool win = IsWin(c);
+			List<Hero> heroes = c.A.Heroes.Where(h => c.A.ExpTeam.Contains(h.Id)).ToList();
+			foreach (Hero h in heroes)
+				c.A.ExpHp[h.Id] = win ? Math.Max(1, EndHp(c, h, true)) : 0;
+			if (win)
+				c.A.ExpLastStage = stage;
+			c.Add(BattleEnd(c, win, heroes, 30 * stage, 10 * stage, h => ExpHeroNode(c.A, h)), X("expedition_battle_end", "stage", stage, "last_clear_stage", c.A.ExpLastStage));
+		}
+
+		// A cleared stage's prize: 20 gold a stage, once.
+		static void ExpeditionPrize(Ctx c)
+		{
+			int stage = c.I("stage");
+			if (stage < 1 || stage > c.A.ExpLastStage)
+				c.Fail("not_cleared");
+			else if (c.A.ExpPrizes.Contains(stage))
+				c.Fail("already_acquired");
+			else
+			{
+				c.A.ExpPrizes.Add(stage);
+				c.A.Gold += 20 * stage;
+				c.Add(X("expedition_prize_acquire", "stage", stage, PrizeNode(new Prize { Code = 1, Count = 20 * stage })));
+			}
+		}
+
+		// The raid's win is the client's own flag (the record list is kept by the client).
+		static void RaidBattleEnd(Ctx c)
+		{
+			bool win = c.S("giveup") != "1" && c.S("win") == "1";
+			c.Add(BattleEnd(c, win, TeamHeroes(c.A, UserTeam(c)), 100, 50));
+		}
+	}
+}

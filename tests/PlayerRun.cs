@@ -1,0 +1,63 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+/// <summary>
+/// Runs the program as its user does: the game server stand-in on a free port of 127.0.0.1 with a
+/// fresh state, and the player as its own process, fed the given commands on standard input.
+/// </summary>
+public sealed class PlayerRun : IDisposable
+{
+	public readonly int Port;
+	public readonly string Dir = Path.Combine (Path.GetTempPath (), "pj1-test-" + Guid.NewGuid ().ToString ("N"));
+
+	public PlayerRun ()
+	{
+		TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
+		probe.Start ();
+		Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop ();
+		Directory.CreateDirectory (Dir);
+		GameServerHost.Start (Port, Path.Combine (Dir, "server.json"));
+	}
+
+	/// <summary>
+	/// The player's whole output for these commands (one a line); args go on its command line.
+	/// Each call is a new start of the program over the same server state and device data.
+	/// </summary>
+	public string Play (string commands, string args = "")
+	{
+		string repo = AppContext.BaseDirectory;
+		while (!File.Exists (Path.Combine (repo, "Game.csproj"))) repo = Path.GetDirectoryName (repo.TrimEnd ('/'));
+
+		ProcessStartInfo psi = new ProcessStartInfo ("dotnet", "\"" + typeof(Program).Assembly.Location + "\" " + args)
+		{
+			WorkingDirectory = repo,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		psi.Environment["PJ1_SERVER"] = "http://127.0.0.1:" + Port + "/";
+		psi.Environment["PJ1_CDN"] = "http://127.0.0.1:" + Port + "/cdn/";
+		psi.Environment["PJ1_DATA"] = Path.Combine (Dir, "device");
+		using (Process p = Process.Start (psi))
+		{
+			string err = null;
+			p.ErrorDataReceived += (s, e) => err += e.Data + "\n";
+			p.BeginErrorReadLine ();
+			p.StandardInput.Write (commands.Replace ("\r", "") + "\nquit\n");
+			p.StandardInput.Close ();
+			string output = p.StandardOutput.ReadToEnd ();
+			if (!p.WaitForExit (180000)) p.Kill (true);
+			return output + err;
+		}
+	}
+
+	public void Dispose ()
+	{
+		GameServerHost.Stop ();
+		try { Directory.Delete (Dir, true); } catch (IOException) { }
+	}
+}
