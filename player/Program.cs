@@ -62,7 +62,7 @@ public static class Scene
 		}
 
 		GameObject uiRoot = Child (root, "UI Root (2D)", 9);
-		Child (uiRoot, "Pages", 9);
+		Child (Child (uiRoot, "Pages", 9), "Tooltips", 9);
 
 		GameObject gameMgrGo = new GameObject ("GameMgr");
 		gameMgrGo.SetActive (false);

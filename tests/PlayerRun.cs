@@ -13,6 +13,11 @@ public sealed class PlayerRun : IDisposable
 	public readonly int Port;
 	public readonly string Dir = Path.Combine (Path.GetTempPath (), "pj1-test-" + Guid.NewGuid ().ToString ("N"));
 
+	/// <summary>The repository's root, found from this file's place.</summary>
+	public static readonly string Repo = Path.GetDirectoryName (Path.GetDirectoryName (SourceFile ()));
+
+	static string SourceFile ([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+
 	public PlayerRun ()
 	{
 		TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
@@ -29,12 +34,9 @@ public sealed class PlayerRun : IDisposable
 	/// </summary>
 	public string Play (string commands, string args = "")
 	{
-		string repo = AppContext.BaseDirectory;
-		while (!File.Exists (Path.Combine (repo, "Game.csproj"))) repo = Path.GetDirectoryName (repo.TrimEnd ('/'));
-
 		ProcessStartInfo psi = new ProcessStartInfo ("dotnet", "\"" + typeof(Program).Assembly.Location + "\" " + args)
 		{
-			WorkingDirectory = repo,
+			WorkingDirectory = Repo,
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,

@@ -9,6 +9,11 @@ public class ToolSceneTests
 	static readonly Host host = new Host (TextWriter.Null);
 	const string Pages = "Root/UI Root (2D)/Pages/";
 
+	static ToolSceneTests ()
+	{
+		EngineLoop.ResourcesPath = Path.Combine (PlayerRun.Repo, "Resources");
+	}
+
 	// The main scene as a new process starts it: GameMgr.Start fills Pj1's layer tables once.
 	static GameMgr MainScene ()
 	{
@@ -35,6 +40,17 @@ public class ToolSceneTests
 			Assert.True (Host.Find ("enchant_test/" + p[1]).activeSelf, p[0]);
 			Assert.True (Host.Find ("enchant_test/_bnOkObj").activeSelf);
 		}
+	}
+
+	[Fact]
+	public void SpineActionTestAttacksOnKeyA ()
+	{
+		EngineLoop.Reset ();
+		ToolScene.Build ("spine_action_test");
+		host.Execute ("key A");
+		Assert.Equal ("Attack_F", Host.Find ("spine_action_test/_spineObj").GetComponent<SkeletonAnimation> ().animationName);
+		host.Execute ("sec 0.4");
+		Assert.Equal ("Hit", Host.Find ("spine_action_test/_spineObjB").GetComponent<SkeletonAnimation> ().animationName);
 	}
 
 	[Fact]
@@ -80,6 +96,7 @@ public class ToolSceneTests
 		gameMgr.RegisterGameEventHandler (this, (e, data) => throw new InvalidOperationException ("frame fault"));
 		host.Execute ("sec 2");
 		Assert.Contains (Bugsnag.Notifications, n => n.Value.Message == "frame fault");
-		Assert.Contains ("\"" + TableData.GetStr ("db_popupString", "607") + "\"", Host.Screen ());
+		// 605 (back to intro) after the intro, 607 (exit) on it.
+		Assert.Matches ("\"(" + TableData.GetStr ("db_popupString", "605") + "|" + TableData.GetStr ("db_popupString", "607") + ")\"", Host.Screen ());
 	}
 }

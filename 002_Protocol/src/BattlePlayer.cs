@@ -968,10 +968,10 @@ public class BattlePlayer
 		bool _isStateChanged = true;
 		// Giving up during the Turn state skips the normal Turn end handling, so no user selection
 		// or result documents are built for that battle, and play is forced back on so the end
-		// protocol state runs even if the player had paused.
+		// protocol state (Finale in test runs, which have none) runs even if the player had paused.
 		if (curStateType == BtBaseState.Type.Turn && _isGiveup)
 		{
-			newStateType = BtBaseState.Type.BattleEndProtocolState;
+			newStateType = _battlePlayerStateTable.ContainsKey(BtBaseState.Type.BattleEndProtocolState) ? BtBaseState.Type.BattleEndProtocolState : BtBaseState.Type.Finale;
 			_playOrder = PlayOrder.Play;
 		}
 		else if (_curState.IsEnd() && _playOrder == PlayOrder.Play)

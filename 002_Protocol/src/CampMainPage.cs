@@ -11,6 +11,7 @@ public class CampMainPage : BasePage
 	public static bool dragLock = false;
 
 	private GameObject _pageGo;
+	private AttendanceCheckPage _attendanceCheckPage = new AttendanceCheckPage();
 
 	public override string GetPageName()
 	{
@@ -23,11 +24,13 @@ public class CampMainPage : BasePage
 
 		_pageGo = Util.AddUiPage(9, "UiPage/UI_CampMainPage", true, true, true, true);
 		_pageGo.SetActive(false);
+		_attendanceCheckPage.Init();
 	}
 
 	public override void Uninit()
 	{
 		base.Uninit();
+		_attendanceCheckPage.Uninit();
 
 		GameObject.Destroy(_pageGo);
 		_pageGo = null;
@@ -44,6 +47,15 @@ public class CampMainPage : BasePage
 		CommonUi._waitingPopup.SetActive(false);
 		Pj1._soundMgr.AddBgm("bgm_camp");
 		CheckNewMessage();
+		Pj1._eventIconPage.Active(_pageGo.layer);
+		GameData._messageData.CanRequestMsgList(GetPageName());
+
+		// Once a login: the attendance check and the time events.
+		if (GameData._attendanceData.LastCheckTime == 0)
+		{
+			Pj1.RequestWww("event_attendance_check", Protocol.AttendanceCheck.MakeInput());
+			Pj1.RequestWww("event_bonus_info", Protocol.EventInfo.MakeInput(), false);
+		}
 	}
 
 	public override void Deactivate()
@@ -51,6 +63,7 @@ public class CampMainPage : BasePage
 		base.Deactivate();
 
 		_pageGo.SetActive(false);
+		Pj1._eventIconPage.Deactive();
 	}
 
 	public void CheckNewMessage()
@@ -63,10 +76,21 @@ public class CampMainPage : BasePage
 		_pageGo.SetActive(visible);
 	}
 
+	public override bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
+	{
+		switch (gameEvent)
+		{
+		case Pj1.GameEvent.AttendanceCheckOutput: _attendanceCheckPage.Active(); return true;
+		case Pj1.GameEvent.EventInfoOutput: Pj1._eventIconPage.Active(_pageGo.layer); return true;
+		}
+		return false;
+	}
+
 	public override void OnClick(GameObject uiObj)
 	{
 		if (!IsActive())
 			return;
+		_attendanceCheckPage.OnClick(uiObj);
 
 		switch (uiObj.name)
 		{
@@ -77,6 +101,7 @@ public class CampMainPage : BasePage
 		case "Bn_Thessia": SetNextPage("ThessiaPage"); break;
 		case "Bn_Book": SetNextPage("BookPage"); break;
 		case "Bn_Shop": SetNextPage("ShopCashPage"); break;
+		case "Bn_Message": SetNextPage("MessagePage"); break;
 		}
 	}
 }

@@ -22,6 +22,7 @@ public class CampStage : BaseStage
 		AddPage(new BookPage());
 		AddPage(new ShopCashPage());
 		AddPage(new ShopBlacksmithPage());
+		AddPage(new MessagePage());
 	}
 
 	private void AddPage(BasePage page)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The heroes of a won battle on the result screen: they cheer (WINANI), then show the exp each
-/// got (EXP), then stay until the page closes (END).
+/// got (EXP), then stay until their close button or the page closes (END).
 /// </summary>
 public class DgResultHeroUi
 {
@@ -38,6 +38,7 @@ public class DgResultHeroUi
 		if (_pageGo == null)
 		{
 			_pageGo = Util.AddUiPage("UiPage/UI_ResultHero", true, true, true, true);
+			Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
 		}
 		_team = team;
 		_heroListNode = heroListNode;
@@ -71,6 +72,7 @@ public class DgResultHeroUi
 		}
 		if (_pageGo != null)
 		{
+			Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
 			GameObject.Destroy(_pageGo);
 			_pageGo = null;
 		}
@@ -83,6 +85,15 @@ public class DgResultHeroUi
 			return;
 		}
 		SetStep(_step + 1);
+	}
+
+	/// <summary>
+	/// The close button hides the heroes; the page that opened them goes on to its reward panel.
+	/// </summary>
+	void OnClick(GameObject uiObj)
+	{
+		if (uiObj.name == "Bn_CloseResultWinPopup")
+			_pageGo.SetActive(false);
 	}
 
 	void SetStep(ANIMATION_STEP step)

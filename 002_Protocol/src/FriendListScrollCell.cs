@@ -1,8 +1,9 @@
 using UnityEngine;
+using System.Xml;
 
 /// <summary>
 /// One row of the friend list: gives a friend point once a day, takes a point the friend sent,
-/// shows the friend's unit and, after a confirm, breaks the friendship and takes the row out.
+/// shows the friend's team and info (FriendInfoPopup) and, after a confirm, breaks the friendship and takes the row out.
 /// </summary>
 public class FriendListScrollCell : VerticalScrollCell
 {
@@ -13,6 +14,7 @@ public class FriendListScrollCell : VerticalScrollCell
 
 	private OnTakeHandler _onTakeHandler;
 	private GameObject _verItemGo;
+	private bool _isTeamRequested;
 
 	public void Init(GameObject scrollView, GameObject addCellItem, Friend.FriendData friendData, OnTakeHandler takeHandler)
 	{
@@ -29,6 +31,7 @@ public class FriendListScrollCell : VerticalScrollCell
 		_verItemGo.SetActive(true);
 
 		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
+		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
 	}
 
 	public override void ReflashData()
@@ -64,6 +67,7 @@ public class FriendListScrollCell : VerticalScrollCell
 		base.Uninit();
 
 		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
+		Pj1._gameMgr.UnregisterGameEventHandler(this);
 
 		_onTakeHandler = null;
 		_onDelteHandler = null;
@@ -101,18 +105,28 @@ public class FriendListScrollCell : VerticalScrollCell
 				break;
 
 			case "Bn_UnitInfo":
-				{
-					FriendsPage friendsPage = Pj1._gameMgr._stageMgr._curStage._curPage as FriendsPage;
-					CommonTooltip tooltip = new CommonTooltip();
-					tooltip.Init(friendsPage._pageGo.transform.Find("Anchor/Tooltips").gameObject, CommonUi._tooltipRightPos, true, false);
-					tooltip.SetFrame(new CommonUnit(), friend._nid, friend._sid, friend._level.ToString(), false, false, true);
-					break;
-				}
+				_isTeamRequested = true;
+				Pj1.RequestWww("friend_team", Protocol.FriendTeam.MakeInput(friend._nid), true);
+				break;
 
 			case "Bn_Delete":
 				CommonUi._basicMsgBox.Activate(OnResultMsgBox, 45, new string[] { friend._sid }, "BreakFriend");
 				break;
 		}
+	}
+
+	/// <summary>
+	/// The row that asked for the team opens the friend's info popup with the reply.
+	/// </summary>
+	public bool OnGameEvent(Pj1.GameEvent gameEvent, System.Object eventData)
+	{
+		if (gameEvent != Pj1.GameEvent.FriendTeamOutput || !_isTeamRequested) return false;
+
+		_isTeamRequested = false;
+		Friend.FriendData friend = Data as Friend.FriendData;
+		FriendsPage friendsPage = Pj1._gameMgr._stageMgr._curStage._curPage as FriendsPage;
+		friendsPage._friendInfoPopup.Activate(new PvPEnemyData() { _sid = friend._sid, _level = friend._level }, eventData as XmlNode);
+		return true;
 	}
 
 	public void OnResultMsgBox(BasicMsgBox.Button button, object customData01, object customData02)

@@ -16,6 +16,7 @@ public class FriendsPage : BasePage
     private FriendsRequest _friendsRequest;
     // 초대하기
     private FriendsInvite _friendsInvite;    
+    public FriendInfoPopup _friendInfoPopup;
 
     public override string GetPageName()
     {
@@ -42,6 +43,9 @@ public class FriendsPage : BasePage
 
         _friendsInvite = new FriendsInvite();
         _friendsInvite.Init(this);
+
+        _friendInfoPopup = new FriendInfoPopup();
+        _friendInfoPopup.Init(_pageGo);
     }
 
     public override void Uninit()
@@ -66,6 +70,7 @@ public class FriendsPage : BasePage
             _friendsInvite.Uninit();
             _friendsInvite = null;
         }
+        _friendInfoPopup.Uninit();
         
         UnityEngine.Object.Destroy(_pageGo);
         _pageGo = null;

@@ -38,7 +38,7 @@ public class GameData
 	/// <summary>
 	/// Stat names as the hero stats and cherry bonus attributes name them.
 	/// </summary>
-	public static readonly string[] kStatStrArray = { "str", "vit", "int", "spr", "spd" };
+	public static readonly string[] kStatStrArray = { "str", "spd", "spr", "int", "vit" };
 
 	public static string _wwwText = string.Empty;
 	public static string _wwwError = string.Empty;

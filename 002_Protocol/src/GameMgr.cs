@@ -585,11 +585,11 @@ public class GameMgr : MonoBehaviour {
                 return;
             }
 
-			// Only off-line test modes restart a battle in place: the finished result is fed back
+			// Only the manual test mode restarts a battle in place: the finished result is fed back
 			// with the test start node, and a new battle is started only when HtCore returns 1;
-			// any other value clears the battle player.
+			// any other value clears the battle player. A replay plays on to its result.
 			if (_runType != RunType.Online && Pj1._battlePlayer != null && Pj1._battlePlayer.IsActiveBattleSeq( )) { // 전투 데모 테스트 시에만 문제 발생시킬 수 있는 로직.
- 				if( Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.BattleEndProtocolState || Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.Finale || Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.Result || Pj1._battlePlayer.IsEnd() ) {
+ 				if( Pj1._battlePlayer._isBtManualPossible && (Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.BattleEndProtocolState || Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.Finale || Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.Result || Pj1._battlePlayer.IsEnd()) ) {
 					XmlNode battleResultDoc = Pj1._battlePlayer.GetBattleResultDoc();
  					Pj1._battlePlayer.DeactivateBattleSeq( );
 

@@ -6,6 +6,11 @@ public class HtPurchase_gold_buy
 	private static HtPurchaseStep _step = new HtPurchaseStep(HtPurchase.PurchaseProtocol.gold_buy,
 		Pj1.GameEvent.GoldBuyStep1Output, Pj1.GameEvent.GoldBuyStep2Output, Pj1.GameEvent.GoldBuyStep3Output);
 
+	public static void Request_gold_buy(HtPID.Name productName, HtPurchaseStep.FinishHandler finishHandler)
+	{
+		_step.Request(HtPID.GetPID(productName), finishHandler);
+	}
+
 	public static void Handle_gold_buy_purchased(BillingResult billingResult)
 	{
 		_step.HandlePurchased(billingResult);

@@ -13,6 +13,7 @@ public class ItemExtractResultPopup
 	public void Init(GameObject parentGo, System.Action onEnd)
 	{
 		_popupGo = Util.AddUiObj(parentGo, ResourcesBundle.Load("UiObj/Popup_ItemExtractResult") as GameObject);
+		Util.RegisterUIButtonMessage(_popupGo);
 		_popupGo.SetActive(false);
 		_onEnd = onEnd;
 		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The cash shop, opened on the tab set in _tabPage (Invalid: the first tab, gold).
+/// The shop, opened on the tab set in _tabPage (Invalid: the first tab, gold). The gold tab buys
+/// gold from the store (Bn_Cash_N: N gold); the Etc tab spends gold on silver, food, a marker and a
+/// scoch stone at the server's prices, asking to go to the gold tab when the gold is too little.
 /// </summary>
 public class ShopCashPage : BasePage
 {
@@ -9,7 +11,10 @@ public class ShopCashPage : BasePage
 	{
 		Invalid,
 		Gold,
+		Etc,
 	}
+
+	const int kSilverGold = 10, kFoodGold = 10, kMarkerGold = 10, kStoneGold = 20;
 
 	public Tab _tabPage = Tab.Invalid;
 	GameObject _pageGo;
@@ -45,6 +50,8 @@ public class ShopCashPage : BasePage
 		ShowTab(_tabPage);
 		_pageGo.SetActive(true);
 		CommonUi._topUiOfCampPage.Active(_pageGo.layer, TextMacro.TextUI.Text_상점);
+		CommonUi._topUiOfCampPage.ActiveCashInfo();
+		CommonUi._topUiOfCampPage.ActiveScochStonePoint();
 	}
 
 	public override void Deactivate()
@@ -58,7 +65,7 @@ public class ShopCashPage : BasePage
 	void ShowTab(Tab tab)
 	{
 		_tabPage = tab;
-		foreach (Tab t in new Tab[] { Tab.Gold })
+		foreach (Tab t in new Tab[] { Tab.Gold, Tab.Etc })
 		{
 			_pageGo.transform.Find(string.Format("Anchor/Tab_Bn/Bn_{0}", t)).gameObject.SetActive(t != tab);
 			_pageGo.transform.Find(string.Format("Anchor/Tab_Bn/Bn_{0}_On", t)).gameObject.SetActive(t == tab);
@@ -70,10 +77,41 @@ public class ShopCashPage : BasePage
 	{
 		if (!IsActive())
 			return;
-		if (uiObj.name == "Bn_Close")
-			Close();
-		else if (uiObj.name == "Bn_Gold")
+		int gold;
+		switch (uiObj.name)
+		{
+		case "Bn_Close": Close(); break;
+		case "Bn_Gold": ShowTab(Tab.Gold); break;
+		case "Bn_Etc": ShowTab(Tab.Etc); break;
+		case "Bn_BuySilver": Buy(kSilverGold, "silver_buy", Protocol.SilverBuy.MakeInput(kSilverGold)); break;
+		case "Bn_BuyFood": Buy(kFoodGold, "food_buy", Protocol.FoodBuy.MakeInput("full", kFoodGold.ToString())); break;
+		case "Bn_BuyMarker": Buy(kMarkerGold, "marker_buy", Protocol.MarkerBuy.MakeInput(1)); break;
+		case "Bn_BuyStone": Buy(kStoneGold, "scoch_stone_buy", Protocol.ScochStoneBuy.MakeInput(1)); break;
+		default:
+			if (uiObj.name.StartsWith("Bn_Cash_") && int.TryParse(uiObj.name.Substring("Bn_Cash_".Length), out gold))
+				HtPurchase_gold_buy.Request_gold_buy(HtPID.GetGoldProductName(gold, false), OnGoldBuyFinished);
+			break;
+		}
+	}
+
+	void Buy(int gold, string phpName, System.Xml.XmlDocument input)
+	{
+		if (GameData._userData._gold < gold)
+			CommonUi._basicMsgBox.Activate(ResultMsgBox, 70);
+		else
+			Pj1.RequestWww(phpName, input, true);
+	}
+
+	void ResultMsgBox(BasicMsgBox.Button btn, object data1, object data2)
+	{
+		if (btn == BasicMsgBox.Button.Button02)
 			ShowTab(Tab.Gold);
+	}
+
+	void OnGoldBuyFinished(bool isSuccess)
+	{
+		if (!isSuccess)
+			CommonUi._basicMsgBox.Activate(null, 134);
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 // Stands in for the Facebook SDK for Unity: FB, FBResult, Facebook.HttpMethod and its MiniJSON.
-// Login signs in the local user (LocalSignIn) at once; FB.API answers "me" from that user's data.
+// Login signs in the local user (LocalSignIn) at once; FB.API answers "me" from that user's data
+// and the friend lists from a setting.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,8 +36,8 @@ public static class FB
 	public static void Logout() { IsLoggedIn = false; }
 
 	// Paths with an optional "?fields=a,b": "me" gives the user's id and name, "me/friends" and
-	// "me/invitable_friends" an empty "data" list (the local user knows nobody); others, or no
-	// sign-in, give an error.
+	// "me/invitable_friends" a "data" list of the local friends that setting PJ1_FB_FRIENDS names
+	// ("id:name,id:name"); others, or no sign-in, give an error.
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback)
 	{
 		string[] parts = query.TrimStart('/').Split('?');
@@ -49,7 +50,8 @@ public static class FB
 				r = r.Where(kv => kv.Key == "id" || fields.Split(',').Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
 		}
 		else if (parts[0] == "me/friends" || parts[0] == "me/invitable_friends")
-			r = new Dictionary<string, object> { { "data", new List<object>() } };
+			r = new Dictionary<string, object> { { "data", (Environment.GetEnvironmentVariable("PJ1_FB_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
+				.Select(f => f.Split(':', 2)).Select(f => (object)new Dictionary<string, object> { { "id", f[0] }, { "name", f[f.Length - 1] } }).ToList() } };
 		string error = !IsLoggedIn ? "not logged in" : r == null ? "unknown path: " + parts[0] : null;
 		callback?.Invoke(error != null ? new FBResult(null, error) : new FBResult(Facebook.MiniJSON.Json.Serialize(r)));
 	}

@@ -26,6 +26,7 @@ namespace GameServer
 			R("pvp_battle_target_list", null, c => c.Add(X("pvp_battle_target_list", S.Accounts.Where(b => b != c.A && b.Sid.Length > 0 && b.Teams.Any(t => t.Heroes.Count > 0))
 				.OrderBy(b => Math.Abs(b.PvpScore - c.A.PvpScore)).Take(10).Select(Target))));
 			R("pvp_ranking_list", null, c => c.Add(X("pvp_ranking_list", S.Accounts.Where(b => b.Sid.Length > 0).OrderByDescending(b => b.PvpScore).Take(50).Select(Target))));
+			R("pvp_this_week_prize_list", null, c => c.Add(X("pvp_this_week_prize_list", kWeekRewards.Select(r => X("reward", "start_point", r[0], "end_point", r[1] > 0 ? (object)r[1] : null, X("silver", r[2]), X("item", "code", r[3]))))));
 			R("pvp_battle_start", null, PvpBattleStart);
 			R("pvp_battle_end", null, PvpBattleEnd);
 			R("expedition_info", null, c => c.Add(Expedition("expedition_info", c.A)));
@@ -195,7 +196,10 @@ namespace GameServer
 			}
 		}
 
-		// A win takes 20 score from the target; a loss gives it 10.
+		// The week's rewards by score: start, end (0: open), silver, item code.
+		static readonly int[][] kWeekRewards = { new[] { 1200, 0, 5000, 60101 }, new[] { 1000, 1199, 2000, 10201 }, new[] { 0, 999, 500, 10101 } };
+
+		// A win takes 20 score from the target and gives 10 friend points; a loss gives it 10.
 		static void PvpBattleEnd(Ctx c)
 		{
 			Account b = S.ByNid(c.A.PvpTarget);
@@ -209,7 +213,10 @@ namespace GameServer
 			c.A.PvpScore = Math.Max(0, c.A.PvpScore + delta);
 			b.PvpScore = Math.Max(0, b.PvpScore - delta);
 			c.A.PvpTarget = "";
-			c.Add(BattleEnd(c, win, TeamHeroes(c.A, UserTeam(c)), 20 * b.Level, 10 * b.Level), X("pvp_battle_end", "score_diff", delta, PvpInfo(c.A)));
+			int fp = win ? Math.Min(kFpMax - c.A.FriendPoint, 10) : 0;
+			c.A.FriendPoint += fp;
+			c.Add(BattleEnd(c, win, TeamHeroes(c.A, UserTeam(c)), 20 * b.Level, 0), X("pvp_battle_end", "score_diff", delta, PvpInfo(c.A),
+				X("prize", X("pvp_score", c.A.PvpScore), fp > 0 ? X("friend_point", fp) : null)));
 		}
 
 		// ---- expedition ---------------------------------------------------------------------------

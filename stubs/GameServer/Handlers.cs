@@ -124,7 +124,8 @@ namespace GameServer
 			X("friend_point", "cur", a.FriendPoint, "max", kFpMax));
 
 		public static XElement HeroNode(Hero h) => X("hero", "id", h.Id, "code", h.Code, "level", h.Level, "exp", h.Exp, "next_exp", Tables.NextExp(h.Level), "get_exp", h.GetExp,
-			"grade_exp", h.GradeExp, "next_grade_exp", 100, "hp", h.Hp, "hp_max", Tables.HpMax(h), "mp", h.Mp, "sp", h.Sp, "dispatch_slot_id", 0, "irregular", 0);
+			"grade_exp", h.GradeExp, "next_grade_exp", 100, "hp", h.Hp, "hp_max", Tables.HpMax(h), "mp", h.Mp, "sp", h.Sp, "dispatch_slot_id", 0, "irregular", 0,
+			X("cherry_bonus", "str", h.Str, "spd", h.Spd, "spr", h.Spr, "int", h.Int, "vit", h.Vit));
 
 		public static XElement HeroList(IEnumerable<Hero> heroes) => X("herolist", heroes.Distinct().Select(HeroNode));
 
@@ -578,7 +579,9 @@ namespace GameServer
 				c.A.Heroes.Remove(h);
 				foreach (Item i in c.A.Items.Where(i => i.HeroId == h.Id))
 					i.HeroId = 0;
-				c.A.Cherry["exp1"] = c.A.Cherry.GetValueOrDefault("exp1") + Math.Max(1, h.Level / 2);
+				int exp = Math.Max(1, h.Level / 2);
+				c.A.Cherry["exp1"] = c.A.Cherry.GetValueOrDefault("exp1") + exp;
+				c.Add(X("hero_delete", X("prize", X("cherry", "exp", exp))));
 			}
 		}
 
@@ -621,10 +624,10 @@ namespace GameServer
 			}
 		}
 
-		// Book pages from db_book (page id, person codes); a page's prize is 100 gold a page id.
+		// Collection pages from db_book_hero_collection (page id, person codes); a page's prize is 100 gold a page id.
 		static Dictionary<string, List<int>> BookPages()
 		{
-			var pages = Tables.Get("db_book").Values.GroupBy(r => r.GetValueOrDefault("id", "1")).ToDictionary(g => g.Key, g => g.Select(r => int.TryParse(r.GetValueOrDefault("hero_code"), out int n) ? n : 0).ToList());
+			var pages = Tables.Get("db_book_hero_collection").Values.GroupBy(r => r.GetValueOrDefault("id", "1")).ToDictionary(g => g.Key, g => g.Select(r => int.TryParse(r.GetValueOrDefault("hero_code"), out int n) ? n : 0).ToList());
 			return pages.Count > 0 ? pages : new Dictionary<string, List<int>> { { "1", Tables.HeroCodes.Take(2).Select(Tables.PersonCode).ToList() } };
 		}
 
@@ -854,7 +857,7 @@ namespace GameServer
 			{
 				a.InvitesToday++;
 				a.InvitesTotal++;
-				Message m = new Message { Id = S.NextMsg++, Expire = Tables.Now + 7 * 86400, P1 = "invite", P2 = c.S("id"), Prize = new Prize { Code = 4, Count = 5 } };
+				Message m = new Message { Id = S.NextMsg++, Title = 3, Expire = Tables.Now + 7 * 86400, P1 = "invite", P2 = c.S("id"), Prize = new Prize { Code = 4, Count = 5 } };
 				a.Messages.Add(m);
 				c.Add(X("external_friend_invite", "platform", c.S("platform"), "id", c.S("id"), "daily_count", a.InvitesToday, "total_count", a.InvitesTotal), X("messages", MsgNode(m)));
 			}
@@ -898,7 +901,7 @@ namespace GameServer
 			}
 			c.A.LastAttend = today;
 			c.A.AttendDay = c.A.AttendDay % 7 + 1;
-			Message m = new Message { Id = S.NextMsg++, Expire = Tables.Now + 7 * 86400, P1 = "attendance", P2 = c.A.AttendDay.ToString(), Prize = AttendPrize(c.A.AttendDay) };
+			Message m = new Message { Id = S.NextMsg++, Title = 2, Expire = Tables.Now + 7 * 86400, P1 = "attendance", P2 = c.A.AttendDay.ToString(), Prize = AttendPrize(c.A.AttendDay) };
 			c.A.Messages.Add(m);
 			c.Add(X("event_attendance_check", "last_day", c.A.AttendDay,
 				X("attendance_prizes", Enumerable.Range(1, 7).Select(d => X("attendance_prize", "day", d, PrizeNode(AttendPrize(d))))),

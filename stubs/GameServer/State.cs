@@ -135,6 +135,9 @@ namespace GameServer
 				a.FriendPoint = 20;
 				a.Tutorial = 5;
 				a.Stone = 3;
+				// tester3 also owns the third hero: a full first collection page, a hero in no team.
+				if (n == 2)
+					AddHero(a, Tables.HeroCodes[2]);
 				foreach (Hero h in a.Heroes)
 				{
 					h.Level = a.Level;
@@ -144,7 +147,8 @@ namespace GameServer
 					AddItem(a, code);
 				foreach (uint code in Tables.CardCodes)
 					a.Cards[code] = 2;
-				foreach (uint code in Tables.HeroCodes.Skip(2).Take(1))
+				// Pictures of the first hero (grade exp) and of the third.
+				foreach (uint code in Tables.HeroCodes.Take(3).Where((c, i) => i != 1))
 					a.Pics.Add(new Pic { Id = NewId(), Code = code });
 				a.Messages.Add(new Message { Id = NextMsg++, Expire = Tables.Now + 7 * 86400, P1 = "welcome", Prize = new Prize { Code = 1, Count = 10 } });
 			}
@@ -157,7 +161,8 @@ namespace GameServer
 			Events.Add(new long[] { 150, 100, Tables.Now - 3600, Tables.Now + 30 * 86400 });
 			SaleStart = Tables.Now - 3600;
 			SaleEnd = Tables.Now + 30 * 86400;
-			SalePackages[1] = new List<Prize> { new Prize { Code = 1, Count = 100 }, new Prize { Code = 2, Count = 10000 } };
+			for (int i = 1; i <= 3; ++i)
+				SalePackages[i] = new List<Prize> { new Prize { Code = 1, Count = 100 * i }, new Prize { Code = 2, Count = 10000 * i } };
 		}
 	}
 

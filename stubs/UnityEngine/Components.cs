@@ -65,14 +65,15 @@ namespace UnityEngine
 		public bool IsName(string name) => name.GetHashCode() == _hash;
 	}
 
-	// No clips exist, so every state has length 0.
+	// No clips exist: every state lasts 1 s of game time, counted from its Play.
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-		readonly Dictionary<int, string> _states = new Dictionary<int, string>();
+		readonly Dictionary<int, (string name, float start)> _states = new Dictionary<int, (string, float)>();
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public void Play(string stateName, int layer = -1) => _states[Math.Max(layer, 0)] = stateName;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { _hash = _states.TryGetValue(layer, out string s) ? s.GetHashCode() : 0 };
+		public void Play(string stateName, int layer = -1) => _states[Math.Max(layer, 0)] = (stateName, Time.time);
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => _states.TryGetValue(layer, out var s)
+			? new AnimatorStateInfo { _hash = s.name.GetHashCode(), length = 1f, normalizedTime = Time.time - s.start } : new AnimatorStateInfo { length = 1f };
 		public void SetBool(string name, bool value) => _bools[name] = value;
 		public bool GetBool(string name) => _bools.TryGetValue(name, out bool v) && v;
 	}

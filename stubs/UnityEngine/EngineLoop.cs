@@ -327,12 +327,37 @@ namespace UnityEngine
 
 	static class Messages
 	{
-		static readonly Dictionary<(Type, string, Type), MethodInfo> _cache = new Dictionary<(Type, string, Type), MethodInfo>();
+		static readonly Dictionary<(Type, string, Type), Caller> _cache = new Dictionary<(Type, string, Type), Caller>();
 
-		static MethodInfo Find(Type type, string name, Type arg)
+		// The method as a typed delegate, so that every frame of a call made here has a type (as in
+		// the engine), not a reflection stub's.
+		abstract class Caller { public abstract object Call(object target, object arg); }
+		sealed class C0<T> : Caller { public Action<T> F; public override object Call(object t, object a) { F((T)t); return null; } }
+		sealed class C0R<T, R> : Caller { public Func<T, R> F; public override object Call(object t, object a) => F((T)t); }
+		sealed class C1<T, A> : Caller { public Action<T, A> F; public override object Call(object t, object a) { F((T)t, (A)a); return null; } }
+		sealed class C1R<T, A, R> : Caller { public Func<T, A, R> F; public override object Call(object t, object a) => F((T)t, (A)a); }
+
+		static Caller MakeCaller(MethodInfo m)
 		{
-			if (_cache.TryGetValue((type, name, arg), out MethodInfo m))
-				return m;
+			if (m == null)
+				return null;
+			List<Type> ts = new List<Type> { m.DeclaringType };
+			ts.AddRange(m.GetParameters().Select(p => p.ParameterType));
+			bool v = m.ReturnType == typeof(void);
+			if (!v)
+				ts.Add(m.ReturnType);
+			Type g = ts.Count == 1 ? typeof(C0<>) : ts.Count == 3 ? typeof(C1R<,,>) : v ? typeof(C1<,>) : typeof(C0R<,>);
+			Caller c = (Caller)Activator.CreateInstance(g.MakeGenericType(ts.ToArray()));
+			FieldInfo f = c.GetType().GetField("F");
+			f.SetValue(c, m.CreateDelegate(f.FieldType));
+			return c;
+		}
+
+		static Caller Find(Type type, string name, Type arg)
+		{
+			if (_cache.TryGetValue((type, name, arg), out Caller found))
+				return found;
+			MethodInfo m = null;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
@@ -346,22 +371,22 @@ namespace UnityEngine
 					else if (ps.Length == 1 && arg == null && m == null && !ps[0].ParameterType.IsValueType)
 						m = mi;
 				}
-			return _cache[(type, name, arg)] = m;
+			return _cache[(type, name, arg)] = MakeCaller(m);
 		}
 
 		internal static object Invoke(MonoBehaviour b, string name, object value, out bool found)
 		{
-			MethodInfo m = Find(b.GetType(), name, value?.GetType());
+			Caller m = Find(b.GetType(), name, value?.GetType());
 			found = m != null;
 			if (m == null)
 				return null;
 			try
 			{
-				return m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value });
+				return m.Call(b, value);
 			}
-			catch (TargetInvocationException ex)
+			catch (Exception ex)
 			{
-				Debug.LogException(ex.InnerException ?? ex);
+				Debug.LogException(ex);
 				return null;
 			}
 		}

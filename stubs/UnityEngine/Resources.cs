@@ -48,7 +48,7 @@ namespace UnityEngine
 				o = new TextAsset(File.ReadAllBytes(text)) { name = path.Substring(path.LastIndexOf('/') + 1), _asset = true };
 			else if (prefab != null)
 				o = ViewFile.Load(prefab);
-			else if (typeof(TextAsset).IsAssignableFrom(type) || type.IsAbstract)
+			else if (typeof(TextAsset).IsAssignableFrom(type) || type.IsAbstract || type == typeof(AudioClip) && FindFile(path, ".wav", ".ogg", ".mp3") == null)
 				return null;
 			else
 				o = Placeholder(path, kind == "go" ? typeof(GameObject) : type);

@@ -56,8 +56,8 @@ namespace Protocol
 
 		/// <summary>
 		/// Attributes: code, level, exp, next_exp, get_exp, grade_exp, next_grade_exp, hp, hp_max, mp,
-		/// sp, dispatch_slot_id; a missing one keeps its value. Class, arm type and skills follow the
-		/// code from db_hero.
+		/// sp, dispatch_slot_id, and the cherry_bonus child's stats; a missing one keeps its value.
+		/// Class, arm type and skills follow the code from db_hero.
 		/// </summary>
 		public static HeroData.Hero SetHero (XmlNode n, HeroData.Hero hero)
 		{
@@ -79,6 +79,10 @@ namespace Protocol
 				case "dispatch_slot_id":	hero._dispatchSlotId = Convert.ToInt32 (a.Value); break;
 				}
 			}
+			XmlNode bonus = n["cherry_bonus"];
+			if (bonus != null)
+				foreach (XmlAttribute a in bonus.Attributes)
+					hero.SetCherryBonusStatsValue (a.Name, Convert.ToInt32 (a.Value));
 			hero._classType = TableData.GetInt ("db_hero", hero._code.ToString (), "class");
 			hero._armType = TableData.GetInt ("db_hero", hero._code.ToString (), "arm_type");
 			hero.SetSkillData ();

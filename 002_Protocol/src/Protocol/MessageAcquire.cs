@@ -7,6 +7,16 @@ namespace Protocol
 	/// </summary>
 	public class MessageAcquire
 	{
+		public static XmlDocument MakeInput (int id)
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			XmlNode rootNode = Common.WriteInputHeader (inputDoc, "message_acquire_input", true, true);
+			XmlElement node = inputDoc.CreateElement ("message_acquire");
+			node.SetAttribute ("id", id.ToString ());
+			rootNode.AppendChild (node);
+			return inputDoc;
+		}
+
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			if (Common.IsSuccess (outputDoc, "message_acquire_output"))

@@ -9,6 +9,14 @@ namespace Protocol
 	/// </summary>
 	public class PvpInfo
 	{
+		public static XmlDocument MakeInput ()
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			Common.WriteInputHeader (inputDoc, "pvp_info_input", true, true);
+
+			return inputDoc;
+		}
+
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			if (Common.IsSuccess (outputDoc, "pvp_info_output"))

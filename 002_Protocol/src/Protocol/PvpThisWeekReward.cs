@@ -7,6 +7,14 @@ namespace Protocol
 	/// </summary>
 	public class PvpThisWeekReward
 	{
+		public static XmlDocument MakeInput ()
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			Common.WriteInputHeader (inputDoc, "pvp_this_week_prize_list_input", true, true);
+
+			return inputDoc;
+		}
+
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			if (Common.IsSuccess (outputDoc, "pvp_this_week_prize_list_output"))

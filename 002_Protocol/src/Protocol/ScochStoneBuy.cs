@@ -7,6 +7,17 @@ namespace Protocol
 	/// </summary>
 	public class ScochStoneBuy
 	{
+		public static XmlDocument MakeInput (int count)
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			XmlNode command = Common.WriteInputHeader (inputDoc, "scoch_stone_buy_input", true, true);
+
+			XmlElement scoch_stone_buy = command.AppendChild (inputDoc.CreateElement ("scoch_stone_buy")) as XmlElement;
+			scoch_stone_buy.SetAttribute ("count", count.ToString ());
+
+			return inputDoc;
+		}
+
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			if (Common.IsSuccess (outputDoc, "scoch_stone_buy_output"))

@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+	const string Pages = "Root/UI Root (2D)/Pages/";
+	const string H = Pages + "UI_HeroPage(Clone)/Anchor/";
+	const string Camp = Pages + "UI_CampMainPage(Clone)/Anchor/";
+	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
+	const string Item = H + "Tooltips/ItemInfo/Frame_ItemInfo/";
+
+	static string Login (string id) => "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
+		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | " + id + "\n"
+		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
+		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 5\n"
+		+ "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
+
+	static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
+
+	[Fact]
+	public void TheHeroPageShowsStatsAndRaisesAStatTheLevelAndTheGrade ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string output = run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nscreen\n"
+				+ "click " + H + "Tab_Bn/Bn_StatsUp\nclick " + H + "Page_StatsUp/Stat_str/Bn_Up_str\nsec 1\nscreen\n"
+				+ "click " + H + "Tab_Bn/Bn_LevelUp\nclick " + H + "Page_LevelUp/Bn_Exp1\nsec 1\n"
+				+ "click " + H + "Tab_Bn/Bn_GradeUp\nclick " + H + "Page_GradeUp/Bn_Consume\nsec 1\nscreen");
+			Assert.Contains ("Stats/Label_spd  \"15\"", output);
+			Assert.Contains ("Stats/Label_vit  \"30\"", output);
+			Assert.Contains ("Stat_str/Label_Value  \"31\"", output);
+			Assert.Contains ("Stat_str/Label_Bonus  \"+1\"", output);
+			output = Last (output);
+			Assert.Contains ("Label_LevelName  \"Lv 6 Arthur\"", output);
+			Assert.Contains ("Page_GradeUp/Label_GradeExp  \"50 / 100\"", output);
+		}
+	}
+
+	[Fact]
+	public void AHeroEquipsOnlyWhatItsArmsAndLevelAllowUnequipsAndEnchants ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string inven = H + "Hero_Inven/ItemView/scroll_view_item_parent/";
+			string output = run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + H + "Tab_Bn/Bn_Equip\nsec 1\n"
+				+ "click " + inven + "ItemSlot_2/Item_2\nclick " + Item + "Bn_2\nsec 1\nscreen\nclick " + Msg + "Button01\n"
+				+ "click " + inven + "ItemSlot_1/Item_1\nclick " + Item + "Bn_2\nsec 1\nscreen\nclick " + Msg + "Button01\n"
+				+ "click " + inven + "ItemSlot_0/Item_0\nclick " + Item + "Bn_2\nsec 1\n"
+				+ "click " + H + "Hero_EquipItem/ItemSlot_rarm/Item_rarm\nclick " + Item + "Bn_2\nsec 1\n"
+				+ "click " + H + "Tab_Bn/Bn_Grow\nclick " + H + "Tab_Bn/Bn_Equip\nsec 1\nclick " + inven + "ItemSlot_0/Item_0\nclick " + Item + "Bn_1\nsec 1\n"
+				+ "click " + Pages + "UI_ShopBlacksmithPage(Clone)/Anchor/Page_Enchant/Bn_Enchant\nsec 2\nscreen");
+			Assert.Contains ("Label_Msg  \"이 영웅이 착용할 수 없는 장비입니다.\"", output);
+			Assert.Contains ("Label_Msg  \"영웅의 레벨이 부족합니다.\"", output);
+			Assert.Contains ("<hero_equip hero_id=\"1\" item_id=\"3\" part=\"rarm\" />", output);
+			Assert.Contains ("<hero_unequip hero_id=\"1\" item_id=\"3\" />", output);
+			Assert.Contains ("Info_Cur/Label_Name  \"Iron Sword(+1)\"", Last (output));
+		}
+	}
+
+	[Fact]
+	public void ReleasingAHeroOutOfTeamsGivesItsExpCherries ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string t = Pages + "UI_ThessiaPage(Clone)/Anchor/";
+			string output = run.Play (Login ("tester3") + "click " + Camp + "Bn_Thessia\nsec 2\nclick " + t + "Tab_Bn/Bn_Fire\nsec 1\n"
+				+ "click " + Pages + "UI_HeroNavi(Clone)/Anchor/ScrollView/HorItem_1201\nclick " + t + "Page_HeroFire/Hero_Select/Fire/Bn_HeroFire\nsec 1\nscreen\nclick " + Msg + "Button01\n"
+				+ "click " + Pages + "UI_HeroNavi(Clone)/Anchor/ScrollView/HorItem_2101\nclick " + t + "Page_HeroFire/Hero_Select/Fire/Bn_HeroFire\n"
+				+ "click " + Msg + "Button02\nsec 1\nscreen\nclick " + t + "Page_HeroFire/Popup_ItemExtractResult(Clone)/Bn_Ok\nsec 1\nscreen");
+			Assert.Contains ("Label_Msg  \"부대에 편성된 영웅은 은퇴할 수 없어요.\"", output);
+			Assert.Contains ("Label_Value  \"경험치 체리 ×3\"", output);
+			Assert.DoesNotContain ("HorItem_2101", Last (output));
+		}
+	}
+
+	[Fact]
+	public void TheBookListsPicturesAndACompleteCollectionPaysItsPrizeOnce ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string b = Pages + "UI_BookPage(Clone)/Anchor/";
+			string output = run.Play (Login ("tester3") + "click " + Camp + "Bn_Book\nsec 2\nclick " + b + "Tab_Bn/Bn_Picture\nsec 1\nscreen\n"
+				+ "click " + b + "Tab_Bn/Bn_Collection\nsec 1\nclick " + b + "Page_Collection/CollectionList/Reward/Bn_Collected_Reward\nsec 2\nscreen");
+			File.WriteAllText ("/tmp/j13-t.txt", output);
+			Assert.Contains ("Picture_1/Label_Name  \"Robin\"", output);
+			Assert.Contains ("Label_Count  \"02/02\"", output);
+			output = Last (output);
+			Assert.Contains ("Label_Prize  \"Gold x100\"", output);
+			Assert.Contains ("Gold/Label_Value  \"600\"", output);
+			Assert.DoesNotContain ("Bn_Collected_Reward ", output);
+		}
+	}
+
+	// Arthur (a sword knight) at level 5 with 2 strength from cherries, as a hero reply sets him.
+	static HeroData.Hero Arthur () => Protocol.HeroUpdate.SetHero (new System.Xml.XmlDocument { InnerXml = "<hero code=\"1201\" level=\"5\"><cherry_bonus str=\"2\"/></hero>" }.DocumentElement, new HeroData.Hero { _id = 1 });
+
+	static ItemData.Item NewItem (uint code) => new ItemData.Item { _id = code, _code = code };
+
+	static string[] Parts (HeroData.Hero hero, uint code) => (string[])ItemUtil.GetAvailablePartStrList (hero, NewItem (code)).ToArray (typeof(string));
+
+	// The game's tables, as the player loads them.
+	static void LoadGame (PlayerRun run)
+	{
+		foreach (FieldInfo f in typeof(ServerIP).GetFields (BindingFlags.Public | BindingFlags.Static))
+			f.SetValue (null, "http://127.0.0.1:" + run.Port);
+		EngineLoop.Reset ();
+		Pj1._layerIdxToUnityLayerNoDict.Clear ();
+		Pj1._unityLayerNoToLayerIdxDict.Clear ();
+		ResourcesBundle._bundle.Clear ();
+		EngineLoop.DataPath = Path.Combine (run.Dir, "device");
+		EngineLoop.ResourcesPath = Path.Combine (PlayerRun.Repo, "Resources");
+		GameMgr gameMgr = Scene.Build (GameMgr.RunType.Online, false);
+		EngineLoop.RunUntil (gameMgr.IsInit, 3000);
+	}
+
+	[Fact]
+	public void StatsAddCherryBonusesAndItemsAndItemsGoWhereTheHerosArmsAllow ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			LoadGame (run);
+			HeroData.Hero arthur = Arthur ();
+			var bare = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, false);
+			var bonus = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, true);
+			var sword = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> { NewItem (10101) }, true, true, false);
+			Assert.Equal ("30", bare[ItemUtil.Atrb.힘]);
+			Assert.Equal ("32", bonus[ItemUtil.Atrb.힘]);
+			Assert.Equal ("32", sword[ItemUtil.Atrb.힘]);
+			Assert.Equal (int.Parse (bare[ItemUtil.Atrb.물공]) + 12, int.Parse (sword[ItemUtil.Atrb.물공]));
+
+			// A sword hero: the right arm takes its sword, the left arm a shield, a rod goes nowhere;
+			// a cutlass hero takes a second cutlass on the left arm.
+			Assert.Equal (new[] { "rarm" }, Parts (arthur, 10101));
+			Assert.Equal (new[] { "larm" }, Parts (arthur, 100101));
+			Assert.Empty (Parts (arthur, 60101));
+			Assert.Equal (new[] { "rarm", "larm" }, Parts (new HeroData.Hero { _armType = 7 }, 70101));
+
+			// The hero page lists what the hero can wear first, then what its level will allow.
+			List<ItemData.Item> items = new List<ItemData.Item> { NewItem (60101), NewItem (10201), NewItem (10101) };
+			items.Sort (new HeroPage.SortCanEquipList (arthur));
+			Assert.Equal (new uint[] { 10101, 10201, 60101 }, items.ConvertAll (i => i._code).ToArray ());
+		}
+	}
+}

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using UnityEngine;
+using Xunit;
+
+public class LoginTests
+{
+	const string Pages = "Root/UI Root (2D)/Pages/";
+	const string Ht = Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/";
+	const string Login = Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/";
+	const string Name = Pages + "UI_Intro_UsernamePage(Clone)/Anchor/";
+	const string Ok = "click " + Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button01\n";
+	const string Camp = "UI_CampMainPage(Clone)/Anchor/Bn_Hero";
+
+	[Fact]
+	public void AnAccountAndPasswordLogInToTheCampAndAreOfferedAtTheNextStart ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string first = run.Play ("click " + Ht + "Beginer_Login/TestLoginButton\ntype " + Login + "IdInput | tester\ntype " + Login + "PwdInput | 123456\nclick " + Login + "LoginButton\nsec 5\nscreen");
+			Assert.Contains (Camp, first);
+
+			string next = run.Play ("click " + Ht + "Beginer_Login/TestLoginButton\nscreen\nclick " + Login + "LoginButton\nsec 5\nscreen");
+			Assert.Contains ("IdInput  input=\"tester\"", next);
+			Assert.Contains ("PwdInput  input=\"" + IntroStage.kUse_GameData_userData_sha1pwd + "\"", next);
+			Assert.Contains (Camp, next);
+		}
+	}
+
+	[Fact]
+	public void AGuestSignsUpNamesItselfByTheRulesAndReachesTheCamp ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string input = "type " + Name + "PagePanel/UsernamePage/UsernameInput | ";
+			string check = "click " + Name + "button/OkButton\nscreen\n" + Ok;
+			string output = run.Play ("click " + Ht + "Beginer_Login/GuestLoginButton\nsec 2\n" + input + "abc\n" + check + input + "abcdefghijklmnopq\n" + check
+				+ input + "theAdmin\n" + check + input + "Newbie1\nclick " + Name + "button/OkButton\nclick " + Name + "button_002/OkButton\nsec 5\nscreen");
+
+			string[] screens = output.Split ("== screen");
+			Assert.Contains (Popup (82), screens[2]);
+			Assert.Contains (Popup (82), screens[3]);
+			Assert.Contains (Popup (97), screens[4]);
+			Assert.Contains ("<symbol_select index=\"2\" />", output);
+			Assert.Contains (Camp, screens[5]);
+		}
+	}
+
+	[Fact]
+	public void GoogleAndFacebookSignInThroughTheirStandIns ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			Assert.Contains ("UsernameInput", run.Play ("click " + Ht + "Beginer_Login/GoogleLoginButton\nsec 2\nscreen"));
+			string next = run.Play ("click " + Pages + "UI_Intro_Message(Clone)/Anchor/PagePanel/TouchMessageSprite\nsec 2\nscreen");
+			Assert.Contains ("<member_login platform=\"3\"", next);
+			Assert.Contains ("UsernameInput", next);
+		}
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string output = run.Play ("click " + Ht + "Beginer_Login/FacebookLoginButton\nsec 2\nscreen");
+			Assert.Contains ("<member_signup platform=\"2\"", output);
+			Assert.Contains ("UsernameInput", output);
+		}
+	}
+
+	[Fact]
+	public void ServerCheckAndInvalidVersionShowTheirMessageAndEndTheGame ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string state = Path.Combine (run.Dir, "server.json");
+			string seeded = File.ReadAllText (state);
+			Restart (run, seeded.Replace ("\"Maintenance\": false", "\"Maintenance\": true"));
+			string check = run.Play (Ok + "screen");
+			Assert.Contains (Popup (611), check);
+			Assert.DoesNotContain ("> screen", check);
+
+			Restart (run, seeded.Replace ("\"Version\": \"\"", "\"Version\": \"99\""));
+			string version = run.Play (Ok + "screen");
+			Assert.Contains (Popup (700), version);
+			Assert.Contains ("OpenURL", version);
+		}
+	}
+
+	static void Restart (PlayerRun run, string state)
+	{
+		GameServerHost.Stop ();
+		File.WriteAllText (Path.Combine (run.Dir, "server.json"), state);
+		GameServerHost.Start (run.Port, Path.Combine (run.Dir, "server.json"));
+	}
+
+	// In-process (the player can't make the server answer retry, not_available or time_mismatch,
+	// nor send a stale token or two calls at once); the statics that GameMgr.Start fills once are
+	// cleared first.
+	[Fact]
+	public void BadRepliesTakeTheirBranchesAndASecondCallWaitsForTheFirst ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			foreach (FieldInfo f in typeof(ServerIP).GetFields (BindingFlags.Public | BindingFlags.Static))
+				f.SetValue (null, "http://127.0.0.1:" + run.Port + (f.Name.Contains ("Cnd") || f.Name.Contains ("cdn") || f.Name.Contains ("movic") ? "/cdn" : ""));
+			EngineLoop.Reset ();
+			Pj1._phpName = string.Empty;
+			Pj1._updateProtocolDic.Clear ();
+			Pj1._layerIdxToUnityLayerNoDict.Clear ();
+			Pj1._unityLayerNoToLayerIdxDict.Clear ();
+			ResourcesBundle._bundle.Clear ();
+			EngineLoop.DataPath = Path.Combine (run.Dir, "device");
+			EngineLoop.ResourcesPath = Path.Combine (PlayerRun.Repo, "Resources");
+			GameMgr gameMgr = Scene.Build (GameMgr.RunType.Online);
+			EngineLoop.RunUntil (gameMgr.IsInit, 3000);
+			List<Pj1.GameEvent> events = new List<Pj1.GameEvent> ();
+			gameMgr.RegisterGameEventHandler (this, (e, data) => { events.Add (e); return false; });
+			GameData._userData._account = "tester";
+			GameData._userData._sha1pwd = Util.ShaSum ("123456");
+			Pj1.RequestWww ("member_login", Protocol.MemberLogin.MakeInput (Protocol.MemberLogin.LoginPurpose.Direct));
+			EngineLoop.RunUntil (() => gameMgr._stageMgr._curStage is CampStage, 3000);
+
+			// A second call while one is in flight is queued and sent after it.
+			events.Clear ();
+			Pj1.RequestWww ("friend2_list", Protocol.FriendList.MakeInput ());
+			Pj1.RequestWww ("heropic2_list", Protocol.HeroPicList.MakeInput ());
+			Assert.Equal ("friend2_list", Pj1._phpName);
+			EngineLoop.RunSeconds (3);
+			Assert.True (events.IndexOf (Pj1.GameEvent.FriendListOutput) >= 0 && events.IndexOf (Pj1.GameEvent.FriendListOutput) < events.IndexOf (Pj1.GameEvent.HeroPicListOutput));
+
+			// retry (here a call that gets no reply) offers to send it again.
+			GameServerHost.Stop ();
+			Pj1.RequestWww ("friend2_list", Protocol.FriendList.MakeInput ());
+			Assert.True (ShowsAfterAWhile (601));
+			GameServerHost.Start (run.Port, Path.Combine (run.Dir, "server.json"));
+			events.Clear ();
+			Click ();
+			EngineLoop.RunSeconds (2);
+			Assert.Contains (Pj1.GameEvent.FriendListOutput, events);
+
+			// time_mismatch asks for the server time.
+			Pj1.RequestWww ("food_buy", Protocol.FoodBuy.MakeInput ("food", "10", true));
+			EngineLoop.RunSeconds (2);
+			events.Clear ();
+			Pj1.RequestWww ("food_buy", Protocol.FoodBuy.MakeInput ("food", "10", true));
+			EngineLoop.RunSeconds (2);
+			Assert.Contains (Pj1.GameEvent.ServerTimeInfoOutput, events);
+
+			// not_available says the purchase can't be made now.
+			XmlDocument step3 = new XmlDocument ();
+			Protocol.Common.WriteInputHeader (step3, "gold_buy_step3_input", true, true);
+			Pj1.RequestWww ("gold_buy_step3", step3);
+			Assert.True (ShowsAfterAWhile (134));
+			Click ();
+
+			// token_failed sends the player back to the intro.
+			GameData._loginToken = "stale";
+			Pj1.RequestWww ("friend2_list", Protocol.FriendList.MakeInput ());
+			Assert.True (ShowsAfterAWhile (604));
+			Click ();
+			EngineLoop.RunUntil (() => gameMgr._stageMgr._curStage is IntroStage, 300);
+			Assert.IsType<IntroStage> (gameMgr._stageMgr._curStage);
+		}
+	}
+
+	static bool ShowsAfterAWhile (int popup)
+	{
+		string text = Popup (popup);
+		EngineLoop.RunUntil (() => Host.Screen ().Contains (text), 300);
+		return Host.Screen ().Contains (text);
+	}
+
+	static string Popup (int key)
+	{
+		foreach (string line in File.ReadAllLines (Path.Combine (PlayerRun.Repo, "Resources/db/ko/db_popupString.txt")))
+			if (line.StartsWith (key + "\t"))
+				return line.Substring (line.IndexOf ('\t') + 1);
+		return null;
+	}
+
+	static void Click ()
+	{
+		UICamera.Click (Host.Find (Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button01"));
+		EngineLoop.RunFrames (2);
+	}
+}
