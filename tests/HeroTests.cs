@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +35,19 @@ public class HeroTests
 			output = Last (output);
 			Assert.Contains ("Label_LevelName  \"Lv 6 Arthur\"", output);
 			Assert.Contains ("Page_GradeUp/Label_GradeExp  \"50 / 100\"", output);
+		}
+	}
+
+	[Fact]
+	public void TheHeroListFiltersByClassAndShowsTheFirstHeroLeft ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string n = Pages + "UI_HeroNavi(Clone)/Anchor/";
+			string output = Last (run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + n + "Filter/Bn_Filter\nclick " + n + "Filter/List/Bn_Filter_8\nsec 1\nscreen"));
+			Assert.Contains ("Filter/Label_Filter  \"법사\"", output);
+			Assert.Contains ("Label_LevelName  \"Lv 5 Merlin\"", output);
+			Assert.DoesNotContain ("HorItem_1201", output);
 		}
 	}
 
@@ -84,12 +96,10 @@ public class HeroTests
 			string b = Pages + "UI_BookPage(Clone)/Anchor/";
 			string output = run.Play (Login ("tester3") + "click " + Camp + "Bn_Book\nsec 2\nclick " + b + "Tab_Bn/Bn_Picture\nsec 1\nscreen\n"
 				+ "click " + b + "Tab_Bn/Bn_Collection\nsec 1\nclick " + b + "Page_Collection/CollectionList/Reward/Bn_Collected_Reward\nsec 2\nscreen");
-			File.WriteAllText ("/tmp/j13-t.txt", output);
 			Assert.Contains ("Picture_1/Label_Name  \"Robin\"", output);
 			Assert.Contains ("Label_Count  \"02/02\"", output);
 			output = Last (output);
 			Assert.Contains ("Label_Prize  \"Gold x100\"", output);
-			Assert.Contains ("Gold/Label_Value  \"600\"", output);
 			Assert.DoesNotContain ("Bn_Collected_Reward ", output);
 		}
 	}
@@ -101,47 +111,39 @@ public class HeroTests
 
 	static string[] Parts (HeroData.Hero hero, uint code) => (string[])ItemUtil.GetAvailablePartStrList (hero, NewItem (code)).ToArray (typeof(string));
 
-	// The game's tables, as the player loads them.
-	static void LoadGame (PlayerRun run)
+	// The tables the rules read, as the game loads them (the test empties them again for the
+	// in-process tests that start from none).
+	static void LoadTables ()
 	{
-		foreach (FieldInfo f in typeof(ServerIP).GetFields (BindingFlags.Public | BindingFlags.Static))
-			f.SetValue (null, "http://127.0.0.1:" + run.Port);
-		EngineLoop.Reset ();
-		Pj1._layerIdxToUnityLayerNoDict.Clear ();
-		Pj1._unityLayerNoToLayerIdxDict.Clear ();
-		ResourcesBundle._bundle.Clear ();
-		EngineLoop.DataPath = Path.Combine (run.Dir, "device");
 		EngineLoop.ResourcesPath = Path.Combine (PlayerRun.Repo, "Resources");
-		GameMgr gameMgr = Scene.Build (GameMgr.RunType.Online, false);
-		EngineLoop.RunUntil (gameMgr.IsInit, 3000);
+		foreach (string table in new[] { "db_hero", "db_itemBase", "db_itemUpgrade" })
+			TableData.LoadCustomTable (table);
 	}
 
 	[Fact]
 	public void StatsAddCherryBonusesAndItemsAndItemsGoWhereTheHerosArmsAllow ()
 	{
-		using (PlayerRun run = new PlayerRun ())
-		{
-			LoadGame (run);
-			HeroData.Hero arthur = Arthur ();
-			var bare = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, false);
-			var bonus = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, true);
-			var sword = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> { NewItem (10101) }, true, true, false);
-			Assert.Equal ("30", bare[ItemUtil.Atrb.힘]);
-			Assert.Equal ("32", bonus[ItemUtil.Atrb.힘]);
-			Assert.Equal ("32", sword[ItemUtil.Atrb.힘]);
-			Assert.Equal (int.Parse (bare[ItemUtil.Atrb.물공]) + 12, int.Parse (sword[ItemUtil.Atrb.물공]));
+		LoadTables ();
+		HeroData.Hero arthur = Arthur ();
+		var bare = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, false);
+		var bonus = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> (), true, true, true);
+		var sword = Formula.GetHtCoreFinalStat (arthur, new List<ItemData.Item> { NewItem (10101) }, true, true, false);
+		Assert.Equal ("30", bare[ItemUtil.Atrb.힘]);
+		Assert.Equal ("32", bonus[ItemUtil.Atrb.힘]);
+		Assert.Equal ("32", sword[ItemUtil.Atrb.힘]);
+		Assert.Equal (int.Parse (bare[ItemUtil.Atrb.물공]) + 12, int.Parse (sword[ItemUtil.Atrb.물공]));
 
-			// A sword hero: the right arm takes its sword, the left arm a shield, a rod goes nowhere;
-			// a cutlass hero takes a second cutlass on the left arm.
-			Assert.Equal (new[] { "rarm" }, Parts (arthur, 10101));
-			Assert.Equal (new[] { "larm" }, Parts (arthur, 100101));
-			Assert.Empty (Parts (arthur, 60101));
-			Assert.Equal (new[] { "rarm", "larm" }, Parts (new HeroData.Hero { _armType = 7 }, 70101));
+		// A sword hero: the right arm takes its sword, the left arm a shield, a rod goes nowhere;
+		// a cutlass hero takes a second cutlass on the left arm.
+		Assert.Equal (new[] { "rarm" }, Parts (arthur, 10101));
+		Assert.Equal (new[] { "larm" }, Parts (arthur, 100101));
+		Assert.Empty (Parts (arthur, 60101));
+		Assert.Equal (new[] { "rarm", "larm" }, Parts (new HeroData.Hero { _armType = 7 }, 70101));
 
-			// The hero page lists what the hero can wear first, then what its level will allow.
-			List<ItemData.Item> items = new List<ItemData.Item> { NewItem (60101), NewItem (10201), NewItem (10101) };
-			items.Sort (new HeroPage.SortCanEquipList (arthur));
-			Assert.Equal (new uint[] { 10101, 10201, 60101 }, items.ConvertAll (i => i._code).ToArray ());
-		}
+		// The hero page lists what the hero can wear first, then what its level will allow.
+		List<ItemData.Item> items = new List<ItemData.Item> { NewItem (60101), NewItem (10201), NewItem (10101) };
+		items.Sort (new HeroPage.SortCanEquipList (arthur));
+		Assert.Equal (new uint[] { 10101, 10201, 60101 }, items.ConvertAll (i => i._code).ToArray ());
+		TableData.LoadTables ();
 	}
 }

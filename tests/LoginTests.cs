@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -100,24 +99,15 @@ public class LoginTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			foreach (FieldInfo f in typeof(ServerIP).GetFields (BindingFlags.Public | BindingFlags.Static))
-				f.SetValue (null, "http://127.0.0.1:" + run.Port + (f.Name.Contains ("Cnd") || f.Name.Contains ("cdn") || f.Name.Contains ("movic") ? "/cdn" : ""));
-			EngineLoop.Reset ();
-			Pj1._phpName = string.Empty;
-			Pj1._updateProtocolDic.Clear ();
-			Pj1._layerIdxToUnityLayerNoDict.Clear ();
-			Pj1._unityLayerNoToLayerIdxDict.Clear ();
-			ResourcesBundle._bundle.Clear ();
-			EngineLoop.DataPath = Path.Combine (run.Dir, "device");
-			EngineLoop.ResourcesPath = Path.Combine (PlayerRun.Repo, "Resources");
-			GameMgr gameMgr = Scene.Build (GameMgr.RunType.Online);
-			EngineLoop.RunUntil (gameMgr.IsInit, 3000);
+			GameMgr gameMgr = run.StartInProcess ();
 			List<Pj1.GameEvent> events = new List<Pj1.GameEvent> ();
 			gameMgr.RegisterGameEventHandler (this, (e, data) => { events.Add (e); return false; });
 			GameData._userData._account = "tester";
 			GameData._userData._sha1pwd = Util.ShaSum ("123456");
 			Pj1.RequestWww ("member_login", Protocol.MemberLogin.MakeInput (Protocol.MemberLogin.LoginPurpose.Direct));
 			EngineLoop.RunUntil (() => gameMgr._stageMgr._curStage is CampStage, 3000);
+			Assert.Contains (Pj1.GameEvent.MemberLoginOutput, events);
+			Assert.NotEmpty (GameData._loginToken);
 
 			// A second call while one is in flight is queued and sent after it.
 			events.Clear ();

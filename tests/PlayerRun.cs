@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
 
 /// <summary>
 /// Runs the program as its user does: the game server stand-in on a free port of 127.0.0.1 with a
@@ -55,6 +56,32 @@ public sealed class PlayerRun : IDisposable
 			if (!p.WaitForExit (180000)) p.Kill (true);
 			return output + err;
 		}
+	}
+
+	/// <summary>
+	/// The main scene started inside the test process, as a new process would start it against this
+	/// run's server: the statics that a process starts with empty are emptied first.
+	/// </summary>
+	public GameMgr StartInProcess (GameMgr.RunType runType = GameMgr.RunType.Online)
+	{
+		foreach (System.Reflection.FieldInfo f in typeof(ServerIP).GetFields (System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+			f.SetValue (null, "http://127.0.0.1:" + Port + (f.Name.Contains ("Cnd") || f.Name.Contains ("cdn") || f.Name.Contains ("movic") ? "/cdn" : ""));
+		GameMgr gameMgr = NewMainScene (runType, Path.Combine (Dir, "device"));
+		EngineLoop.RunUntil (gameMgr.IsInit, 3000);
+		return gameMgr;
+	}
+
+	public static GameMgr NewMainScene (GameMgr.RunType runType, string deviceDir, bool withIntro = true)
+	{
+		EngineLoop.Reset ();
+		Pj1._phpName = string.Empty;
+		Pj1._updateProtocolDic.Clear ();
+		Pj1._layerIdxToUnityLayerNoDict.Clear ();
+		Pj1._unityLayerNoToLayerIdxDict.Clear ();
+		ResourcesBundle._bundle.Clear ();
+		EngineLoop.DataPath = deviceDir;
+		EngineLoop.ResourcesPath = Path.Combine (Repo, "Resources");
+		return Scene.Build (runType, withIntro);
 	}
 
 	public void Dispose ()

@@ -17,10 +17,7 @@ public class ToolSceneTests
 	// The main scene as a new process starts it: GameMgr.Start fills Pj1's layer tables once.
 	static GameMgr MainScene ()
 	{
-		EngineLoop.Reset ();
-		Pj1._layerIdxToUnityLayerNoDict.Clear ();
-		Pj1._unityLayerNoToLayerIdxDict.Clear ();
-		GameMgr gameMgr = Scene.Build (GameMgr.RunType.Offline);
+		GameMgr gameMgr = PlayerRun.NewMainScene (GameMgr.RunType.Offline, EngineLoop.DataPath);
 		host.Execute ("sec 3");
 		return gameMgr;
 	}
