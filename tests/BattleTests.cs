@@ -7,8 +7,6 @@ public class BattleTests
 
 	static string Steps (int count, int frames) => string.Concat (Enumerable.Repeat ("wait " + frames + "\nscreen\n", count));
 
-	static string LastScreen (string output) => output.Substring (output.LastIndexOf ("== screen"));
-
 	[Fact]
 	public void ManualPlayOnAutoReachesWin ()
 	{
@@ -17,7 +15,7 @@ public class BattleTests
 			string output = run.Play ("wait 5\nclick " + Battle + "Battle/Bn_BtPlay_Auto\nwait 600\n" + Steps (300, 1), "--run BattleTest_ManualPlay");
 			Assert.Contains ("Anchor/Battle/Bn_BtPlay_Auto/sprite_btn_001  [btn_auto]", output);
 			Assert.Contains ("Anchor/Win/Label_Result  \"WIN\"", output);
-			Assert.DoesNotContain ("UI_Battle(Clone)", LastScreen (output));
+			Assert.DoesNotContain ("UI_Battle(Clone)", PlayerRun.Last (output));
 		}
 	}
 
@@ -33,7 +31,7 @@ public class BattleTests
 			Assert.Contains ("SkillInfo/Label_SkillName  \"Power Slash\"", output);
 			string afterAction = output.Substring (output.IndexOf ("Bn_DoAction\n> screen") + 12);
 			Assert.DoesNotContain ("ActionSelect/", afterAction.Substring (0, afterAction.IndexOf ("> wait")));
-			Assert.DoesNotContain ("Root/", LastScreen (output));
+			Assert.DoesNotContain ("Root/", PlayerRun.Last (output));
 		}
 	}
 
@@ -45,7 +43,7 @@ public class BattleTests
 		{
 			string output = run.Play (Steps (120, 10), "--run BattleTest_SimResultPlay");
 			Assert.True (output.Split ("Anchor/Win/Label_Result  \"WIN\"").Length > 2);
-			Assert.DoesNotContain ("Root/", LastScreen (output));
+			Assert.DoesNotContain ("Root/", PlayerRun.Last (output));
 		}
 	}
 
@@ -56,7 +54,7 @@ public class BattleTests
 		{
 			string output = run.Play ("screen\nwait 30\nscreen", "--run CinemaPlay");
 			Assert.Contains ("Bubble/Label_Text  \"The road to the old fort is long.\"", output);
-			Assert.Contains ("Bubble/Label_Text  \"Stay close, the woods are not safe.\"", LastScreen (output));
+			Assert.Contains ("Bubble/Label_Text  \"Stay close, the woods are not safe.\"", PlayerRun.Last (output));
 		}
 	}
 }

@@ -1,17 +1,14 @@
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class EventTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
 	const string Camp = Pages + "UI_CampMainPage(Clone)/Anchor/";
 	const string Attend = Pages + "UI_EventPopup_present(Clone)/";
 	const string Msg = Pages + "UI_MessagePage(Clone)/Anchor/";
 	const string Menu = Pages + "UI_Event_Button(Clone)/Anchor/Menu/";
-	const string Login = "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | tester\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
-		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 6\n";
+	static readonly string Login = PlayerRun.Login ("tester", 6);
 
 	// The screens the output printed, in order.
 	static string[] Screens (string output) => Regex.Split (output, "== screen: ");

@@ -1,24 +1,17 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class FriendTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
 	const string Page = Pages + "UI_FriendPage(Clone)/Anchor/";
 	const string Row = Page + "Tab_FriendsList/FriendsList/Scroll_View/scroll_view_item_parent/Friend_Sample(Clone)/";
 	const string Find = Page + "Tab_FriendFind/";
 	const string Req = Page + "Tab_FriendsRequest/RequestList/ScrollView/scroll_view_item_parent/Friend_Sample(Clone)/";
 
-	static string Friends (string user) => "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | " + user + "\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
-		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 5\n"
-		+ "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n"
+	static string Friends (string user) => Login (user) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n"
 		+ "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Friend\nsec 2\n";
-
-	static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
 
 	[Fact]
 	public void TheListShowsFriendsAndGivesAndTakesPoints ()
@@ -121,11 +114,7 @@ public class FriendTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			string state = Path.Combine (run.Dir, "server.json");
-			GameServerHost.Stop ();
-			string json = Regex.Replace (File.ReadAllText (state), "\"Friends\": \\[\\s*\"1000[12]\"\\s*\\]", "\"Friends\": []");
-			File.WriteAllText (state, Regex.Replace (json, "\"Requests\": \\[\\s*\"10003\"", "\"Requests\": [\"10002\", \"10003\""));
-			GameServerHost.Start (run.Port, state);
+			run.EditState (s => Regex.Replace (Regex.Replace (s, "\"Friends\": \\[\\s*\"1000[12]\"\\s*\\]", "\"Friends\": []"), "\"Requests\": \\[\\s*\"10003\"", "\"Requests\": [\"10002\", \"10003\""));
 
 			string output = run.Play (Friends ("tester") + "click " + Page + "Tab_Bn/Bn_ReqFriend_Off\nsec 1\nscreen\nclick " + Req + "Bn_Accept\nsec 1\nclick " + Req + "Bn_Deny\nsec 1\nscreen\n"
 				+ "click " + Page + "Tab_Bn/Bn_GameFriend_Off\nsec 1\nscreen");

@@ -2,22 +2,16 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 public class HeroTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
 	const string H = Pages + "UI_HeroPage(Clone)/Anchor/";
 	const string Camp = Pages + "UI_CampMainPage(Clone)/Anchor/";
 	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
 	const string Item = H + "Tooltips/ItemInfo/Frame_ItemInfo/";
 
-	static string Login (string id) => "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | " + id + "\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
-		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 5\n"
-		+ "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
-
-	static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
+	static string Login (string id) => PlayerRun.Login (id) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
 
 	[Fact]
 	public void TheHeroPageShowsStatsAndRaisesAStatTheLevelAndTheGrade ()

@@ -3,10 +3,10 @@ using System.IO;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 public class LoginTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
 	const string Ht = Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/";
 	const string Login = Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/";
 	const string Name = Pages + "UI_Intro_UsernamePage(Clone)/Anchor/";
@@ -70,25 +70,17 @@ public class LoginTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			string state = Path.Combine (run.Dir, "server.json");
-			string seeded = File.ReadAllText (state);
-			Restart (run, seeded.Replace ("\"Maintenance\": false", "\"Maintenance\": true"));
+			string seeded = File.ReadAllText (Path.Combine (run.Dir, "server.json"));
+			run.EditState (s => seeded.Replace ("\"Maintenance\": false", "\"Maintenance\": true"));
 			string check = run.Play (Ok + "screen");
 			Assert.Contains (Popup (611), check);
 			Assert.DoesNotContain ("> screen", check);
 
-			Restart (run, seeded.Replace ("\"Version\": \"\"", "\"Version\": \"99\""));
+			run.EditState (s => seeded.Replace ("\"Version\": \"\"", "\"Version\": \"99\""));
 			string version = run.Play (Ok + "screen");
 			Assert.Contains (Popup (700), version);
 			Assert.Contains ("OpenURL", version);
 		}
-	}
-
-	static void Restart (PlayerRun run, string state)
-	{
-		GameServerHost.Stop ();
-		File.WriteAllText (Path.Combine (run.Dir, "server.json"), state);
-		GameServerHost.Start (run.Port, Path.Combine (run.Dir, "server.json"));
 	}
 
 	// In-process (the player can't make the server answer retry, not_available or time_mismatch,

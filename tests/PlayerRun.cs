@@ -11,6 +11,8 @@ using UnityEngine;
 /// </summary>
 public sealed class PlayerRun : IDisposable
 {
+	public const string Pages = "Root/UI Root (2D)/Pages/";
+
 	public readonly int Port;
 	public readonly string Dir = Path.Combine (Path.GetTempPath (), "pj1-test-" + Guid.NewGuid ().ToString ("N"));
 
@@ -18,6 +20,18 @@ public sealed class PlayerRun : IDisposable
 	public static readonly string Repo = Path.GetDirectoryName (Path.GetDirectoryName (SourceFile ()));
 
 	static string SourceFile ([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+
+	/// <summary>
+	/// The commands that log the seeded account user (password 123456) in on a fresh device folder,
+	/// then wait sec seconds.
+	/// </summary>
+	public static string Login (string user, int sec = 5) => "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
+		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | " + user + "\n"
+		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
+		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec " + sec + "\n";
+
+	/// <summary>The output from its last screen on.</summary>
+	public static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
 
 	public PlayerRun ()
 	{
@@ -56,6 +70,15 @@ public sealed class PlayerRun : IDisposable
 			if (!p.WaitForExit (180000)) p.Kill (true);
 			return output + err;
 		}
+	}
+
+	/// <summary>The server restarted over its saved state as edit changes the text.</summary>
+	public void EditState (Func<string, string> edit)
+	{
+		string state = Path.Combine (Dir, "server.json");
+		GameServerHost.Stop ();
+		File.WriteAllText (state, edit (File.ReadAllText (state)));
+		GameServerHost.Start (Port, state);
 	}
 
 	/// <summary>

@@ -1,20 +1,15 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class PvpTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
 	// The first click on the camp closes the attendance popup.
-	const string Pvp = "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | tester\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
-		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 5\n"
-		+ "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nsec 1\n"
+	static readonly string Pvp = Login ("tester") + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nsec 1\n"
 		+ "click " + Pages + "UI_PvP_Lobby(Clone)/Anchor/Bn_PvP_Normal\nsec 3\n"
 		+ "click " + Pages + "UI_PvP(Clone)/Anchor/TargetList/scroll_view_item_parent/Sample(Clone)\nsec 5\n";
-	const string Battle = Pvp + "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec 300\n";
+	static readonly string Battle = Pvp + "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec 300\n";
 	const string Result = Pages + "UI_CommonPrizeResult(Clone)/";
 
 	[Fact]
@@ -41,10 +36,10 @@ public class PvpTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			Seed (run, s => s.Replace ("\"Level\": 5,", "\"Level\": 30,"));
+			run.EditState (s => s.Replace ("\"Level\": 5,", "\"Level\": 30,"));
 			string output = run.Play (Battle + "screen\nclick " + Pages + "UI_ResultHero(Clone)/Anchor/Bn_CloseResultWinPopup\nsec 1\nscreen");
 			Assert.Contains ("UI_ResultHero(Clone)/Anchor/Hero_0/Label_Level  \"Lv30\"", output);
-			string reward = output.Substring (output.LastIndexOf ("== screen"));
+			string reward = Last (output);
 			Assert.Contains ("Result_Win", reward);
 			Assert.Contains ("Prize/Slot_0/Sprite_Icon  [icon_fspoint]", reward);
 			Assert.Contains ("Prize/Slot_0/Label_num  \"10\"", reward);
@@ -59,19 +54,11 @@ public class PvpTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds ();
-			Seed (run, s => Regex.Replace (s.Replace ("\"PvpTicket\": 5", "\"PvpTicket\": 0"), "\"PvpTime\": \\d+", "\"PvpTime\": " + now));
+			run.EditState (s => Regex.Replace (s.Replace ("\"PvpTicket\": 5", "\"PvpTicket\": 0"), "\"PvpTime\": \\d+", "\"PvpTime\": " + now));
 			string output = run.Play (Pvp + "screen");
 			Assert.Contains ("not_enough_ticket", output);
 			Assert.Contains ("Input_BattleP  \"0\"", output);
 			Assert.DoesNotContain ("UI_Battle(Clone)", output);
 		}
-	}
-
-	static void Seed (PlayerRun run, Func<string, string> edit)
-	{
-		string state = Path.Combine (run.Dir, "server.json");
-		GameServerHost.Stop ();
-		File.WriteAllText (state, edit (File.ReadAllText (state)));
-		GameServerHost.Start (run.Port, state);
 	}
 }

@@ -1,15 +1,12 @@
 using System.IO;
 using Xunit;
+using static PlayerRun;
 
 public class ShopTests
 {
-	const string Pages = "Root/UI Root (2D)/Pages/";
-	const string Login = "click " + Pages + "UI_Intro_HiveLoginPage(Clone)/Anchor/PagePanel/LoginPage/Beginer_Login/TestLoginButton\nsec 1\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/IdInput | tester\n"
-		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
-		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec 5\n";
+	static readonly string Login = PlayerRun.Login ("tester");
 	// The first click on the camp closes the attendance popup.
-	const string Shop = Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nsec 1\n";
+	static readonly string Shop = Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nsec 1\n";
 	const string P = Pages + "UI_ShopCashPage(Clone)/Anchor/";
 	const string Top = Pages + "UI_CommonTopUI(Clone)/Anchor/";
 	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
@@ -37,7 +34,7 @@ public class ShopTests
 				+ "click " + s + "Tab_Bn/Bn_card_Off\nclick " + s + "card/CardList/scroll_view/HorItem_1/Bn_sale\nclick " + s + "card/Popup_SellCard/Bn_Sell\nsec 1\nscreen");
 			Assert.Contains ("LB_boxSlotNum  \"(2/25)\"", screen);
 			Assert.Contains ("Gold/Label_Value  \"490\"", screen);
-			screen = screen.Substring (screen.LastIndexOf ("== screen"));
+			screen = Last (screen);
 			Assert.Contains ("HorItem_1/Label_Count  \"1장\"", screen);
 			Assert.Contains ("Silver/Label_Value  \"5,045\"", screen);
 		}
@@ -97,7 +94,7 @@ public class ShopTests
 			string polished = output.Substring (output.IndexOf ("== screen"));
 			Assert.Contains ("ItemSlot_0/Item_0/Item/Label_Level  \"1\"", polished);
 			Assert.Matches ("Page_Polish/Label_Polish  \".+ \\+[0-9]+", polished);
-			string screen = output.Substring (output.LastIndexOf ("== screen"));
+			string screen = Last (output);
 			Assert.Contains (Top + "CashInfo/Silver/Label_Value  \"4,700\"", screen);
 			Assert.Contains (Top + "ScochStone/Label_Value  \"7\"", screen);
 			Assert.DoesNotContain (b + "ItemList/ScrollView/scroll_view_item_parent/ItemSlot_4/Item_4", screen);

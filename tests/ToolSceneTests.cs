@@ -3,11 +3,11 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 public class ToolSceneTests
 {
 	static readonly Host host = new Host (TextWriter.Null);
-	const string Pages = "Root/UI Root (2D)/Pages/";
 
 	static ToolSceneTests ()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A page of a stage, found by its name. Init builds it; Activate shows it.
+/// A page of a stage, found by its name. Init builds it; Activate shows it (built first if not yet).
 /// </summary>
 public abstract class BasePage : Pj1Obj
 {
@@ -27,6 +27,8 @@ public abstract class BasePage : Pj1Obj
 
 	public override void Activate()
 	{
+		if (!_isInit)
+			Init();
 		_isActive = true;
 	}
 

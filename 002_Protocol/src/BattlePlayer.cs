@@ -536,7 +536,7 @@ public class BattlePlayer
 			newState.Init(battleStartNode.SelectSingleNode("./turn_list"));
 			_battlePlayerStateTable.Add(BtBaseState.Type.Turn, newState);
 		}
-		// The end protocol state only exists in Normal run type; Update checks for its key before
+		// The end protocol state only exists in Online run type; Update checks for its key before
 		// moving into it, so test runs go from Turn straight to Finale.
 		if (Pj1._gameMgr._runType == GameMgr.RunType.Online)
 		{
@@ -1013,7 +1013,7 @@ public class BattlePlayer
 					}
 
 					// Finale is the default; when no further battle is available and the end
-					// protocol state exists (Normal run type only), the results are sent through
+					// protocol state exists (Online run type only), the results are sent through
 					// that state first, and it then leads to Finale.
 					newStateType = BtBaseState.Type.Finale;
 
@@ -1084,7 +1084,7 @@ public class BattlePlayer
 			if (newStateType != BtBaseState.Type.Invalid)
 			{
 				// A Type.Invalid target leaves _curState null, which is what IsEnd() reports as
-				// the end of the sequence; in Normal run type the sequence stays active and the
+				// the end of the sequence; in Online run type the sequence stays active and the
 				// caller is expected to call DeactivateBattleSeq itself, while test run types tear
 				// it down here.
 				_curState = _battlePlayerStateTable[newStateType] as BtBaseState;

@@ -56,8 +56,6 @@ public class BookPage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
 		base.Activate();
 		_pageGo.SetActive(true);
 		CommonUi._topUiOfCampPage.Active(_pageGo.layer, TextMacro.TextUI.Text_도감);

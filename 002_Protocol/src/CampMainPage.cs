@@ -38,11 +38,7 @@ public class CampMainPage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
-
 		base.Activate();
-
 		_pageGo.SetActive(true);
 		CommonUi._waitingPopup.SetActive(false);
 		Pj1._soundMgr.AddBgm("bgm_camp");

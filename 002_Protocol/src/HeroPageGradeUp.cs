@@ -6,57 +6,19 @@ using UnityEngine;
 /// person the player holds (or the ones handed over); Bn_Consume feeds the first of them to the
 /// hero for grade exp.
 /// </summary>
-public class HeroPageGradeUp
+public class HeroPageGradeUp : HeroPageLevelUp
 {
-	HeroPage _heroPage;
-	GameObject _go;
-	bool _isActive;
 	List<PictureData.HeroPic> _paramPicList;
 	List<PictureData.HeroPic> _picList = new List<PictureData.HeroPic>();
 	PictureData.HeroPic _consumePic;
 
-	public void Init(HeroPage heroPage, GameObject go)
-	{
-		_heroPage = heroPage;
-		_go = go;
-		_go.SetActive(false);
-		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
-		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
-	}
-
-	public void Uninit()
-	{
-		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
-		Pj1._gameMgr.UnregisterGameEventHandler(this);
-		_heroPage = null;
-		_go = null;
-	}
-
-	public bool IsActive()
-	{
-		return _isActive;
-	}
-
 	public void Active(List<PictureData.HeroPic> paramPicList)
 	{
-		_isActive = true;
 		_paramPicList = paramPicList;
-		_go.SetActive(true);
-		Draw();
+		Active();
 	}
 
-	public void Deactive()
-	{
-		_isActive = false;
-		_paramPicList = null;
-		_go.SetActive(false);
-	}
-
-	public void Update()
-	{
-	}
-
-	void Draw()
+	protected override void Draw()
 	{
 		HeroData.Hero hero = _heroPage.GetHero();
 		uint personCode = Util.GetHeroPersonCode(hero._code);
@@ -74,20 +36,22 @@ public class HeroPageGradeUp
 		_go.transform.Find("Bn_Consume").gameObject.SetActive(_picList.Count > 0);
 	}
 
-	bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
+	protected override Pj1.GameEvent UpEvent()
 	{
-		if (!_isActive || gameEvent != Pj1.GameEvent.HeroPicConsumeOutput)
-			return false;
-		// The picture fed is gone.
-		GameData._pictureData.Remove(_consumePic);
-		_heroPage.HeroUp();
-		Draw();
-		return false;
+		return Pj1.GameEvent.HeroPicConsumeOutput;
 	}
 
-	void OnClick(GameObject uiObj)
+	protected override bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
 	{
-		if (!_isActive || uiObj.name != "Bn_Consume" || _picList.Count == 0)
+		// The picture fed is gone.
+		if (IsActive() && gameEvent == UpEvent())
+			GameData._pictureData.Remove(_consumePic);
+		return base.OnGameEvent(gameEvent, eventData);
+	}
+
+	protected override void OnClick(GameObject uiObj)
+	{
+		if (!IsActive() || uiObj.name != "Bn_Consume" || _picList.Count == 0)
 			return;
 		_consumePic = _picList[0];
 		Pj1.RequestWww("heropic2_consume", Protocol.HeroPicConsume.MakeInput(_heroPage.GetHero()._id, _consumePic.id), true);

@@ -2,14 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// The hero page's level-up tab: the hero's level and exp, and the exp cherries owned; Bn_Exp1..3
-/// feed one cherry of that kind to the hero below its max level.
+/// feed one cherry of that kind to the hero below its max level. The other tabs derive from it for
+/// the showing, hiding and handlers, with their own Draw, buttons and event of a done request.
 /// </summary>
 public class HeroPageLevelUp
 {
 	static readonly GameData.Cherry[] kExpCherries = { GameData.Cherry.Exp1, GameData.Cherry.Exp2, GameData.Cherry.Exp3 };
 
-	HeroPage _heroPage;
-	GameObject _go;
+	protected HeroPage _heroPage;
+	protected GameObject _go;
 	bool _isActive;
 
 	public void Init(HeroPage heroPage, GameObject go)
@@ -51,7 +52,7 @@ public class HeroPageLevelUp
 	{
 	}
 
-	void Draw()
+	protected virtual void Draw()
 	{
 		HeroData.Hero hero = _heroPage.GetHero();
 		_go.transform.Find("Label_Level").GetComponent<UILabel>().text = string.Format("Lv {0} / {1}", hero._level, hero.GetMaxLevel());
@@ -65,16 +66,21 @@ public class HeroPageLevelUp
 		}
 	}
 
-	bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
+	protected virtual Pj1.GameEvent UpEvent()
 	{
-		if (!_isActive || gameEvent != Pj1.GameEvent.HeroDevelopExpOutput)
+		return Pj1.GameEvent.HeroDevelopExpOutput;
+	}
+
+	protected virtual bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
+	{
+		if (!_isActive || gameEvent != UpEvent())
 			return false;
 		_heroPage.HeroUp();
 		Draw();
 		return false;
 	}
 
-	void OnClick(GameObject uiObj)
+	protected virtual void OnClick(GameObject uiObj)
 	{
 		if (!_isActive || !uiObj.name.StartsWith("Bn_Exp"))
 			return;

@@ -4,55 +4,12 @@ using UnityEngine;
 /// The hero page's stats tab: each stat with the bonus cherries gave it and the stat cherries
 /// owned; Bn_Up_&lt;stat&gt; feeds one cherry of that stat to the hero.
 /// </summary>
-public class HeroPageStatsUp
+public class HeroPageStatsUp : HeroPageLevelUp
 {
 	static readonly string[] kStats = { "str", "spd", "spr", "int", "vit" };
 	static readonly GameData.Cherry[] kStatCherries = { GameData.Cherry.Str, GameData.Cherry.Spd, GameData.Cherry.Spr, GameData.Cherry.Int, GameData.Cherry.Vit };
 
-	HeroPage _heroPage;
-	GameObject _go;
-	bool _isActive;
-
-	public void Init(HeroPage heroPage, GameObject go)
-	{
-		_heroPage = heroPage;
-		_go = go;
-		_go.SetActive(false);
-		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
-		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
-	}
-
-	public void Uninit()
-	{
-		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
-		Pj1._gameMgr.UnregisterGameEventHandler(this);
-		_heroPage = null;
-		_go = null;
-	}
-
-	public bool IsActive()
-	{
-		return _isActive;
-	}
-
-	public void Active()
-	{
-		_isActive = true;
-		_go.SetActive(true);
-		Draw();
-	}
-
-	public void Deactive()
-	{
-		_isActive = false;
-		_go.SetActive(false);
-	}
-
-	public void Update()
-	{
-	}
-
-	void Draw()
+	protected override void Draw()
 	{
 		HeroData.Hero hero = _heroPage.GetHero();
 		var stat = Formula.GetHtCoreFinalStat(hero, null, false, false, true);
@@ -65,18 +22,14 @@ public class HeroPageStatsUp
 		}
 	}
 
-	bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
+	protected override Pj1.GameEvent UpEvent()
 	{
-		if (!_isActive || gameEvent != Pj1.GameEvent.UpdateHero)
-			return false;
-		_heroPage.HeroUp();
-		Draw();
-		return false;
+		return Pj1.GameEvent.UpdateHero;
 	}
 
-	void OnClick(GameObject uiObj)
+	protected override void OnClick(GameObject uiObj)
 	{
-		if (!_isActive || !uiObj.name.StartsWith("Bn_Up_"))
+		if (!IsActive() || !uiObj.name.StartsWith("Bn_Up_"))
 			return;
 		int index = System.Array.IndexOf(kStats, uiObj.name.Substring("Bn_Up_".Length));
 		// Without a cherry of the stat nothing is fed.

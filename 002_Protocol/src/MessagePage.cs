@@ -39,11 +39,7 @@ public class MessagePage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
-
 		base.Activate();
-
 		_pageGo.SetActive(true);
 		Draw();
 		GameData._messageData.CanRequestMsgList(GetPageName());

@@ -69,11 +69,7 @@ public class PvpPage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
-
 		base.Activate();
-
 		_pageGo.SetActive(true);
 		CommonUi._topUiOfCampPage.Active(_pageGo.layer, TextMacro.TextUI.Text_투기장);
 

@@ -49,8 +49,6 @@ public class ShopBlacksmithPage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
 		base.Activate();
 		_returnPageName = UiUtil.PreviousPage != null ? "HeroPage" : "CampMainPage";
 		_pageGo.SetActive(true);

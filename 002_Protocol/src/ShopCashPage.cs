@@ -42,8 +42,6 @@ public class ShopCashPage : BasePage
 
 	public override void Activate()
 	{
-		if (!_isInit)
-			Init();
 		base.Activate();
 		if (_tabPage == Tab.Invalid)
 			_tabPage = Tab.Gold;

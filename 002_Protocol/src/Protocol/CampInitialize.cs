@@ -10,10 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "camp_initialize_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("camp_initialize");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

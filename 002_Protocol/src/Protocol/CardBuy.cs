@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "card_buy_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.CardBuyOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "card_buy_output", Pj1.GameEvent.CardBuyOutput, "cardlist", ItemList.SetCardList);
 		}
 	}
 }

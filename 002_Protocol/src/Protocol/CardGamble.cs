@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "card_gamble_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.CardGambleOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "card_gamble_output", Pj1.GameEvent.CardGambleOutput, "cardlist", ItemList.SetCardList);
 		}
 	}
 }

@@ -9,24 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (uint cardCode, int count)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "card_sell_input", true, true);
-
-			XmlElement card_sell = command.AppendChild (inputDoc.CreateElement ("card_sell")) as XmlElement;
-			card_sell.SetAttribute ("code", cardCode.ToString ());
-			card_sell.SetAttribute ("count", count.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("card_sell", "code", cardCode.ToString (), "count", count.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "card_sell_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.CardSellOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "card_sell_output", Pj1.GameEvent.CardSellOutput, "cardlist", ItemList.SetCardList);
 		}
 	}
 }

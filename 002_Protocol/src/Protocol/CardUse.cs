@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "card_use_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.CardUseOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "card_use_output", Pj1.GameEvent.CardUseOutput, "cardlist", ItemList.SetCardList);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "chapter_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ChapterListOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "chapter_list_output", Pj1.GameEvent.ChapterListOutput);
 		}
 	}
 }

@@ -29,6 +29,37 @@ namespace Protocol
 		}
 
 		/// <summary>
+		/// The input of the call name: the header and, given attributes (name, value, ...), an element of
+		/// that name carrying them.
+		/// </summary>
+		public static XmlDocument MakeInput (string name, params string[] attrs)
+		{
+			XmlDocument inputDoc = new XmlDocument ();
+			XmlNode command = WriteInputHeader (inputDoc, name + "_input", true, true);
+			if (attrs.Length > 0)
+			{
+				XmlElement element = command.AppendChild (inputDoc.CreateElement (name)) as XmlElement;
+				for (int i = 0; i < attrs.Length; i += 2)
+					element.SetAttribute (attrs[i], attrs[i + 1]);
+			}
+			return inputDoc;
+		}
+
+		/// <summary>
+		/// A battle end input: the attributes, then the battle's init, user selection and result
+		/// documents whole.
+		/// </summary>
+		public static XmlDocument MakeBattleEndInput (string name, XmlDocument initDoc, XmlDocument userSelRtsDoc, XmlDocument resultDoc, params string[] attrs)
+		{
+			XmlDocument inputDoc = MakeInput (name, attrs);
+			XmlElement element = inputDoc.DocumentElement[name];
+			AppendDoc (element, "battle_init", initDoc);
+			AppendDoc (element, "user_sel_rts", userSelRtsDoc);
+			AppendDoc (element, "battle_result", resultDoc);
+			return inputDoc;
+		}
+
+		/// <summary>
 		/// Copies the attributes the reply carries; missing ones keep their value. raiseEvent tells the
 		/// pages through CommonUpdateUserInfo.
 		/// </summary>
@@ -71,18 +102,51 @@ namespace Protocol
 		/// </summary>
 		public static bool IsSuccess (XmlDocument outputDoc, string type)
 		{
-			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == type, string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = GetResult (outputDoc, type);
 			if (resultWord == "success")
 			{
-				UpdateUserInfo (node["user"], false);
+				UpdateUserInfo (outputDoc.DocumentElement["user"], false);
 				return true;
 			}
 			SetErrorPopup (resultWord);
 			return false;
+		}
+
+		/// <summary>
+		/// Checks the reply type and gives its result word.
+		/// </summary>
+		public static string GetResult (XmlDocument outputDoc, string type)
+		{
+			XmlNode node = outputDoc.DocumentElement;
+			Util.Assert (node.Attributes.GetNamedItem ("type").Value == type, string.Empty);
+			return node["result"].FirstChild.Value;
+		}
+
+		/// <summary>
+		/// On success take gets the reply's child of that name (when take is given), then the
+		/// listeners get the reply.
+		/// </summary>
+		public static void RaiseIfSuccess (XmlDocument outputDoc, string type, Pj1.GameEvent gameEvent, string child = null, Action<XmlNode> take = null)
+		{
+			if (!IsSuccess (outputDoc, type))
+				return;
+			if (take != null)
+				take (outputDoc.DocumentElement[child]);
+			Pj1._gameMgr.OnGameEvent (gameEvent, outputDoc);
+		}
+
+		/// <summary>
+		/// As RaiseIfSuccess for a reply with prizes: the hero, item and card lists it carries are set first.
+		/// </summary>
+		public static void RaisePrizeIfSuccess (XmlDocument outputDoc, string type, Pj1.GameEvent gameEvent)
+		{
+			if (!IsSuccess (outputDoc, type))
+				return;
+			XmlNode node = outputDoc.DocumentElement;
+			HeroUpdate.SetHeroList (node["herolist"]);
+			ItemList.SetItemList (node["itemlist"]);
+			ItemList.SetCardList (node["cardlist"]);
+			Pj1._gameMgr.OnGameEvent (gameEvent, outputDoc);
 		}
 
 		public static void SetErrorPopup (string resultWord)

@@ -11,8 +11,7 @@ namespace Protocol
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			string type = outputDoc.DocumentElement.Attributes.GetNamedItem ("type").Value;
-			if (Common.IsSuccess (outputDoc, type == "cooltime_reset" ? type : "cooltime_reset_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.CooltimeResetOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, type == "cooltime_reset" ? type : "cooltime_reset_output", Pj1.GameEvent.CooltimeResetOutput);
 		}
 	}
 }

@@ -10,25 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (XmlDocument initDoc, XmlDocument userSelRtsDoc, XmlDocument resultDoc, bool isGiveup)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "dailydungeon_battle_end_input", true, true);
-
-			XmlElement dailydungeon_battle_end = command.AppendChild (inputDoc.CreateElement ("dailydungeon_battle_end")) as XmlElement;
-			dailydungeon_battle_end.SetAttribute ("giveup", isGiveup ? "1" : "0");
-			Common.AppendDoc (dailydungeon_battle_end, "battle_init", initDoc);
-			Common.AppendDoc (dailydungeon_battle_end, "user_sel_rts", userSelRtsDoc);
-			Common.AppendDoc (dailydungeon_battle_end, "battle_result", resultDoc);
-
-			return inputDoc;
+			return Common.MakeBattleEndInput ("dailydungeon_battle_end", initDoc, userSelRtsDoc, resultDoc, "giveup", isGiveup ? "1" : "0");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dailydungeon_battle_end_output"))
-			{
-				HeroUpdate.SetHeroList (outputDoc.DocumentElement["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonBattleEndOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dailydungeon_battle_end_output", Pj1.GameEvent.DailyDungeonBattleEndOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

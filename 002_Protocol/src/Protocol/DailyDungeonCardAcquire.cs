@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dailydungeon_card_acquire_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonCardAcquireOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dailydungeon_card_acquire_output", Pj1.GameEvent.DailyDungeonCardAcquireOutput, "cardlist", ItemList.SetCardList);
 		}
 	}
 }

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dailydungeon_exp_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonExpOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dailydungeon_exp_output", Pj1.GameEvent.DailyDungeonExpOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

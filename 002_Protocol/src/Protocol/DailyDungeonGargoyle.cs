@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dailydungeon_gargoyle_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonGargoyle, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "dailydungeon_gargoyle_output", Pj1.GameEvent.DailyDungeonGargoyle);
 		}
 	}
 }

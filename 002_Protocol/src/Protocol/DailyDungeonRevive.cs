@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dailydungeon_revive_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyDungeonReviveOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dailydungeon_revive_output", Pj1.GameEvent.DailyDungeonReviveOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -10,20 +10,17 @@ namespace Protocol
 	{
 		public static void ProcessOutput_Step1 (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "daily_gold_buy_step1_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyGoldBuyStep1Output, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "daily_gold_buy_step1_output", Pj1.GameEvent.DailyGoldBuyStep1Output);
 		}
 
 		public static void ProcessOutput_Step2 (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "daily_gold_buy_step2_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyGoldBuyStep2Output, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "daily_gold_buy_step2_output", Pj1.GameEvent.DailyGoldBuyStep2Output);
 		}
 
 		public static void ProcessOutput_Step3 (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "daily_gold_buy_step3_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DailyGoldBuyStep3Output, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "daily_gold_buy_step3_output", Pj1.GameEvent.DailyGoldBuyStep3Output);
 		}
 	}
 }

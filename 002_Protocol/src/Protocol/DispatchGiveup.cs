@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dispatch_giveup_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				DispatchList.SetSlotList (node["dispatch_list"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DispatchGiveupOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dispatch_giveup_output", Pj1.GameEvent.DispatchGiveupOutput, "dispatch_list", DispatchList.SetSlotList);
 		}
 	}
 }

@@ -11,11 +11,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "dispatch_list_output"))
-			{
-				SetSlotList (outputDoc.DocumentElement["dispatch_list"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.DispatchListOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "dispatch_list_output", Pj1.GameEvent.DispatchListOutput, "dispatch_list", SetSlotList);
 		}
 
 		/// <summary>

@@ -10,9 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "event_bonus_info_input", true, true);
-			return inputDoc;
+			return Common.MakeInput ("event_bonus_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

@@ -10,15 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "event_notice_info_input", true, true);
-			return inputDoc;
+			return Common.MakeInput ("event_notice_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "event_notice_info_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.EventNoticeInfoOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "event_notice_info_output", Pj1.GameEvent.EventNoticeInfoOutput);
 		}
 	}
 }

@@ -11,22 +11,13 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (GameData.EventPrize_EventCode eventCode)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "event_prize_acquire_input", true, true);
-
-			XmlElement event_prize_acquire = command.AppendChild (inputDoc.CreateElement ("event_prize_acquire")) as XmlElement;
-			event_prize_acquire.SetAttribute ("event_id", ((int)eventCode).ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("event_prize_acquire", "event_id", ((int)eventCode).ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == "event_prize_acquire_output", string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = Common.GetResult (outputDoc, "event_prize_acquire_output");
 			if (resultWord == "success" || resultWord == "already_acquired")
 			{
 				Common.UpdateUserInfo (node["user"], false);

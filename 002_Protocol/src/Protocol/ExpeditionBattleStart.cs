@@ -9,13 +9,8 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (int stageId, TeamData.Team team)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "expedition_battle_start_input", true, true);
-
-			XmlElement expedition_battle_start = command.AppendChild (inputDoc.CreateElement ("expedition_battle_start")) as XmlElement;
-			expedition_battle_start.SetAttribute ("stage", stageId.ToString ());
-
-			XmlElement teamNode = expedition_battle_start.AppendChild (inputDoc.CreateElement ("team")) as XmlElement;
+			XmlDocument inputDoc = Common.MakeInput ("expedition_battle_start", "stage", stageId.ToString ());
+			XmlElement teamNode = inputDoc.DocumentElement["expedition_battle_start"].AppendChild (inputDoc.CreateElement ("team")) as XmlElement;
 			teamNode.SetAttribute ("id", team._id.ToString ());
 			teamNode.SetAttribute ("leader_hero_id", team._leaderHeroId.ToString ());
 			foreach (TeamData.Team.DpHero dpHero in team._dpHeroList)
@@ -31,8 +26,7 @@ namespace Protocol
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "expedition_battle_start_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ExpeditionBattleStartOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "expedition_battle_start_output", Pj1.GameEvent.ExpeditionBattleStartOutput);
 		}
 	}
 }

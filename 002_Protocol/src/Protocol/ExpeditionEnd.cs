@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "expedition_end_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ExpeditionEndOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "expedition_end_output", Pj1.GameEvent.ExpeditionEndOutput);
 		}
 	}
 }

@@ -11,19 +11,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "expedition_info_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("expedition_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "expedition_info_output"))
-			{
-				SetExpeditionData (outputDoc.DocumentElement["expedition_info"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ExpeditionInfoOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "expedition_info_output", Pj1.GameEvent.ExpeditionInfoOutput, "expedition_info", SetExpeditionData);
 		}
 
 		/// <summary>

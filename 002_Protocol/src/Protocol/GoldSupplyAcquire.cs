@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "daily_gold_acquire_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.GoldSupplyAcquireOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "daily_gold_acquire_output", Pj1.GameEvent.GoldSupplyAcquireOutput);
 		}
 	}
 }

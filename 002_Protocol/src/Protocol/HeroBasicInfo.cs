@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "hero_basic_info_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeroBasicInfoOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "hero_basic_info_output", Pj1.GameEvent.HeroBasicInfoOutput);
 		}
 	}
 }

@@ -10,10 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "herobook_info_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("herobook_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

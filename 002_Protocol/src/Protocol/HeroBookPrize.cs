@@ -9,13 +9,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string pageId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "herobook_page_prize_input", true, true);
-
-			XmlElement herobook_page_prize = command.AppendChild (inputDoc.CreateElement ("herobook_page_prize")) as XmlElement;
-			herobook_page_prize.SetAttribute ("page", pageId);
-
-			return inputDoc;
+			return Common.MakeInput ("herobook_page_prize", "page", pageId);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

@@ -10,19 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string heroId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "hero_delete_input", true, true);
-
-			XmlElement hero_delete = command.AppendChild (inputDoc.CreateElement ("hero_delete")) as XmlElement;
-			hero_delete.SetAttribute ("id", heroId);
-
-			return inputDoc;
+			return Common.MakeInput ("hero_delete", "id", heroId);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "hero_delete_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeroDeleteOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "hero_delete_output", Pj1.GameEvent.HeroDeleteOutput);
 		}
 	}
 }

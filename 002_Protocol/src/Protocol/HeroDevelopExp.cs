@@ -9,24 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (uint heroId, GameData.Cherry cherry)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "hero_develop_exp_input", true, true);
-
-			XmlElement hero_develop_exp = command.AppendChild (inputDoc.CreateElement ("hero_develop_exp")) as XmlElement;
-			hero_develop_exp.SetAttribute ("id", heroId.ToString ());
-			hero_develop_exp.SetAttribute ("cherry", cherry.ToString ().ToLower ());
-
-			return inputDoc;
+			return Common.MakeInput ("hero_develop_exp", "id", heroId.ToString (), "cherry", cherry.ToString ().ToLower ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "hero_develop_exp_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeroDevelopExpOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "hero_develop_exp_output", Pj1.GameEvent.HeroDevelopExpOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -18,15 +18,7 @@ namespace Protocol
 			_item = item;
 			_part = part;
 
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "hero_equip_input", true, true);
-
-			XmlElement hero_equip = command.AppendChild (inputDoc.CreateElement ("hero_equip")) as XmlElement;
-			hero_equip.SetAttribute ("hero_id", hero._id.ToString ());
-			hero_equip.SetAttribute ("item_id", item._id.ToString ());
-			hero_equip.SetAttribute ("part", part);
-
-			return inputDoc;
+			return Common.MakeInput ("hero_equip", "hero_id", hero._id.ToString (), "item_id", item._id.ToString (), "part", part);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

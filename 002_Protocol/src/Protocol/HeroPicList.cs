@@ -10,10 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "heropic2_list_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("heropic2_list");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "heropic2_use_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeroPicUseOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "heropic2_use_output", Pj1.GameEvent.HeroPicUseOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "hero_rearrange_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.UpdateHero, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "hero_rearrange_output", Pj1.GameEvent.UpdateHero, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -18,14 +18,7 @@ namespace Protocol
 			if (item == null || item._heroId == 0) return null;
 			_item = item;
 
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "hero_unequip_input", true, true);
-
-			XmlElement hero_unequip = command.AppendChild (inputDoc.CreateElement ("hero_unequip")) as XmlElement;
-			hero_unequip.SetAttribute ("hero_id", item._heroId.ToString ());
-			hero_unequip.SetAttribute ("item_id", item._id.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("hero_unequip", "hero_id", item._heroId.ToString (), "item_id", item._id.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

@@ -11,23 +11,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (uint heroId, string stat)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "hero_update_input", true, true);
-
-			XmlElement hero_update = command.AppendChild (inputDoc.CreateElement ("hero_update")) as XmlElement;
-			hero_update.SetAttribute ("id", heroId.ToString ());
-			hero_update.SetAttribute ("stat", stat);
-
-			return inputDoc;
+			return Common.MakeInput ("hero_update", "id", heroId.ToString (), "stat", stat);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "hero_update_output"))
-			{
-				SetHeroList (outputDoc.DocumentElement["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.UpdateHero, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "hero_update_output", Pj1.GameEvent.UpdateHero, "herolist", SetHeroList);
 		}
 
 		/// <summary>

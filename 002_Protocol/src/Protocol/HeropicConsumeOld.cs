@@ -10,12 +10,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "heropic_consume_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.HeropicConsumeOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "heropic_consume_output", Pj1.GameEvent.HeropicConsumeOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_buy_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemBuyOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "item_buy_output", Pj1.GameEvent.ItemBuyOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

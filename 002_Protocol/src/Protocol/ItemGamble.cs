@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_gamble_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemGambleOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "item_gamble_output", Pj1.GameEvent.ItemGambleOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

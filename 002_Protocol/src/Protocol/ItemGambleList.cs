@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_gamble_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemGambleListOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "item_gamble_list_output", Pj1.GameEvent.ItemGambleListOutput);
 		}
 	}
 }

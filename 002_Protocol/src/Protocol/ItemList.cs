@@ -12,14 +12,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (bool equip, bool card)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "item_list_input", true, true);
-
-			XmlElement item_list = command.AppendChild (inputDoc.CreateElement ("item_list")) as XmlElement;
-			item_list.SetAttribute ("equip", equip ? "1" : "0");
-			item_list.SetAttribute ("card", card ? "1" : "0");
-
-			return inputDoc;
+			return Common.MakeInput ("item_list", "equip", equip ? "1" : "0", "card", card ? "1" : "0");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

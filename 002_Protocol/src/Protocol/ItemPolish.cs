@@ -9,23 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (uint itemId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "item_polish_input", true, true);
-
-			XmlElement item_polish = command.AppendChild (inputDoc.CreateElement ("item_polish")) as XmlElement;
-			item_polish.SetAttribute ("id", itemId.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("item_polish", "id", itemId.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_polish_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemPolishOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "item_polish_output", Pj1.GameEvent.ItemPolishOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

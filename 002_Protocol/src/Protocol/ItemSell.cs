@@ -10,12 +10,15 @@ namespace Protocol
 	/// </summary>
 	public class ItemSell
 	{
-		public static XmlDocument MakeInput (List<ItemData.Item> itemList)
+		/// <summary>
+		/// The items' ids under an element of the call name (the melt call sends them so too).
+		/// </summary>
+		public static XmlDocument MakeInput (List<ItemData.Item> itemList, string name = "item_sell")
 		{
 			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "item_sell_input", true, true);
+			XmlNode command = Common.WriteInputHeader (inputDoc, name + "_input", true, true);
 
-			XmlElement item_sell = command.AppendChild (inputDoc.CreateElement ("item_sell")) as XmlElement;
+			XmlElement item_sell = command.AppendChild (inputDoc.CreateElement (name)) as XmlElement;
 			foreach (ItemData.Item item in itemList)
 			{
 				XmlElement itemNode = item_sell.AppendChild (inputDoc.CreateElement ("item")) as XmlElement;
@@ -26,11 +29,7 @@ namespace Protocol
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_sell_output"))
-			{
-				RemoveItems (outputDoc.DocumentElement["item_sell"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemSellOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "item_sell_output", Pj1.GameEvent.ItemSellOutput, "item_sell", RemoveItems);
 		}
 
 		/// <summary>

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_store_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemStoreOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "item_store_output", Pj1.GameEvent.ItemStoreOutput);
 		}
 	}
 }

@@ -9,23 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (uint itemId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "item_upgrade_input", true, true);
-
-			XmlElement item_upgrade = command.AppendChild (inputDoc.CreateElement ("item_upgrade")) as XmlElement;
-			item_upgrade.SetAttribute ("id", itemId.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("item_upgrade", "id", itemId.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "item_upgrade_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ItemUpgradeOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "item_upgrade_output", Pj1.GameEvent.ItemUpgradeOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

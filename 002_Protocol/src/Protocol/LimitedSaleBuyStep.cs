@@ -11,14 +11,12 @@ namespace Protocol
 	{
 		public static void ProcessOutput_Step1 (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "limited_sale_buy_step1_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.LimitedSaleBuyStep1Output, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "limited_sale_buy_step1_output", Pj1.GameEvent.LimitedSaleBuyStep1Output);
 		}
 
 		public static void ProcessOutput_Step2 (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "limited_sale_buy_step2_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.LimitedSaleBuyStep2Output, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "limited_sale_buy_step2_output", Pj1.GameEvent.LimitedSaleBuyStep2Output);
 		}
 
 		public static void ProcessOutput_Step3 (XmlDocument outputDoc)

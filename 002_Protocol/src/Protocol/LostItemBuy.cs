@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "lostitem_buy_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.LostItemBuyOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "lostitem_buy_output", Pj1.GameEvent.LostItemBuyOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

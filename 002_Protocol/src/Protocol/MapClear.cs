@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "map_clear_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MapClearOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "map_clear_output", Pj1.GameEvent.MapClearOutput);
 		}
 	}
 }

@@ -9,14 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "map_clear_prize_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				ItemList.SetItemList (node["itemlist"]);
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MapClearPrizeOutput, outputDoc);
-			}
+			Common.RaisePrizeIfSuccess (outputDoc, "map_clear_prize_output", Pj1.GameEvent.MapClearPrizeOutput);
 		}
 	}
 }

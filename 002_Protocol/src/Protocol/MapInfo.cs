@@ -11,10 +11,7 @@ namespace Protocol
 	{
 		public static void Request ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "map_info_input", true, true);
-
-			Pj1.RequestWww ("map_info", inputDoc, true);
+			Pj1.RequestWww ("map_info", Common.MakeInput ("map_info"), true);
 		}
 
 		/// <summary>

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "marker_active_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MarkerActiveOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "marker_active_output", Pj1.GameEvent.MarkerActiveOutput);
 		}
 	}
 }

@@ -53,10 +53,7 @@ namespace Protocol
 		public static void ProcessOutput (GameObject gameMgrGo, XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == "member_login_output", string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = Common.GetResult (outputDoc, "member_login_output");
 			_success = resultWord == "success";
 			if (_success)
 			{

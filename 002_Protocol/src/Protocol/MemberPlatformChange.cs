@@ -10,23 +10,13 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string platform, string accessToken)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "member_platform_change_input", true, true);
-
-			XmlElement member_platform_change = command.AppendChild (inputDoc.CreateElement ("member_platform_change")) as XmlElement;
-			member_platform_change.SetAttribute ("platform", platform);
-			member_platform_change.SetAttribute ("token", accessToken);
-
-			return inputDoc;
+			return Common.MakeInput ("member_platform_change", "platform", platform, "token", accessToken);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == "member_platform_change_output", string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = Common.GetResult (outputDoc, "member_platform_change_output");
 			if (resultWord == "success")
 			{
 				MemberSignUp.SaveLoginData (node["member_platform_change"]);

@@ -44,10 +44,7 @@ namespace Protocol
 		public static void ProcessOutput (GameObject gameMgrGo, XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == "member_signup_output", string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = Common.GetResult (outputDoc, "member_signup_output");
 			if (resultWord == "success" || resultWord == "duplicated")
 			{
 				SaveLoginData (node["member_signup"]);

@@ -9,24 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (int id)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode rootNode = Common.WriteInputHeader (inputDoc, "message_acquire_input", true, true);
-			XmlElement node = inputDoc.CreateElement ("message_acquire");
-			node.SetAttribute ("id", id.ToString ());
-			rootNode.AppendChild (node);
-			return inputDoc;
+			return Common.MakeInput ("message_acquire", "id", id.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "message_acquire_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				ItemList.SetItemList (node["itemlist"]);
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MessageAcquireOutput, outputDoc);
-			}
+			Common.RaisePrizeIfSuccess (outputDoc, "message_acquire_output", Pj1.GameEvent.MessageAcquireOutput);
 		}
 	}
 }

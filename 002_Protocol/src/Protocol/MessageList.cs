@@ -11,10 +11,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "message_list_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("message_list");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

@@ -10,25 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (XmlDocument initDoc, XmlDocument userSelRtsDoc, XmlDocument resultDoc, bool isGiveup)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "node_battle_end_input", true, true);
-
-			XmlElement node_battle_end = command.AppendChild (inputDoc.CreateElement ("node_battle_end")) as XmlElement;
-			node_battle_end.SetAttribute ("giveup", isGiveup ? "1" : "0");
-			Common.AppendDoc (node_battle_end, "battle_init", initDoc);
-			Common.AppendDoc (node_battle_end, "user_sel_rts", userSelRtsDoc);
-			Common.AppendDoc (node_battle_end, "battle_result", resultDoc);
-
-			return inputDoc;
+			return Common.MakeBattleEndInput ("node_battle_end", initDoc, userSelRtsDoc, resultDoc, "giveup", isGiveup ? "1" : "0");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "node_battle_end_output"))
-			{
-				HeroUpdate.SetHeroList (outputDoc.DocumentElement["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.NodeBattleEndOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "node_battle_end_output", Pj1.GameEvent.NodeBattleEndOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "node_battle_retry_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.NodeBattleRetryOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "node_battle_retry_output", Pj1.GameEvent.NodeBattleRetryOutput);
 		}
 	}
 }

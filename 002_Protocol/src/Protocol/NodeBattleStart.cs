@@ -11,8 +11,7 @@ namespace Protocol
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
 			string type = outputDoc.DocumentElement.Attributes.GetNamedItem ("type").Value;
-			if (Common.IsSuccess (outputDoc, type == "node_battle_output" ? type : "node_battle_start_output"))
-				Pj1._gameMgr.OnGameEvent (type == "node_battle_output" ? Pj1.GameEvent.NodeBattleOutput : Pj1.GameEvent.NodeBattleStartOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, type == "node_battle_output" ? type : "node_battle_start_output", type == "node_battle_output" ? Pj1.GameEvent.NodeBattleOutput : Pj1.GameEvent.NodeBattleStartOutput);
 		}
 	}
 }

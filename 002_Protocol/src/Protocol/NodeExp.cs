@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "node_exp_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.NodeExpOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "node_exp_output", Pj1.GameEvent.NodeExpOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "node_revive_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.NodeReviveOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "node_revive_output", Pj1.GameEvent.NodeReviveOutput, "herolist", HeroUpdate.SetHeroList);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "node_thief_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.NodeThiefOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "node_thief_output", Pj1.GameEvent.NodeThiefOutput);
 		}
 	}
 }

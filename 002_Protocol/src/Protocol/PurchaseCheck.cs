@@ -10,16 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "purchase_check_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("purchase_check");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "purchase_check_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PurchaseCheckOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "purchase_check_output", Pj1.GameEvent.PurchaseCheckOutput);
 		}
 	}
 }

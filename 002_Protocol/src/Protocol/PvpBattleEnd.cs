@@ -10,22 +10,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (XmlDocument initDoc, XmlDocument userSelRtsDoc, XmlDocument resultDoc, bool isGiveup)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "pvp_battle_end_input", true, true);
-
-			XmlElement pvp_battle_end = command.AppendChild (inputDoc.CreateElement ("pvp_battle_end")) as XmlElement;
-			pvp_battle_end.SetAttribute ("giveup", isGiveup ? "1" : "0");
-			Common.AppendDoc (pvp_battle_end, "battle_init", initDoc);
-			Common.AppendDoc (pvp_battle_end, "user_sel_rts", userSelRtsDoc);
-			Common.AppendDoc (pvp_battle_end, "battle_result", resultDoc);
-
-			return inputDoc;
+			return Common.MakeBattleEndInput ("pvp_battle_end", initDoc, userSelRtsDoc, resultDoc, "giveup", isGiveup ? "1" : "0");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_battle_end_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpBattleEndOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_battle_end_output", Pj1.GameEvent.PvpBattleEndOutput);
 		}
 	}
 }

@@ -9,19 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string targetId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "pvp_battle_start_input", true, true);
-
-			XmlElement pvp_battle_start = command.AppendChild (inputDoc.CreateElement ("pvp_battle_start")) as XmlElement;
-			pvp_battle_start.SetAttribute ("target_id", targetId);
-
-			return inputDoc;
+			return Common.MakeInput ("pvp_battle_start", "target_id", targetId);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_battle_start_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpBattleStartOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_battle_start_output", Pj1.GameEvent.PvpBattleStartOutput);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_friend_info_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpFriendInfoOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_friend_info_output", Pj1.GameEvent.PvpFriendInfoOutput);
 		}
 	}
 }

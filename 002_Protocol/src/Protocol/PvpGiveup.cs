@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_giveup_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				PvpInfo.SetPvpInfo (node["pvp_info"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpGiveupOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "pvp_giveup_output", Pj1.GameEvent.PvpGiveupOutput, "pvp_info", PvpInfo.SetPvpInfo);
 		}
 	}
 }

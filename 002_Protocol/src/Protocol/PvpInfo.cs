@@ -11,19 +11,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "pvp_info_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("pvp_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_info_output"))
-			{
-				SetPvpInfo (outputDoc.DocumentElement["pvp_info"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpInfoOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "pvp_info_output", Pj1.GameEvent.PvpInfoOutput, "pvp_info", SetPvpInfo);
 		}
 
 		/// <summary>

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_last_season_prize_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpLastSeasonPrizeOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "pvp_last_season_prize_output", Pj1.GameEvent.PvpLastSeasonPrizeOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

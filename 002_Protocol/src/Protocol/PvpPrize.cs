@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_prize_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				ItemList.SetItemList (node["itemlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpPrizeOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "pvp_prize_output", Pj1.GameEvent.PvpPrizeOutput, "itemlist", ItemList.SetItemList);
 		}
 	}
 }

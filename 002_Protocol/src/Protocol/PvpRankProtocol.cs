@@ -9,16 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "pvp_ranking_list_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("pvp_ranking_list");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_ranking_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRankInfoOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_ranking_list_output", Pj1.GameEvent.PvpRankInfoOutput);
 		}
 	}
 }

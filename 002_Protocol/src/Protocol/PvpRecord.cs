@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_battle_records_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRecordOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_battle_records_output", Pj1.GameEvent.PvpRecordOutput);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_records_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRecordsOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_records_output", Pj1.GameEvent.PvpRecordsOutput);
 		}
 	}
 }

@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_today_reset_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				PvpInfo.SetPvpInfo (node["pvp_info"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpRetryOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "pvp_today_reset_output", Pj1.GameEvent.PvpRetryOutput, "pvp_info", PvpInfo.SetPvpInfo);
 		}
 	}
 }

@@ -9,16 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "pvp_battle_target_list_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("pvp_battle_target_list");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_battle_target_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpTargetListOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_battle_target_list_output", Pj1.GameEvent.PvpTargetListOutput);
 		}
 	}
 }

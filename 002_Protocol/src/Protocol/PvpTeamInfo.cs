@@ -9,19 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string targetId)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "team_info_input", true, true);
-
-			XmlElement team_info = command.AppendChild (inputDoc.CreateElement ("team_info")) as XmlElement;
-			team_info.SetAttribute ("target_id", targetId);
-
-			return inputDoc;
+			return Common.MakeInput ("team_info", "target_id", targetId);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "team_info_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpTeamInfoOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "team_info_output", Pj1.GameEvent.PvpTeamInfoOutput);
 		}
 	}
 }

@@ -9,16 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "pvp_this_week_prize_list_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("pvp_this_week_prize_list");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "pvp_this_week_prize_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.PvpThisWeekRewardOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "pvp_this_week_prize_list_output", Pj1.GameEvent.PvpThisWeekRewardOutput);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "quest_thessia_accept_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.QuestThessiaAcceptOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "quest_thessia_accept_output", Pj1.GameEvent.QuestThessiaAcceptOutput);
 		}
 	}
 }

@@ -9,14 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "quest_thessia_prize_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				HeroUpdate.SetHeroList (node["herolist"]);
-				ItemList.SetItemList (node["itemlist"]);
-				ItemList.SetCardList (node["cardlist"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.QuestThessiaPrizeOutput, outputDoc);
-			}
+			Common.RaisePrizeIfSuccess (outputDoc, "quest_thessia_prize_output", Pj1.GameEvent.QuestThessiaPrizeOutput);
 		}
 	}
 }

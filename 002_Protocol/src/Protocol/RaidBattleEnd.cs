@@ -14,12 +14,8 @@ namespace Protocol
 
 		public static XmlDocument MakeInput (XmlDocument initDoc, List<XmlDocument> userSelRtsDocList, List<XmlDocument> recordDocList, bool isGiveup)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "raid_battle_end_input", true, true);
-
-			XmlElement raid_battle_end = command.AppendChild (inputDoc.CreateElement ("raid_battle_end")) as XmlElement;
-			raid_battle_end.SetAttribute ("win", win.ToString ());
-			raid_battle_end.SetAttribute ("giveup", isGiveup ? "1" : "0");
+			XmlDocument inputDoc = Common.MakeInput ("raid_battle_end", "win", win.ToString (), "giveup", isGiveup ? "1" : "0");
+			XmlElement raid_battle_end = inputDoc.DocumentElement["raid_battle_end"];
 			Common.AppendDoc (raid_battle_end, "battle_init", initDoc);
 			foreach (XmlDocument doc in userSelRtsDocList) Common.AppendDoc (raid_battle_end, "user_sel_rts", doc);
 			foreach (XmlDocument doc in recordDocList) Common.AppendDoc (raid_battle_end, "battle_record", doc);
@@ -29,8 +25,7 @@ namespace Protocol
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "raid_battle_end_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.RaidBattleEndOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "raid_battle_end_output", Pj1.GameEvent.RaidBattleEndOutput);
 		}
 	}
 }

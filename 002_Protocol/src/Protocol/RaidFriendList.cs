@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "raid_friend_list_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.RaidFriendListOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "raid_friend_list_output", Pj1.GameEvent.RaidFriendListOutput);
 		}
 	}
 }

@@ -16,8 +16,7 @@ namespace Protocol
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "secure_type_report_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.SecureTypeReportOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "secure_type_report_output", Pj1.GameEvent.SecureTypeReportOutput);
 		}
 	}
 }

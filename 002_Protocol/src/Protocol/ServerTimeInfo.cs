@@ -11,10 +11,7 @@ namespace Protocol
 	{
 		public static void Request ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "server_time_info_input", true, true);
-
-			Pj1.RequestWww ("server_time_info", inputDoc, true);
+			Pj1.RequestWww ("server_time_info", Common.MakeInput ("server_time_info"), true);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

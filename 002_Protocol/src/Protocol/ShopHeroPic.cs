@@ -9,8 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "heropic2_buy_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.ShopHeroPicOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "heropic2_buy_output", Pj1.GameEvent.ShopHeroPicOutput);
 		}
 	}
 }

@@ -9,19 +9,12 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (int gold)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "silver_buy_input", true, true);
-
-			XmlElement silver_buy = command.AppendChild (inputDoc.CreateElement ("silver_buy")) as XmlElement;
-			silver_buy.SetAttribute ("gold", gold.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("silver_buy", "gold", gold.ToString ());
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "silver_buy_output"))
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.SilverBuyOutput, outputDoc);
+			Common.RaiseIfSuccess (outputDoc, "silver_buy_output", Pj1.GameEvent.SilverBuyOutput);
 		}
 	}
 }

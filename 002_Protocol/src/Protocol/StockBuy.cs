@@ -10,13 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string gold)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "item_stock_buy_input", true, true);
-
-			XmlElement item_stock_buy = command.AppendChild (inputDoc.CreateElement ("item_stock_buy")) as XmlElement;
-			item_stock_buy.SetAttribute ("gold", gold);
-
-			return inputDoc;
+			return Common.MakeInput ("item_stock_buy", "gold", gold);
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

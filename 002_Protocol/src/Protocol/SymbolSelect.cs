@@ -11,13 +11,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (int symbolIndex)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "symbol_select_input", true, true);
-
-			XmlElement symbol_select = command.AppendChild (inputDoc.CreateElement ("symbol_select")) as XmlElement;
-			symbol_select.SetAttribute ("index", symbolIndex.ToString ());
-
-			return inputDoc;
+			return Common.MakeInput ("symbol_select", "index", symbolIndex.ToString ());
 		}
 
 		public static void ProcessOutput (GameObject gameMgrGo, XmlDocument outputDoc)

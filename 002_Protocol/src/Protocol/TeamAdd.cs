@@ -9,12 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "team_add_output"))
-			{
-				XmlNode node = outputDoc.DocumentElement;
-				TeamEdit.SetTeamList (node["teams"]);
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.TeamAddOutput, outputDoc);
-			}
+			Common.RaiseIfSuccess (outputDoc, "team_add_output", Pj1.GameEvent.TeamAddOutput, "teams", TeamEdit.SetTeamList);
 		}
 	}
 }

@@ -10,10 +10,7 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput ()
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			Common.WriteInputHeader (inputDoc, "tutorial_info_input", true, true);
-
-			return inputDoc;
+			return Common.MakeInput ("tutorial_info");
 		}
 
 		public static void ProcessOutput (XmlDocument outputDoc)

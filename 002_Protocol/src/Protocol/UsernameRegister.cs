@@ -11,22 +11,13 @@ namespace Protocol
 	{
 		public static XmlDocument MakeInput (string username)
 		{
-			XmlDocument inputDoc = new XmlDocument ();
-			XmlNode command = Common.WriteInputHeader (inputDoc, "username_register_input", true, true);
-
-			XmlElement username_register = command.AppendChild (inputDoc.CreateElement ("username_register")) as XmlElement;
-			username_register.SetAttribute ("username", username);
-
-			return inputDoc;
+			return Common.MakeInput ("username_register", "username", username);
 		}
 
 		public static void ProcessOutput (GameObject gameMgrGo, XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;
-
-			Util.Assert (node.Attributes.GetNamedItem ("type").Value == "username_register_output", string.Empty);
-
-			string resultWord = node["result"].FirstChild.Value;
+			string resultWord = Common.GetResult (outputDoc, "username_register_output");
 			if (resultWord == "success")
 			{
 				Common.UpdateUserInfo (node["user"], false);
