@@ -201,6 +201,10 @@ public class Host
 		if (texture != null && texture.mainTexture != null) shown.Add ("[" + texture.mainTexture.name + "]");
 		UIInput input = tr.GetComponent<UIInput> ();
 		if (input != null) shown.Add ("input=\"" + input.value + "\"");
+		SkeletonAnimation skeleton = tr.GetComponent<SkeletonAnimation> ();
+		if (skeleton != null && skeleton.state != null && skeleton.state.GetCurrent (0) != null) shown.Add ("<" + skeleton.state.GetCurrent (0).Animation.Name + ">");
+		UIProgressBar bar = tr.GetComponent<UIProgressBar> ();
+		if (bar != null) shown.Add (string.Format ("bar={0:0.00}", bar.value));
 		if (tr.GetComponent<Collider> () != null) shown.Add ("(click)");
 		if (shown.Count > 0) sb.Append (path).Append ("  ").Append (string.Join (" ", shown)).Append ('\n');
 
