@@ -58,7 +58,7 @@ namespace UnityEngine
 
 		static Object Pick(Object o, Type type) => o is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : o;
 
-		// Art with no file: a blank asset carrying the last part of its path as name.
+		// Art with no file: a blank asset carrying the last part of its path as name (a material, a blank texture).
 		internal static Object Placeholder(string path, Type type)
 		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);
@@ -71,6 +71,8 @@ namespace UnityEngine
 			Object o = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type, true);
 			o.name = name;
 			o._asset = true;
+			if (o is Material m)
+				m.mainTexture = (Texture)Placeholder(path, typeof(Texture));
 			return o;
 		}
 
