@@ -10,9 +10,6 @@ public class EventTests
 	const string Menu = Pages + "UI_Event_Button(Clone)/Anchor/Menu/";
 	static readonly string Login = PlayerRun.Login ("tester", 6);
 
-	// The screens the output printed, in order.
-	static string[] Screens (string output) => Regex.Split (output, "== screen: ");
-
 	[Fact]
 	public void TheFirstCampOfTheDayShowsTheAttendancePopupAndASecondStartGetsAlreadyAttend ()
 	{

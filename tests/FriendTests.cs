@@ -10,8 +10,7 @@ public class FriendTests
 	const string Find = Page + "Tab_FriendFind/";
 	const string Req = Page + "Tab_FriendsRequest/RequestList/ScrollView/scroll_view_item_parent/Friend_Sample(Clone)/";
 
-	static string Friends (string user) => Login (user) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n"
-		+ "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Friend\nsec 2\n";
+	static string Friends (string user) => LoginToCamp (user) + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Friend\nsec 2\n";
 
 	[Fact]
 	public void TheListShowsFriendsAndGivesAndTakesPoints ()

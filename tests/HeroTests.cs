@@ -11,14 +11,12 @@ public class HeroTests
 	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
 	const string Item = H + "Tooltips/ItemInfo/Frame_ItemInfo/";
 
-	static string Login (string id) => PlayerRun.Login (id) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
-
 	[Fact]
 	public void TheHeroPageShowsStatsAndRaisesAStatTheLevelAndTheGrade ()
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			string output = run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nscreen\n"
+			string output = run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nscreen\n"
 				+ "click " + H + "Tab_Bn/Bn_StatsUp\nclick " + H + "Page_StatsUp/Stat_str/Bn_Up_str\nsec 1\nscreen\n"
 				+ "click " + H + "Tab_Bn/Bn_LevelUp\nclick " + H + "Page_LevelUp/Bn_Exp1\nsec 1\n"
 				+ "click " + H + "Tab_Bn/Bn_GradeUp\nclick " + H + "Page_GradeUp/Bn_Consume\nsec 1\nscreen");
@@ -38,7 +36,7 @@ public class HeroTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string n = Pages + "UI_HeroNavi(Clone)/Anchor/";
-			string output = Last (run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + n + "Filter/Bn_Filter\nclick " + n + "Filter/List/Bn_Filter_8\nsec 1\nscreen"));
+			string output = Last (run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + n + "Filter/Bn_Filter\nclick " + n + "Filter/List/Bn_Filter_8\nsec 1\nscreen"));
 			Assert.Contains ("Filter/Label_Filter  \"법사\"", output);
 			Assert.Contains ("Label_LevelName  \"Lv 5 Merlin\"", output);
 			Assert.DoesNotContain ("HorItem_1201", output);
@@ -51,7 +49,7 @@ public class HeroTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string inven = H + "Hero_Inven/ItemView/scroll_view_item_parent/";
-			string output = run.Play (Login ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + H + "Tab_Bn/Bn_Equip\nsec 1\n"
+			string output = run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + H + "Tab_Bn/Bn_Equip\nsec 1\n"
 				+ "click " + inven + "ItemSlot_2/Item_2\nclick " + Item + "Bn_2\nsec 1\nscreen\nclick " + Msg + "Button01\n"
 				+ "click " + inven + "ItemSlot_1/Item_1\nclick " + Item + "Bn_2\nsec 1\nscreen\nclick " + Msg + "Button01\n"
 				+ "click " + inven + "ItemSlot_0/Item_0\nclick " + Item + "Bn_2\nsec 1\n"
@@ -72,7 +70,7 @@ public class HeroTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string t = Pages + "UI_ThessiaPage(Clone)/Anchor/";
-			string output = run.Play (Login ("tester3") + "click " + Camp + "Bn_Thessia\nsec 2\nclick " + t + "Tab_Bn/Bn_Fire\nsec 1\n"
+			string output = run.Play (LoginToCamp ("tester3") + "click " + Camp + "Bn_Thessia\nsec 2\nclick " + t + "Tab_Bn/Bn_Fire\nsec 1\n"
 				+ "click " + Pages + "UI_HeroNavi(Clone)/Anchor/ScrollView/HorItem_1201\nclick " + t + "Page_HeroFire/Hero_Select/Fire/Bn_HeroFire\nsec 1\nscreen\nclick " + Msg + "Button01\n"
 				+ "click " + Pages + "UI_HeroNavi(Clone)/Anchor/ScrollView/HorItem_2101\nclick " + t + "Page_HeroFire/Hero_Select/Fire/Bn_HeroFire\n"
 				+ "click " + Msg + "Button02\nsec 1\nscreen\nclick " + t + "Page_HeroFire/Popup_ItemExtractResult(Clone)/Bn_Ok\nsec 1\nscreen");
@@ -88,7 +86,7 @@ public class HeroTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string b = Pages + "UI_BookPage(Clone)/Anchor/";
-			string output = run.Play (Login ("tester3") + "click " + Camp + "Bn_Book\nsec 2\nclick " + b + "Tab_Bn/Bn_Picture\nsec 1\nscreen\n"
+			string output = run.Play (LoginToCamp ("tester3") + "click " + Camp + "Bn_Book\nsec 2\nclick " + b + "Tab_Bn/Bn_Picture\nsec 1\nscreen\n"
 				+ "click " + b + "Tab_Bn/Bn_Collection\nsec 1\nclick " + b + "Page_Collection/CollectionList/Reward/Bn_Collected_Reward\nsec 2\nscreen");
 			Assert.Contains ("Picture_1/Label_Name  \"Robin\"", output);
 			Assert.Contains ("Label_Count  \"02/02\"", output);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
 using UnityEngine;
 using Xunit;
 using static PlayerRun;
@@ -18,7 +17,7 @@ public class LoginTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			string first = run.Play ("click " + Ht + "Beginer_Login/TestLoginButton\ntype " + Login + "IdInput | tester\ntype " + Login + "PwdInput | 123456\nclick " + Login + "LoginButton\nsec 5\nscreen");
+			string first = run.Play (PlayerRun.Login ("tester") + "screen");
 			Assert.Contains (Camp, first);
 
 			string next = run.Play ("click " + Ht + "Beginer_Login/TestLoginButton\nscreen\nclick " + Login + "LoginButton\nsec 5\nscreen");
@@ -38,7 +37,7 @@ public class LoginTests
 			string output = run.Play ("click " + Ht + "Beginer_Login/GuestLoginButton\nsec 2\n" + input + "abc\n" + check + input + "abcdefghijklmnopq\n" + check
 				+ input + "theAdmin\n" + check + input + "Newbie1\nclick " + Name + "button/OkButton\nclick " + Name + "button_002/OkButton\nsec 5\nscreen");
 
-			string[] screens = output.Split ("== screen");
+			string[] screens = Screens (output);
 			Assert.Contains (Popup (82), screens[2]);
 			Assert.Contains (Popup (82), screens[3]);
 			Assert.Contains (Popup (97), screens[4]);
@@ -128,9 +127,7 @@ public class LoginTests
 			Assert.Contains (Pj1.GameEvent.ServerTimeInfoOutput, events);
 
 			// not_available says the purchase can't be made now.
-			XmlDocument step3 = new XmlDocument ();
-			Protocol.Common.WriteInputHeader (step3, "gold_buy_step3_input", true, true);
-			Pj1.RequestWww ("gold_buy_step3", step3);
+			Pj1.RequestWww ("gold_buy_step3", Protocol.Common.MakeInput ("gold_buy_step3"));
 			Assert.True (ShowsAfterAWhile (134));
 			Click ();
 
@@ -151,13 +148,8 @@ public class LoginTests
 		return Host.Screen ().Contains (text);
 	}
 
-	static string Popup (int key)
-	{
-		foreach (string line in File.ReadAllLines (Path.Combine (PlayerRun.Repo, "Resources/db/ko/db_popupString.txt")))
-			if (line.StartsWith (key + "\t"))
-				return line.Substring (line.IndexOf ('\t') + 1);
-		return null;
-	}
+	// The popup's text, from the table the run's server reads.
+	static string Popup (int key) => GameServer.Tables.Get ("db_popupString")[key.ToString ()]["text"];
 
 	static void Click ()
 	{

@@ -30,8 +30,14 @@ public sealed class PlayerRun : IDisposable
 		+ "type " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/PwdInput | 123456\n"
 		+ "click " + Pages + "UI_Intro_LoginPage(Clone)/Anchor/PagePanel/LoginPage/LoginButton\nsec " + sec + "\n";
 
+	/// <summary>Login (user), then the attendance popup of the day's first camp closed.</summary>
+	public static string LoginToCamp (string user) => Login (user) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
+
 	/// <summary>The output from its last screen on.</summary>
 	public static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
+
+	/// <summary>The screens the output printed, in order (the first part is what came before them).</summary>
+	public static string[] Screens (string output) => output.Split ("== screen: ");
 
 	public PlayerRun ()
 	{
@@ -73,11 +79,22 @@ public sealed class PlayerRun : IDisposable
 	}
 
 	/// <summary>The server restarted over its saved state as edit changes the text.</summary>
-	public void EditState (Func<string, string> edit)
+	public void EditState (Func<string, string> edit) => Restart (path => File.WriteAllText (path, edit (File.ReadAllText (path))));
+
+	/// <summary>The server restarted over its saved state as change changes it.</summary>
+	public void EditState (Action<GameServer.State> change) => Restart (path =>
+	{
+		GameServer.State state = GameServer.State.Load (path);
+		change (state);
+		state.Save (path);
+	});
+
+	// Stops the server, has rewrite rewrite its state file, and starts it again over it.
+	void Restart (Action<string> rewrite)
 	{
 		string state = Path.Combine (Dir, "server.json");
 		GameServerHost.Stop ();
-		File.WriteAllText (state, edit (File.ReadAllText (state)));
+		rewrite (state);
 		GameServerHost.Start (Port, state);
 	}
 

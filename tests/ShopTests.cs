@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 using static PlayerRun;
 
@@ -10,17 +9,6 @@ public class ShopTests
 	const string P = Pages + "UI_ShopCashPage(Clone)/Anchor/";
 	const string Top = Pages + "UI_CommonTopUI(Clone)/Anchor/";
 	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
-
-	// Restarts the run's server over its state with the first seeded user changed.
-	static void ChangeTester (PlayerRun run, System.Action<GameServer.Account> change)
-	{
-		string path = Path.Combine (run.Dir, "server.json");
-		GameServerHost.Stop ();
-		GameServer.State state = GameServer.State.Load (path);
-		change (state.Accounts[0]);
-		state.Save (path);
-		GameServerHost.Start (run.Port, path);
-	}
 
 	[Fact]
 	public void TheStockSellsAnItemAndACardAndBuysFiveMoreSlots ()
@@ -60,7 +48,8 @@ public class ShopTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			ChangeTester (run, a => a.Gold = 15);
+			// The first seeded user is tester.
+			run.EditState (s => s.Accounts[0].Gold = 15);
 			string screen = run.Play (Shop + "click " + P + "Tab_Bn/Bn_Etc\nclick " + P + "Page_Etc/Bn_BuyStone\nsec 1\nclick " + Msg + "Button02\nsec 1\nscreen");
 			Assert.DoesNotContain ("protocol(scoch_stone_buy)", screen);
 			Assert.Contains (P + "Page_Gold/Bn_Cash_30", screen);
@@ -107,7 +96,7 @@ public class ShopTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			// The sale opens after a perfect clear of every map of the third history.
-			ChangeTester (run, a => a.Maps[MapInfo.HISTORY_THIRD] = new System.Collections.Generic.List<int> { 2, 2, 2, 2, 2, 2, 2 });
+			run.EditState (s => s.Accounts[0].Maps[MapInfo.HISTORY_THIRD] = new System.Collections.Generic.List<int> { 2, 2, 2, 2, 2, 2, 2 });
 			string sale = Pages + "UI_EventPopup_Aira_001(Clone)/";
 			string screen = run.Play (Login + "click " + Pages + "UI_Event_Button(Clone)/Anchor/Menu/Slot_1/Bn_Event_Aira(Clone)\nsec 1\n"
 				+ "click " + sale + "contents/slot_Package002/Bn_buy\nsec 1\nclick " + sale + "popup_confirm/Bn_Buy_Popup_Confirm\nsec 1\nscreen");

@@ -25,7 +25,7 @@ public class StartTests
 			using (PlayerRun run = new PlayerRun ())
 			{
 				string screen = run.Play ("click Root/UI Root (2D)/Pages/UI_Intro_TitlePopup(Clone)/Anchor/Bn_Retry\nsec 3\nscreen");
-				Assert.Contains ("UI_Intro_TitlePopup(Clone)/Anchor/Bn_Retry  (click)", screen.Substring (screen.LastIndexOf ("== screen")));
+				Assert.Contains ("UI_Intro_TitlePopup(Clone)/Anchor/Bn_Retry  (click)", PlayerRun.Last (screen));
 				Assert.DoesNotContain ("LoginPage", screen);
 			}
 		}
