@@ -2,9 +2,9 @@ public class BattleDefine
 {
 	public enum HeroClass
 	{
-		Knight = 1,
-		Warrior = 2,
-		Wizard = 3,
-		Priest = 4,
+		Knight = BattleSetting.kClassType_Warrior,
+		Warrior = BattleSetting.kClassType_Specialist,
+		Wizard = BattleSetting.kClassType_Magician,
+		Priest = BattleSetting.kClassType_Supporter,
 	}
 }

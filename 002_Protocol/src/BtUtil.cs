@@ -4,7 +4,7 @@ using System.Xml;
 
 public class BtUtil
 {
-	public const int kMaxSp = 100;
+	public const int kMaxSp = BtHero.kSpGuageFullValue;
 
 	public enum TargetHeroActionExceptionType
 	{

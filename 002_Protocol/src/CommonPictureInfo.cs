@@ -25,7 +25,7 @@ public class CommonPictureInfo
 		if (heroNode != null && heroNode.Attributes["level"] != null)
 			level = System.Convert.ToInt32(heroNode.Attributes["level"].Value);
 
-		Util.SetHeroThumb(tr.Find("Sprite_Thumb").GetComponent<UITexture>(), string.Format("thumb{0}", Util.GetThreeFiguresHeroPersonCodeStr(heroCode)), UIDrawCall.Clipping.AlphaClip);
+		Util.SetHeroThumb(tr.Find("Sprite_Thumb").GetComponent<UITexture>(), System.Convert.ToUInt32(heroCode), false, UIDrawCall.Clipping.AlphaClip);
 		tr.Find("Label_Name").GetComponent<UILabel>().text = string.Format("Lv {0} {1}", level, TableData.GetStr("db_hero", heroCode, "name"));
 		tr.Find("Sprite_Class").GetComponent<UISprite>().spriteName = Util.GetHeroClassSpriteName(TableData.GetInt("db_hero", heroCode, "class"));
 		tr.Find("Sprite_Grade").GetComponent<UISprite>().spriteName = Util.GetHeroGradeSpriteName(heroCode);

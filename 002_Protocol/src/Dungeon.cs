@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,7 +18,6 @@ public class Dungeon
 	string _dungeonTypeName;
 	TileMapMgr _tileMapMgr;
 	GameObject _mapGo;
-	List<DgNode> _nodeList = new List<DgNode>();
 	DgNode _curNode;
 
 	/// <summary>
@@ -40,7 +38,6 @@ public class Dungeon
 		foreach (Transform nodeTr in _mapGo.transform.Find("Nodes"))
 		{
 			DgNode node = new DgNode(nodeTr);
-			_nodeList.Add(node);
 			if (node.GetNodeId()._pathId == curPathId && node.GetNodeId()._nodeNo == curNodeNo)
 			{
 				_curNode = node;
@@ -57,7 +54,6 @@ public class Dungeon
 	{
 		_tileMapMgr.Clear();
 		GameObject.Destroy(_mapGo);
-		_nodeList.Clear();
 		_curNode = null;
 	}
 

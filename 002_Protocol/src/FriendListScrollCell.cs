@@ -5,15 +5,11 @@ using System.Xml;
 /// One row of the friend list: gives a friend point once a day, takes a point the friend sent,
 /// shows the friend's team and info (FriendInfoPopup) and, after a confirm, breaks the friendship and takes the row out.
 /// </summary>
-public class FriendListScrollCell : VerticalScrollCell
+public class FriendListScrollCell : FriendRowCell
 {
 	public delegate void OnTakeHandler();
-	public delegate void OnDeleteHandler(VerticalScrollCell cell);
-
-	public OnDeleteHandler _onDelteHandler;
 
 	private OnTakeHandler _onTakeHandler;
-	private GameObject _verItemGo;
 	private bool _isTeamRequested;
 
 	public void Init(GameObject scrollView, GameObject addCellItem, Friend.FriendData friendData, OnTakeHandler takeHandler)
@@ -22,10 +18,7 @@ public class FriendListScrollCell : VerticalScrollCell
 		Data = friendData;
 		Index = Friend.GetFriendIndex(friendData, Friend.FRIEND_TYPE.FRIEND);
 
-		_verItemGo = Util.AddUiObj(scrollView.transform.Find("scroll_view_item_parent").gameObject, addCellItem, true);
-		width = _verItemGo.GetComponent<BoxCollider>().size.x;
-		height = _verItemGo.GetComponent<BoxCollider>().size.y;
-		Gap = Vector3.one * 8f;
+		AddRow(scrollView, addCellItem);
 
 		ReflashData();
 		_verItemGo.SetActive(true);
@@ -38,10 +31,7 @@ public class FriendListScrollCell : VerticalScrollCell
 	{
 		Friend.FriendData friend = Data as Friend.FriendData;
 
-		UITexture texture = _verItemGo.transform.Find("Sprite_Profile").GetComponent<UITexture>();
-		Util.SetHeroThumb(texture, string.Format("thumb{0}", Util.GetThreeFiguresHeroPersonCodeStr(friend._person_code.ToString(), true)), UIDrawCall.Clipping.AlphaClip);
-		_verItemGo.transform.Find("Label_Name").GetComponent<UILabel>().text = string.Format("Lv{0}. {1}", friend._level, friend._sid);
-		_verItemGo.transform.Find("Label_ConnectTime").GetComponent<UILabel>().text = string.Format(TableData.GetStr("db_text_ui", "text_recent_login", "text"), Util.GetTimeString(friend._last_login_date));
+		SetFriendLabels(friend);
 
 		_verItemGo.transform.Find("Bn_Give").gameObject.SetActive(CanGivePoint(friend));
 		_verItemGo.transform.Find("Bn_Take").gameObject.SetActive(friend._has_received_point);
@@ -65,20 +55,7 @@ public class FriendListScrollCell : VerticalScrollCell
 	public override void Uninit()
 	{
 		base.Uninit();
-
-		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
-		Pj1._gameMgr.UnregisterGameEventHandler(this);
-
 		_onTakeHandler = null;
-		_onDelteHandler = null;
-
-		UnityEngine.Object.Destroy(_verItemGo);
-		_verItemGo = null;
-	}
-
-	public override GameObject GetGameObject()
-	{
-		return _verItemGo;
 	}
 
 	public void OnClick(GameObject uiObj)
@@ -140,12 +117,7 @@ public class FriendListScrollCell : VerticalScrollCell
 			Friend.DeleteFriend(Friend.GetFriendIndex(friend, Friend.FRIEND_TYPE.FRIEND), Friend.FRIEND_TYPE.FRIEND);
 			Friend._curFriendCount = Friend.GetFriendCount(Friend.FRIEND_TYPE.FRIEND);
 
-			OnDeleteHandler deleteHandler = _onDelteHandler;
-			Uninit();
-			if (deleteHandler != null)
-			{
-				deleteHandler(this);
-			}
+			RemoveRow();
 		}
 	}
 }

@@ -5,14 +5,9 @@ using System.Xml;
 /// One row of the received friend requests: accepts or denies the request and, once the server
 /// agrees, takes itself out of Friend's FRIEND_REQ list and the scroll.
 /// </summary>
-public class FriendReqListScrollCell : VerticalScrollCell
+public class FriendReqListScrollCell : FriendRowCell
 {
 	public delegate void OnClickHandler();
-	public delegate void OnDeleteHandler(VerticalScrollCell cell);
-
-	public OnDeleteHandler _onDelteHandler;
-
-	private GameObject _verItemGo;
 
 	/// <summary>
 	/// Index must be set first: it is the request's position in the FRIEND_REQ list.
@@ -21,38 +16,14 @@ public class FriendReqListScrollCell : VerticalScrollCell
 	{
 		Data = friendData;
 
-		_verItemGo = Util.AddUiObj(scrollView.transform.Find("scroll_view_item_parent").gameObject, addCellItem, true);
-		width = _verItemGo.GetComponent<BoxCollider>().size.x;
-		height = _verItemGo.GetComponent<BoxCollider>().size.y;
-		Gap = Vector3.one * 8f;
-
-		UITexture texture = _verItemGo.transform.Find("Sprite_Profile").GetComponent<UITexture>();
-		Util.SetHeroThumb(texture, string.Format("thumb{0}", Util.GetThreeFiguresHeroPersonCodeStr(friendData._person_code.ToString(), true)), UIDrawCall.Clipping.AlphaClip);
-		_verItemGo.transform.Find("Label_Name").GetComponent<UILabel>().text = string.Format("Lv{0}. {1}", friendData._level, friendData._sid);
-		_verItemGo.transform.Find("Label_ConnectTime").GetComponent<UILabel>().text = string.Format(TableData.GetStr("db_text_ui", "text_recent_login", "text"), Util.GetTimeString(friendData._last_login_date));
+		AddRow(scrollView, addCellItem);
+		SetFriendLabels(friendData);
 
 		Active();
 		_verItemGo.SetActive(true);
 
 		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
 		Pj1._gameMgr.RegisterGameEventHandler(this, OnGameEvent);
-	}
-
-	public override void Uninit()
-	{
-		base.Uninit();
-
-		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
-		Pj1._gameMgr.UnregisterGameEventHandler(this);
-		_onDelteHandler = null;
-
-		UnityEngine.Object.Destroy(_verItemGo);
-		_verItemGo = null;
-	}
-
-	public override GameObject GetGameObject()
-	{
-		return _verItemGo;
 	}
 
 	/// <summary>
@@ -81,12 +52,7 @@ public class FriendReqListScrollCell : VerticalScrollCell
 		}
 		Friend.DeleteFriend(Friend.GetFriendIndex(friend, Friend.FRIEND_TYPE.FRIEND_REQ), Friend.FRIEND_TYPE.FRIEND_REQ);
 
-		OnDeleteHandler deleteHandler = _onDelteHandler;
-		Uninit();
-		if (deleteHandler != null)
-		{
-			deleteHandler(this);
-		}
+		RemoveRow();
 		return true;
 	}
 

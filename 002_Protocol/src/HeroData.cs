@@ -130,7 +130,7 @@ public class HeroData
 		public string GetGrade()
 		{
 			string[] grades = { "E", "D", "C", "B", "A", "S", "SS" };
-			return grades[Math.Min(Math.Max((int)(_code % 10), 1), grades.Length) - 1];
+			return grades[Math.Min(Math.Max(Util.GetHeroGrade((int)_code), 1), grades.Length) - 1];
 		}
 
 		public int GetMaxLevel()

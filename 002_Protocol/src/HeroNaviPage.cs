@@ -131,7 +131,11 @@ public class HeroNaviPage
 		HeroNaviFilterPopup.FilterList filter = (HeroNaviFilterPopup.FilterList)System.Convert.ToInt32(filterId);
 		List<HeroData.Hero> heroes = new List<HeroData.Hero>(GameData._heroData._regularHeroDataList);
 		heroes.AddRange(GameData._heroData._irregularHeroDataList);
-		heroes.Sort((h1, h2) => h1._code % 10 != h2._code % 10 ? (h2._code % 10).CompareTo(h1._code % 10) : h2._level.CompareTo(h1._level));
+		heroes.Sort((h1, h2) =>
+		{
+			int grade1 = Util.GetHeroGrade((int)h1._code), grade2 = Util.GetHeroGrade((int)h2._code);
+			return grade1 != grade2 ? grade2.CompareTo(grade1) : h2._level.CompareTo(h1._level);
+		});
 
 		List<uint> teamCodes = null;
 		if (filter >= HeroNaviFilterPopup.FilterList.Team1 && filter <= HeroNaviFilterPopup.FilterList.Team5)

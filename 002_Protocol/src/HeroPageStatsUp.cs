@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HeroPageStatsUp : HeroPageLevelUp
 {
-	static readonly string[] kStats = { "str", "spd", "spr", "int", "vit" };
+	static readonly string[] kStats = GameData.kStatStrArray;
 	static readonly GameData.Cherry[] kStatCherries = { GameData.Cherry.Str, GameData.Cherry.Spd, GameData.Cherry.Spr, GameData.Cherry.Int, GameData.Cherry.Vit };
 
 	protected override void Draw()

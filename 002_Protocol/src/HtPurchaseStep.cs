@@ -83,15 +83,9 @@ public class HtPurchaseStep
 	private void SendStep(int step, GooglePurchaseTemplate purchase)
 	{
 		string phpName = string.Format("{0}_step{1}", _name, step);
-		XmlDocument inputDoc = new XmlDocument();
-		XmlNode command = Protocol.Common.WriteInputHeader(inputDoc, phpName + "_input", true, true);
-		XmlElement stepNode = command.AppendChild(inputDoc.CreateElement(phpName)) as XmlElement;
-		stepNode.SetAttribute("product_id", _pid);
-		if (purchase != null)
-		{
-			stepNode.SetAttribute("receipt", purchase.originalJson);
-			stepNode.SetAttribute("signature", purchase.signature);
-		}
+		XmlDocument inputDoc = purchase != null
+			? Protocol.Common.MakeInput(phpName, "product_id", _pid, "receipt", purchase.originalJson, "signature", purchase.signature)
+			: Protocol.Common.MakeInput(phpName, "product_id", _pid);
 		Pj1.RequestWww(phpName, inputDoc, true);
 	}
 

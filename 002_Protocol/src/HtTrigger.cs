@@ -112,35 +112,33 @@ public abstract class HtTrigger
 	}
 
 	/// <summary>
-	/// Marks (with a color) or clears (without one) the field cells of a range; a bit mask range holds
-	/// one bit per cell of the 7x3 field, row by row, otherwise the range is one cell index.
+	/// Marks (with a color) or clears (without one) the field cells of a range, a bit mask with one
+	/// bit per cell of the 7x3 field, row by row. Every caller passes isBitMask true, so the range is
+	/// always read as a bit mask.
 	/// </summary>
 	public class FieldMark : HtTrigger
 	{
 		int _range;
 		bool _isOn;
 		Color _color;
-		bool _isBitMask;
 
 		public FieldMark(float time, int range, Color color, bool isBitMask) : base(time)
 		{
 			_range = range;
 			_isOn = true;
 			_color = color;
-			_isBitMask = isBitMask;
 		}
 
 		public FieldMark(float time, int range, bool isBitMask) : base(time)
 		{
 			_range = range;
-			_isBitMask = isBitMask;
 		}
 
 		public override void Fire()
 		{
 			for (int cellIdx = 0; cellIdx < 21; ++cellIdx)
 			{
-				if (_isBitMask ? (_range & (1 << cellIdx)) != 0 : _range == cellIdx)
+				if ((_range & (1 << cellIdx)) != 0)
 				{
 					BtPos pos = new BtPos(cellIdx % 7, cellIdx / 7);
 					if (_isOn)

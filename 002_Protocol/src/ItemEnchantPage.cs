@@ -48,14 +48,6 @@ public class ItemEnchantPage
 		tr.Find("Bn_Enchant").gameObject.SetActive(canEnchant);
 	}
 
-	public bool OnGameEvent(Pj1.GameEvent gameEvent, object eventData)
-	{
-		if (gameEvent != Pj1.GameEvent.ItemUpgradeOutput)
-			return false;
-		Draw();
-		return true;
-	}
-
 	public void OnClick(GameObject uiObj)
 	{
 		if (uiObj.name == "Bn_Enchant" && ActiveSelectItemId != -1)

@@ -3,8 +3,8 @@
 /// </summary>
 public class McrData
 {
-	public const int kClassType_Warrior = 1;
-	public const int kClassType_Thief = 2;
-	public const int kClassType_Wizard = 3;
-	public const int kClassType_Supporter = 4;
+	public const int kClassType_Warrior = BattleSetting.kClassType_Warrior;
+	public const int kClassType_Thief = BattleSetting.kClassType_Specialist;
+	public const int kClassType_Wizard = BattleSetting.kClassType_Magician;
+	public const int kClassType_Supporter = BattleSetting.kClassType_Supporter;
 }

@@ -135,7 +135,7 @@ public class ShopBlacksmithPage : BasePage
 	{
 		if (!IsActive())
 			return false;
-		bool handled = _itemEnchantPage.OnGameEvent(gameEvent, eventData) || gameEvent == Pj1.GameEvent.ItemPolishOutput || gameEvent == Pj1.GameEvent.ItemExtractOutput;
+		bool handled = gameEvent == Pj1.GameEvent.ItemUpgradeOutput || gameEvent == Pj1.GameEvent.ItemPolishOutput || gameEvent == Pj1.GameEvent.ItemExtractOutput;
 		if (handled)
 		{
 			_extractList.Clear();

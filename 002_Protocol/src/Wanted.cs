@@ -9,12 +9,7 @@ public class Wanted
 
 	public class PublicWanted
 	{
-		RaidInfo _raidInfo = new RaidInfo();
-
-		public void SetRaidInfo(RaidInfo info)
-		{
-			_raidInfo = info;
-		}
+		readonly RaidInfo _raidInfo = new RaidInfo();
 
 		public RaidInfo GetRaidInfo()
 		{

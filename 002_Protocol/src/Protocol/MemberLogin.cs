@@ -52,18 +52,9 @@ namespace Protocol
 
 		public static void ProcessOutput (GameObject gameMgrGo, XmlDocument outputDoc)
 		{
-			XmlNode node = outputDoc.DocumentElement;
-			string resultWord = Common.GetResult (outputDoc, "member_login_output");
-			_success = resultWord == "success";
+			_success = Common.IsSuccess (outputDoc, "member_login_output");
 			if (_success)
-			{
-				GameData._loginToken = node["member_login"].Attributes["token"].Value;
-				Common.UpdateUserInfo (node["user"], false);
-			}
-			else
-			{
-				Common.SetErrorPopup (resultWord);
-			}
+				GameData._loginToken = outputDoc.DocumentElement["member_login"].Attributes["token"].Value;
 			Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MemberLoginOutput, outputDoc);
 		}
 	}
