@@ -32,7 +32,7 @@ public class BinaryDBParser
 	private static List<List<string>> ReadRows(string filePath, List<string> colNames)
 	{
 		List<List<string>> rows = new List<List<string>>();
-		TextAsset textAsset = Resources.Load(filePath, typeof(TextAsset)) as TextAsset;
+		TextAsset textAsset = ResourcesBundle.Load(filePath, typeof(TextAsset)) as TextAsset;
 		if (textAsset == null)
 		{
 			return rows;

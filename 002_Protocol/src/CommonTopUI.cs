@@ -11,17 +11,33 @@ public class CommonTopUI
 	private GameObject _pageGo;
 	private PlusHandler _plusHandler;
 
+	private GameObject _cashInfoGo;
+	private GameObject _scochStoneGo;
+	private UILabel _titleLabel;
+	private UILabel _goldLabel;
+	private UILabel _silverLabel;
+	private UILabel _foodLabel;
+	private UILabel _scochStoneLabel;
+	private UILabel _battlePointLabel;
+	private UILabel _friendPointLabel;
+
 	public void Init()
 	{
 		_pageGo = Util.AddUiPage("UiPage/UI_CommonTopUI", true, true, true, true);
 		_pageGo.SetActive(false);
 
-		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
-	}
+		Transform anchor = _pageGo.transform.Find("Anchor");
+		_cashInfoGo = anchor.Find("CashInfo").gameObject;
+		_scochStoneGo = anchor.Find("ScochStone").gameObject;
+		_titleLabel = anchor.Find("Label_Title").GetComponent<UILabel>();
+		_goldLabel = anchor.Find("CashInfo/Gold/Label_Value").GetComponent<UILabel>();
+		_silverLabel = anchor.Find("CashInfo/Silver/Label_Value").GetComponent<UILabel>();
+		_foodLabel = anchor.Find("CashInfo/Food/Label_Value").GetComponent<UILabel>();
+		_scochStoneLabel = anchor.Find("ScochStone/Label_Value").GetComponent<UILabel>();
+		_battlePointLabel = anchor.Find("Input_BattleP").GetComponent<UILabel>();
+		_friendPointLabel = anchor.Find("FriendPoint/Label_Value").GetComponent<UILabel>();
 
-	private UILabel GetLabel(string path)
-	{
-		return _pageGo.transform.Find("Anchor/" + path).GetComponent<UILabel>();
+		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
 	}
 
 	/// <summary>
@@ -30,21 +46,21 @@ public class CommonTopUI
 	public void Active(int pageLayer, string title)
 	{
 		NGUITools.SetLayer(_pageGo, pageLayer + 1);
-		GetLabel("Label_Title").text = title;
-		_pageGo.transform.Find("Anchor/CashInfo").gameObject.SetActive(false);
-		_pageGo.transform.Find("Anchor/ScochStone").gameObject.SetActive(false);
+		_titleLabel.text = title;
+		_cashInfoGo.SetActive(false);
+		_scochStoneGo.SetActive(false);
 		_pageGo.SetActive(true);
 		UpdateCash();
 	}
 
 	public void ActiveCashInfo()
 	{
-		_pageGo.transform.Find("Anchor/CashInfo").gameObject.SetActive(true);
+		_cashInfoGo.SetActive(true);
 	}
 
 	public void ActiveScochStonePoint()
 	{
-		_pageGo.transform.Find("Anchor/ScochStone").gameObject.SetActive(true);
+		_scochStoneGo.SetActive(true);
 	}
 
 	public void Deactive()
@@ -60,11 +76,11 @@ public class CommonTopUI
 	public void UpdateCash()
 	{
 		UserData userData = GameData._userData;
-		GetLabel("CashInfo/Gold/Label_Value").text = Util.GetComma(userData._gold);
-		GetLabel("CashInfo/Silver/Label_Value").text = Util.GetComma(userData._silver);
-		GetLabel("CashInfo/Food/Label_Value").text = string.Format("{0}/{1}", userData._food, userData._foodMax);
-		GetLabel("ScochStone/Label_Value").text = Util.GetComma(userData.ScochStone);
-		GetLabel("Input_BattleP").text = PvpData._curTicket.ToString();
+		_goldLabel.text = Util.GetComma(userData._gold);
+		_silverLabel.text = Util.GetComma(userData._silver);
+		_foodLabel.text = string.Format("{0}/{1}", userData._food, userData._foodMax);
+		_scochStoneLabel.text = Util.GetComma(userData.ScochStone);
+		_battlePointLabel.text = PvpData._curTicket.ToString();
 	}
 
 	/// <summary>
@@ -78,7 +94,7 @@ public class CommonTopUI
 
 	public void UpdateFriendPoint(int friendPoint)
 	{
-		GetLabel("FriendPoint/Label_Value").text = Util.GetComma(friendPoint);
+		_friendPointLabel.text = Util.GetComma(friendPoint);
 	}
 
 	/// <summary>

@@ -9,6 +9,8 @@ public class DailyQuestMgr
 {
 	private DailyQuestUi _dailyQuestUi = null;
 	private Dictionary<string, int> _progressDic = new Dictionary<string, int>();
+	// Set when the quest text may differ from what the page's label shows.
+	private bool _questTextDirty = false;
 
 	public void Init()
 	{
@@ -33,6 +35,7 @@ public class DailyQuestMgr
 
 	public void ClearQuest()
 	{
+		_questTextDirty = true;
 		_progressDic.Clear();
 		foreach (string questKey in TableData.GetTable("db_dailyQuest")._rows.Keys)
 			_progressDic.Add(questKey, 0);
@@ -40,11 +43,20 @@ public class DailyQuestMgr
 
 	public void SuccessQuest(string resType, XmlDocument outputDoc)
 	{
+		_questTextDirty = true;
 		foreach (string questKey in new List<string>(_progressDic.Keys))
 		{
 			if (TableData.GetStr("db_dailyQuest", questKey, "protocol") + "_output" == resType && _progressDic[questKey] < TableData.GetInt("db_dailyQuest", questKey, "count"))
 				_progressDic[questKey]++;
 		}
+	}
+
+	/// <summary>
+	/// Has the label rewritten at the next update the page shows in.
+	/// </summary>
+	public void SetQuestTextDirty()
+	{
+		_questTextDirty = true;
 	}
 
 	/// <summary>
@@ -61,6 +73,10 @@ public class DailyQuestMgr
 
 	public void Update()
 	{
-		_dailyQuestUi.Update();
+		if (_dailyQuestUi.IsActive() && _questTextDirty)
+		{
+			_dailyQuestUi.SetQuestText(GetQuestText());
+			_questTextDirty = false;
+		}
 	}
 }

@@ -12,11 +12,13 @@ public class DailyQuestUi
 	}
 
 	private GameObject _pageGo;
+	private UILabel _questLabel;
 
 	public void Init()
 	{
 		_pageGo = Util.AddUiPage(20, "UiPage/UI_DailyQuest", true, true, true, true);
 		_pageGo.SetActive(false);
+		_questLabel = _pageGo.transform.Find("Anchor/Label_Quest").GetComponent<UILabel>();
 	}
 
 	public void Uninit()
@@ -28,11 +30,16 @@ public class DailyQuestUi
 	public void Activate(DQUITYPE uiType)
 	{
 		_pageGo.SetActive(uiType == DQUITYPE.THESSIA);
+		Pj1._dailyQuestMgr.SetQuestTextDirty();
 	}
 
-	public void Update()
+	public bool IsActive()
 	{
-		if (_pageGo.activeSelf)
-			_pageGo.transform.Find("Anchor/Label_Quest").GetComponent<UILabel>().text = Pj1._dailyQuestMgr.GetQuestText();
+		return _pageGo.activeSelf;
+	}
+
+	public void SetQuestText(string text)
+	{
+		_questLabel.text = text;
 	}
 }

@@ -11,7 +11,8 @@ public class HtHorScrollList
 	public delegate void ActiveScrollAttribute(HtHorScrollListItem item);
 
 	/// <summary>
-	/// One of the maxCount object records: the item object and the index of its item.
+	/// One of the maxCount object records: the item object and the index its item was added at
+	/// (written by HtHorScrollListItem, read by nothing).
 	/// </summary>
 	public class CREATE_PREFAB_DATA
 	{
@@ -110,11 +111,6 @@ public class HtHorScrollList
 		else if (_selectionIdx > itemIdx)
 			_selectionIdx--;
 
-		for (int i = 0; i < _prefabDataList.Count; i++)
-		{
-			if (_prefabDataList[i]._linkIndex > itemIdx)
-				_prefabDataList[i]._linkIndex--;
-		}
 		for (int i = itemIdx; i < _uiHeroList.Count; i++)
 			_uiHeroList[i].SetLocalPosX(i * _itemIntervalPixel);
 	}
@@ -124,10 +120,7 @@ public class HtHorScrollList
 		for (int i = 0; i < _prefabDataList.Count; i++)
 		{
 			if (item._go != null && _prefabDataList[i]._objData == item._go)
-			{
 				_prefabDataList[i]._objData = null;
-				_prefabDataList[i]._linkIndex = -1;
-			}
 		}
 
 		GameObject go = item._go;

@@ -17,7 +17,7 @@ public class ProhibitedWords
 		if (_wordList == null)
 		{
 			_wordList = new List<string>();
-			TextAsset textAsset = Resources.Load("ProhibitedWords", typeof(TextAsset)) as TextAsset;
+			TextAsset textAsset = ResourcesBundle.Load("ProhibitedWords", typeof(TextAsset)) as TextAsset;
 			if (textAsset != null)
 			{
 				foreach (string line in textAsset.text.Split('\n'))

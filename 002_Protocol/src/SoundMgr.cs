@@ -127,6 +127,9 @@ public class SoundMgr
 			}
 		}
 
+		if (_soundDic.Count == 0)
+			return;
+
 		foreach (int soundKey in new List<int>(_soundDic.Keys))
 		{
 			Sound sound = _soundDic[soundKey];

@@ -7,11 +7,17 @@ using UnityEngine;
 public class TutorialTipViewUi
 {
 	private GameObject _pageGo = null;
+	private UILabel _tipLabel = null;
+	// The step whose tip the label shows; null while the page is hidden, so showing it again
+	// always writes the tip.
+	private int? _shownStep = null;
 
 	public void Init()
 	{
 		_pageGo = Util.AddUiPage(22, "UiPage/UI_TutorialTipView", true, true, true, true);
 		_pageGo.SetActive(false);
+		_tipLabel = _pageGo.transform.Find("Anchor/Label_Tip").GetComponent<UILabel>();
+		_shownStep = null;
 	}
 
 	public void Uninit()
@@ -26,7 +32,17 @@ public class TutorialTipViewUi
 		if (_pageGo.activeSelf != show)
 			_pageGo.SetActive(show);
 
-		if (show)
-			_pageGo.transform.Find("Anchor/Label_Tip").GetComponent<UILabel>().text = TableData.GetStr("db_text_ui", "tutorial_tip_" + TutorialGlobalData._outGame_Tutorial_Server_Step, "text");
+		if (!show)
+		{
+			_shownStep = null;
+			return;
+		}
+
+		int step = TutorialGlobalData._outGame_Tutorial_Server_Step;
+		if (_shownStep != step)
+		{
+			_tipLabel.text = TableData.GetStr("db_text_ui", "tutorial_tip_" + step, "text");
+			_shownStep = step;
+		}
 	}
 }

@@ -34,11 +34,6 @@ public abstract class VerticalScrollCell
 
 	public abstract GameObject GetGameObject();
 
-	protected static void Destroy(GameObject go)
-	{
-		Object.Destroy(go);
-	}
-
 	public bool IsActive()
 	{
 		return _isActive;

@@ -34,7 +34,7 @@ public class XmlRes
 	private static XmlDocument LoadDoc(string path)
 	{
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml((Resources.Load(path, typeof(TextAsset)) as TextAsset).text);
+		doc.LoadXml((ResourcesBundle.Load(path, typeof(TextAsset)) as TextAsset).text);
 		return doc;
 	}
 }
