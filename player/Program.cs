@@ -79,7 +79,7 @@ public static class Scene
 		return gameMgr;
 	}
 
-	static GameObject Child (GameObject parent, string name, int layer)
+	internal static GameObject Child (GameObject parent, string name, int layer)
 	{
 		GameObject go = new GameObject (name);
 		go.layer = layer;

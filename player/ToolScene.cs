@@ -19,7 +19,7 @@ public static class ToolScene
 			// The outcome buttons of the enchant UI, each sending its coroutine's name.
 			foreach (string fn in new[] { "EnchantSuccess", "EnchantFail", "EnchantFailItemProtected" })
 			{
-				GameObject bn = Child (go.transform.Find ("_enchantUi").gameObject, "Bn_" + fn);
+				GameObject bn = Scene.Child (go.transform.Find ("_enchantUi").gameObject, "Bn_" + fn, 0);
 				bn.AddComponent<BoxCollider> ();
 				UIButtonMessage msg = bn.AddComponent<UIButtonMessage> ();
 				msg.target = go;
@@ -34,7 +34,7 @@ public static class ToolScene
 			break;
 		case "JSUseExample":
 			go.AddComponent<JSUseExample> ();
-			GameObject connect = Child (go, "Connect");
+			GameObject connect = Scene.Child (go, "Connect", 0);
 			connect.AddComponent<BoxCollider> ();
 			connect.AddComponent<UILabel> ().text = connect.name;
 			connect.AddComponent<GuiButton> ();
@@ -59,10 +59,10 @@ public static class ToolScene
 			break;
 		case "VerticalScroll":
 			ScrollView (go, 0);
-			GameObject row = Child (go, "Row");
+			GameObject row = Scene.Child (go, "Row", 0);
 			row.AddComponent<BoxCollider> ().size = new Vector3 (300f, 80f, 0f);
 			foreach (string label in new[] { "Label_Rank", "Label_Name", "Label_Score" })
-				Child (row, label).AddComponent<UILabel> ();
+				Scene.Child (row, label, 0).AddComponent<UILabel> ();
 			row.SetActive (false);
 			VerticalScroll list = new VerticalScroll ();
 			list.Init (go);
@@ -99,8 +99,8 @@ public static class ToolScene
 			shake._delayTime = 1f;
 			break;
 		case "Balloon":
-			Child (go, "Label_Talk").AddComponent<UILabel> ();
-			Child (go, "Sprite_Balloon").AddComponent<UISprite> ().spriteName = "Sprite_Balloon";
+			Scene.Child (go, "Label_Talk", 0).AddComponent<UILabel> ();
+			Scene.Child (go, "Sprite_Balloon", 0).AddComponent<UISprite> ().spriteName = "Sprite_Balloon";
 			go.AddComponent<Balloon> ();
 			break;
 		default:
@@ -127,7 +127,7 @@ public static class ToolScene
 				f.SetValue (c, Resources.Load (f.Name));
 				continue;
 			}
-			GameObject ph = Child (c.gameObject, f.Name);
+			GameObject ph = Scene.Child (c.gameObject, f.Name, 0);
 			Type t = isGo ? kind?.Invoke (f.Name) : f.FieldType;
 			if (t != typeof(UILabel)) ph.AddComponent<UISprite> ().spriteName = f.Name;
 			Component k = t != null ? ph.AddComponent (t) : null;
@@ -146,22 +146,15 @@ public static class ToolScene
 		go.AddComponent<UIPanel> ().clipRange = new Vector4 (0f, 0f, 400f, 300f);
 		UIScrollView view = go.AddComponent<UIScrollView> ();
 		view.movement = UIScrollView.Movement.Vertical;
-		GameObject parent = Child (go, "scroll_view_item_parent");
+		GameObject parent = Scene.Child (go, "scroll_view_item_parent", 0);
 		for (int i = 0; i < n; i++)
 		{
-			GameObject item = Child (parent, "Item" + i);
+			GameObject item = Scene.Child (parent, "Item" + i, 0);
 			item.transform.localPosition = new Vector3 (0f, 450f - 100f * i, 0f);
 			item.AddComponent<UILabel> ().text = item.name;
 			item.AddComponent<UIDragScrollView> ().scrollView = view;
 		}
 		return view;
-	}
-
-	static GameObject Child (GameObject parent, string name)
-	{
-		GameObject go = new GameObject (name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 }
 

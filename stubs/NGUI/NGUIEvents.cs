@@ -55,23 +55,12 @@ public class UIButtonMessage : MonoBehaviour
 
 public class UIButton : MonoBehaviour
 {
-	public string normalSprite;
-	public string disabledSprite;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	// Off means its collider is off, so clicks miss it; the sprite shows the state.
+	// Off means its collider is off, so clicks miss it.
 	public bool isEnabled
 	{
 		get { Collider c = GetComponent<Collider>(); return enabled && (c == null || c.enabled); }
-		set
-		{
-			Collider c = GetComponent<Collider>();
-			if (c != null) c.enabled = value;
-			else enabled = value;
-			UISprite sp = GetComponent<UISprite>();
-			string name = value ? normalSprite : disabledSprite;
-			if (sp != null && !string.IsNullOrEmpty(name)) sp.spriteName = name;
-		}
 	}
 
 	public void OnClick()
@@ -113,7 +102,7 @@ public class UIProgressBar : MonoBehaviour
 {
 	[SerializeField] float mValue = 1f;
 
-	public float value { get { return mValue; } set { mValue = System.Math.Clamp(value, 0f, 1f); } }
+	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
 public class UISlider : UIProgressBar { }

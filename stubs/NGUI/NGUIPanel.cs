@@ -15,6 +15,12 @@ public class UIPanel : MonoBehaviour
 		get { return new Vector4(mClipRange.x + clipOffset.x, mClipRange.y + clipOffset.y, mClipRange.z, mClipRange.w); }
 		set { mClipRange = value; clipOffset = Vector2.zero; }
 	}
+
+	// The panel moved by this much: the clip area shifts the other way, so the content shown moves.
+	internal void ShiftClip(Vector3 moved)
+	{
+		clipOffset = new Vector2(clipOffset.x - moved.x, clipOffset.y - moved.y);
+	}
 }
 
 public class UIScrollView : MonoBehaviour
@@ -39,7 +45,7 @@ public class UIScrollView : MonoBehaviour
 		if (movement == Movement.Horizontal) relative.y = 0f;
 		else if (movement == Movement.Vertical) relative.x = 0f;
 		transform.localPosition = transform.localPosition + relative;
-		panel.clipOffset = new Vector2(panel.clipOffset.x - relative.x, panel.clipOffset.y - relative.y);
+		panel.ShiftClip(relative);
 	}
 
 	void LateUpdate()
@@ -67,6 +73,7 @@ public class SpringPanel : MonoBehaviour
 	public float strength = 10f;
 	public delegate void OnFinished();
 	public OnFinished onFinished;
+	UIPanel mPanel;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
@@ -90,8 +97,8 @@ public class SpringPanel : MonoBehaviour
 			enabled = false;
 		}
 		transform.localPosition = after;
-		UIPanel panel = GetComponent<UIPanel>();
-		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
+		if (mPanel == null) mPanel = GetComponent<UIPanel>();
+		if (mPanel != null) mPanel.ShiftClip(after - before);
 		if (done && onFinished != null) onFinished();
 	}
 }

@@ -99,7 +99,7 @@ public abstract class UITweener : MonoBehaviour
 
 		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
 		{
-			mFactor = System.Math.Clamp(mFactor, 0f, 1f);
+			mFactor = Mathf.Clamp01(mFactor);
 			OnUpdate(mFactor, true);
 			enabled = false;
 			EventDelegate.Execute(onFinished);

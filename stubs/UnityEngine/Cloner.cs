@@ -34,11 +34,7 @@ namespace UnityEngine
 				root = Build(src, null, map);
 				foreach (KeyValuePair<object, object> kv in map)
 					if (kv.Key is Component c && !(c is Transform))
-					{
 						CopyFields(c, kv.Value, map);
-						if (c is Behaviour b)
-							((Behaviour)kv.Value)._enabled = b._enabled;
-					}
 			}
 			finally
 			{
@@ -74,10 +70,10 @@ namespace UnityEngine
 
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
-			for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			for (Type t = src.GetType(); t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (f.IsInitOnly || f.IsNotSerialized || !Serialized(f))
 						continue;
 					object v = Copy(f.GetValue(src), f.FieldType, map);
 					if (v != Skip)
@@ -85,7 +81,9 @@ namespace UnityEngine
 				}
 		}
 
-		// Unity's serialization rules: plain values, engine objects, [Serializable] classes and arrays/lists of them.
+		// Unity's serialization rules: public or [SerializeField] fields; of plain values, engine objects,
+		// [Serializable] classes and arrays/lists of them.
+		internal static bool Serialized(FieldInfo f) => f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		static bool Ser(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
 			|| t != typeof(object) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t);
 		static int _nest;
@@ -96,7 +94,7 @@ namespace UnityEngine
 				return null;
 			if (v is Object o)
 				return map.TryGetValue(o, out object m) ? m : o;
-			Type el = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+			Type el = ViewFile.Element(ft);
 			if (el != null)
 			{
 				if (!Ser(el))

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal static Camera _main;
 		public float orthographicSize = 5f, depth;
-		public int cullingMask = -1;
 		static bool Usable(Camera c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
 		public static Camera main
 		{

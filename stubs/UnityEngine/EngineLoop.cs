@@ -10,8 +10,9 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		public static string ResourcesPath = FindRepo() is string r ? Path.Combine(r, "Resources") : "Resources";
-		public static string DataPath = Environment.GetEnvironmentVariable("PJ1_DATA") ?? (FindRepo() is string d ? Path.Combine(d, ".data") : ".data");
+		static readonly string _repo = FindRepo();
+		public static string ResourcesPath = _repo != null ? Path.Combine(_repo, "Resources") : "Resources";
+		public static string DataPath = Environment.GetEnvironmentVariable("PJ1_DATA") ?? (_repo != null ? Path.Combine(_repo, ".data") : ".data");
 		public static float FrameStep = 1f / 30f;
 		public static bool QuitRequested { get; internal set; }
 		public static IEnumerable<GameObject> Roots => _roots.Select(t => t.gameObject).ToArray();
@@ -238,10 +239,13 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in _coroutines.ToArray())
 				if (p(c))
-				{
-					c._done = true;
-					_coroutines.Remove(c);
-				}
+					End(c);
+		}
+
+		static void End(Coroutine c)
+		{
+			c._done = true;
+			_coroutines.Remove(c);
 		}
 
 		internal static void Advance(Coroutine c)
@@ -260,8 +264,7 @@ namespace UnityEngine
 				}
 				if (!more || c._done)
 				{
-					c._done = true;
-					_coroutines.Remove(c);
+					End(c);
 					foreach (Coroutine p in _coroutines.ToArray())
 						if (p._wait == c && !p._done && !p._owner._dead)
 							Advance(p);
@@ -300,7 +303,7 @@ namespace UnityEngine
 					continue;
 				if (c._owner._dead || !c._owner._go.activeInHierarchy)
 				{
-					Stop(x => x == c);
+					End(c);
 					continue;
 				}
 				if ((c._wait is WaitForEndOfFrame) == endOfFrame && Ready(c, endOfFrame))

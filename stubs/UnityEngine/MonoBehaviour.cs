@@ -33,7 +33,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) => EngineLoop.Stop(c => c._owner == this && c._e == routine);
 		public void StopCoroutine(Coroutine routine) => EngineLoop.Stop(c => c._owner == this && c == routine);
 		public void StopCoroutine(string methodName) => EngineLoop.Stop(c => c._owner == this && c._method == methodName);
-		public void StopAllCoroutines() => EngineLoop.Stop(c => c._owner == this);
 	}
 
 	public class YieldInstruction { }

@@ -95,14 +95,6 @@ namespace UnityEngine
 				Collect(c.gameObject, t, inactive, list);
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public Component GetComponentInParent(Type t)
-		{
-			for (Transform p = transform; p != null; p = p.parent)
-				if (p.gameObject.activeInHierarchy && p.gameObject.GetComponent(t) is Component c)
-					return c;
-			return null;
-		}
-		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -110,14 +102,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool got = false;
-			for (Transform p = transform; p != null; p = p.parent)
-				got |= Messages.SendTo(p.gameObject, method, value);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + method + " has no receiver!");
-		}
 		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool got = false;
@@ -175,11 +159,8 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => _go.GetComponentsInChildren(t, includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
-		public Component GetComponentInParent(Type t) => _go.GetComponentInParent(t);
-		public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.SendMessage(method, value, options);
 		public void SendMessage(string method, SendMessageOptions options) => _go.SendMessage(method, null, options);
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.SendMessageUpwards(method, value, options);
 		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.BroadcastMessage(method, value, options);
 		public void BroadcastMessage(string method, SendMessageOptions options) => _go.BroadcastMessage(method, null, options);
 		public Renderer renderer => _go.renderer;
@@ -201,6 +182,5 @@ namespace UnityEngine
 					EngineLoop.Refresh(m);
 			}
 		}
-		public bool isActiveAndEnabled => _enabled && _go != null && _go.activeInHierarchy;
 	}
 }

@@ -148,7 +148,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && f == null && p == null; t = t.BaseType)
 			{
 				f = t.GetField(member, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
+				if (f != null && !Cloner.Serialized(f))
 					f = null;
 				p = f == null ? t.GetProperty(member, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public) : null;
 			}
@@ -160,7 +160,7 @@ namespace UnityEngine
 				assign(Convert(value, mt));
 		}
 
-		static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+		internal static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
 		internal static object Convert(string s, Type t, GameObject root = null)
 		{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time => (float)EngineLoop._time;
-		public static float realtimeSinceStartup => (float)EngineLoop._real;
 		public static float unscaledTime => (float)EngineLoop._real;
 		public static int frameCount => EngineLoop._frame;
 	}
@@ -124,8 +123,6 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, lines);
 		}
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");

@@ -134,7 +134,6 @@ namespace UnityEngine
 			return _assets[name + "|" + type] = typeof(Component).IsAssignableFrom(type) || typeof(TextAsset).IsAssignableFrom(type) || type.IsAbstract ? null : Resources.Placeholder(name, type);
 		}
 		public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest { asset = Load(name, type) };
-		public void Unload(bool unloadAllLoadedObjects) => _assets.Clear();
 	}
 
 	public class AssetBundleRequest : AsyncOperation
