@@ -53,36 +53,32 @@ namespace GameServer
 			t.Heroes.Select(d => (d, h: a.Heroes.FirstOrDefault(h => h.Id == d.Id))).Where(p => p.h != null).Select(p =>
 				BtHero(p.h.Id.ToString(), p.h.Code, p.h.Level, hp == null ? p.h.Hp : hp(p.h), Tables.HpMax(p.h), UsesMp(p.h.Code) ? p.h.Mp : p.h.Sp, side == "left" ? p.d.X : 6 - p.d.X, p.d.Y)));
 
-		// The monsters of a map (or expedition stage) power: the table's later heroes, stronger with it.
-		static XElement Monsters(int power, int count) => X("team", "side", "right", Enumerable.Range(0, count).Select(n =>
+		// The monsters of a map (or expedition stage) power: the table's later heroes, stronger with it
+		// (hp is also their hp max; sp is their sp or mp).
+		static IEnumerable<(string Iid, uint Code, int Level, int Hp, int Sp, int X, int Y)> Monsters(int power, int count) => Enumerable.Range(0, count).Select(n =>
 		{
-			uint code = Tables.HeroCodes[(2 + n) % Tables.HeroCodes.Length];
 			int level = Math.Max(1, power);
-			return BtHero((900000 + n).ToString(), code, level, 40 + level * 8, 40 + level * 8, 25, 4 + n % 2, n % 3);
-		}));
+			return ((900000 + n).ToString(), Tables.HeroCodes[(2 + n) % Tables.HeroCodes.Length], level, 40 + level * 8, 25, 4 + n % 2, n % 3);
+		});
+
+		static XElement MonsterSide(int power, int count) => X("team", "side", "right", Monsters(power, count).Select(m => BtHero(m.Iid, m.Code, m.Level, m.Hp, m.Hp, m.Sp, m.X, m.Y)));
 
 		static XElement BattleStart(XElement left, XElement right) =>
 			X("node_battle_start", X("config", X("mode", "normal")), X("init_stat", "user_side", "left", left, right));
 
-		// Won when not given up and the result's winner is the side the battle start gave the user.
-		static bool IsWin(Ctx c)
+		// The battle result the client sent, read for the side the battle start gave the user: Win when
+		// not given up and the result's winner is that side; End, that side's heroes in the fin_stat.
+		static (bool Win, List<XElement> End) Outcome(Ctx c)
 		{
-			if (c.S("giveup") == "1")
-				return false;
 			string side = (string)c.In.Descendants("init_stat").FirstOrDefault()?.Attribute("user_side") ?? "left";
-			string winner = (string)c.In.Element("battle_result")?.Descendants("winner").FirstOrDefault()?.Attribute("team");
-			return winner != null && winner == side;
+			XElement result = c.In.Element("battle_result");
+			string winner = (string)result?.Descendants("winner").FirstOrDefault()?.Attribute("team");
+			List<XElement> end = result?.Descendants("team").Where(t => (string)t.Attribute("side") == side).Descendants("hero").ToList() ?? new List<XElement>();
+			return (c.S("giveup") != "1" && winner != null && winner == side, end);
 		}
 
-		// Each hero's hp at the end of the battle, from the result's fin_stat (user side).
-		static int EndHp(Ctx c, Hero h, bool win)
-		{
-			string side = (string)c.In.Descendants("init_stat").FirstOrDefault()?.Attribute("user_side") ?? "left";
-			XElement e = c.In.Element("battle_result")?.Descendants("team").Where(t => (string)t.Attribute("side") == side).Descendants("hero")
-				.FirstOrDefault(x => (string)x.Attribute("iid") == h.Id.ToString());
-			int? hp = (int?)e?.Attribute("hp");
-			return hp ?? (win ? h.Hp : 0);
-		}
+		// A hero's hp at the end of the battle (not in end: kept on a win, 0 on a loss).
+		static int EndHp(List<XElement> end, Hero h, bool win) => (int?)end.FirstOrDefault(x => (string)x.Attribute("iid") == h.Id.ToString())?.Attribute("hp") ?? (win ? h.Hp : 0);
 
 		static List<Hero> TeamHeroes(Account a, Team t) => t == null ? new List<Hero>() : a.Heroes.Where(h => t.Heroes.Any(d => d.Id == h.Id)).ToList();
 
@@ -94,7 +90,7 @@ namespace GameServer
 				Tables.GiveExp(h, win ? exp : exp / 5);
 			if (win)
 				c.A.Gold += gold;
-			return X("node_battle_end", X("battle_result", X("result", win ? "win" : "lose"), X("gold", win ? gold : 0), X("herolist", heroes.Select(heroNode ?? HeroNode))));
+			return X("node_battle_end", X("battle_result", X("result", win ? "win" : "lose"), X("gold", win ? gold : 0), HeroList(heroes, heroNode)));
 		}
 
 		static string Dice() => string.Concat(Enumerable.Range(0, 10).Select(n => Random.Shared.Next(1, 7).ToString("00")));
@@ -108,9 +104,12 @@ namespace GameServer
 			if (Pay(c, "food", kMapFood))
 			{
 				c.A.Heroes.ForEach(Tables.Heal);
-				c.Add(X("map_initialize", "map_id", MapId(c), "dice", Dice(), X("herolist", c.A.Heroes.Select(HeroNode))));
+				c.Add(X("map_initialize", "map_id", MapId(c), "dice", Dice(), HeroList(c.A.Heroes)));
 			}
 		}
+
+		// A history's maps by the best step cleared (0: not cleared).
+		static XElement MapHistory(int index, List<int> steps) => X("history", "index", index, steps.Select(s => X("map", "step", s)));
 
 		// <map_clear map_id step/>: map 1010 is history 1, map 0; the best step is kept.
 		static void MapClear(Ctx c)
@@ -126,7 +125,7 @@ namespace GameServer
 			while (steps.Count <= index)
 				steps.Add(0);
 			steps[index] = Math.Max(steps[index], step);
-			c.Add(X("map_info", X("history", "index", history, steps.Select(s => X("map", "step", s)))));
+			c.Add(X("map_info", MapHistory(history, steps)));
 		}
 
 		static Team UserTeam(Ctx c) => c.A.Teams.FirstOrDefault(t => t.Id == c.U("team_id")) ?? c.A.Teams.FirstOrDefault(t => t.Heroes.Count > 0);
@@ -139,16 +138,16 @@ namespace GameServer
 			else
 			{
 				int id = MapId(c);
-				c.Add(BattleStart(TeamSide("left", c.A, t), Monsters(id / 1000 * 2 + id % 1000 / 10, 2)));
+				c.Add(BattleStart(TeamSide("left", c.A, t), MonsterSide(id / 1000 * 2 + id % 1000 / 10, 2)));
 			}
 		}
 
 		static void NodeBattleEnd(Ctx c)
 		{
-			bool win = IsWin(c);
+			var (win, end) = Outcome(c);
 			List<Hero> heroes = TeamHeroes(c.A, UserTeam(c));
 			foreach (Hero h in heroes)
-				h.Hp = Math.Max(win ? 1 : 0, EndHp(c, h, win));
+				h.Hp = Math.Max(win ? 1 : 0, EndHp(end, h, win));
 			c.Add(BattleEnd(c, win, heroes, 50 * c.A.Level, 20 + 5 * c.A.Level), X("dice", Dice()));
 			c.Add(HeroList(heroes));
 		}
@@ -186,8 +185,8 @@ namespace GameServer
 				c.Fail("not_enough_ticket");
 			else
 			{
-				if (c.A.PvpTicket-- >= kPvpMax)
-					c.A.PvpTime = Tables.Now;
+				// (From a full count the timer starts now: Regen has set it for this call.)
+				c.A.PvpTicket--;
 				c.A.PvpTarget = b.Nid;
 				XElement right = TeamSide("right", b, theirs, h => Tables.HpMax(h));
 				foreach (XElement e in right.Elements("hero"))
@@ -208,7 +207,7 @@ namespace GameServer
 				c.Fail("invalid_battle");
 				return;
 			}
-			bool win = IsWin(c);
+			bool win = Outcome(c).Win;
 			int delta = win ? 20 : -10;
 			c.A.PvpScore = Math.Max(0, c.A.PvpScore + delta);
 			b.PvpScore = Math.Max(0, b.PvpScore - delta);
@@ -233,14 +232,13 @@ namespace GameServer
 		// The members with their expedition hp and the stages: stage n's monsters grow with n and the
 		// expedition level.
 		static XElement Expedition(string name, Account a) => X(name, "id", 1, "level", a.ExpLevel, "last_clear_stage", a.ExpLastStage,
-			X("herolist", a.Heroes.Where(h => a.ExpHeroes.Contains(h.Id)).Select(h => ExpHeroNode(a, h))),
-			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", Monsters(a.ExpLevel * 3 + n * 2, 2).Elements("hero").Select(m =>
-				X("hero", "id", (string)m.Attribute("iid"), "code", (string)m.Attribute("code"), "level", (string)m.Attribute("level"), "x", (string)m.Attribute("x"), "y", (string)m.Attribute("y"),
-					"hp", (string)m.Attribute("hp"), "hp_max", (string)m.Attribute("hp_max"), "mp", 25, "sp", 25)))))));
+			HeroList(a.Heroes.Where(h => a.ExpHeroes.Contains(h.Id)), h => ExpHeroNode(a, h)),
+			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", Monsters(a.ExpLevel * 3 + n * 2, 2).Select(m =>
+				X("hero", "id", m.Iid, "code", m.Code, "level", m.Level, "x", m.X, "y", m.Y, "hp", m.Hp, "hp_max", m.Hp, "mp", m.Sp, "sp", m.Sp)))))));
 
 		static void ExpeditionStart(Ctx c)
 		{
-			List<uint> ids = c.All("hero").Select(e => (uint?)e.Attribute("id") ?? 0).ToList();
+			List<uint> ids = c.Ids("hero");
 			if (ids.Count == 0 || ids.Any(id => c.A.Heroes.All(h => h.Id != id)))
 			{
 				c.Fail("invalid_hero");
@@ -253,19 +251,10 @@ namespace GameServer
 			c.Add(Expedition("expedition_start", c.A));
 		}
 
-		static Team ExpTeam(Ctx c)
-		{
-			XElement te = c.In.Element("team");
-			Team t = new Team { Id = (uint?)te?.Attribute("id") ?? 0, Leader = (uint?)te?.Attribute("leader_hero_id") ?? 0 };
-			foreach (XElement he in te?.Elements("hero") ?? Enumerable.Empty<XElement>())
-				t.Heroes.Add(new TeamHero { Id = (uint?)he.Attribute("id") ?? 0, Code = (uint?)he.Attribute("code") ?? 0, X = (int?)he.Attribute("x") ?? 0, Y = (int?)he.Attribute("y") ?? 0 });
-			return t;
-		}
-
 		// The next stage only, with members still standing.
 		static void ExpeditionBattleStart(Ctx c)
 		{
-			Team t = ExpTeam(c);
+			Team t = ReadTeam(c.In.Element("team"));
 			int stage = c.I("stage");
 			if (stage != c.A.ExpLastStage + 1 || stage > kStages)
 				c.Fail("invalid_stage");
@@ -274,7 +263,7 @@ namespace GameServer
 			else
 			{
 				c.A.ExpTeam = t.Heroes.Select(d => d.Id).ToList();
-				c.Add(BattleStart(TeamSide("left", c.A, t, h => ExpHp(c.A, h)), Monsters(c.A.ExpLevel * 3 + stage * 2, 2)));
+				c.Add(BattleStart(TeamSide("left", c.A, t, h => ExpHp(c.A, h)), MonsterSide(c.A.ExpLevel * 3 + stage * 2, 2)));
 			}
 		}
 
@@ -286,10 +275,10 @@ namespace GameServer
 				c.Fail("invalid_stage");
 				return;
 			}
-			bool win = IsWin(c);
+			var (win, end) = Outcome(c);
 			List<Hero> heroes = c.A.Heroes.Where(h => c.A.ExpTeam.Contains(h.Id)).ToList();
 			foreach (Hero h in heroes)
-				c.A.ExpHp[h.Id] = win ? Math.Max(1, EndHp(c, h, true)) : 0;
+				c.A.ExpHp[h.Id] = win ? Math.Max(1, EndHp(end, h, true)) : 0;
 			if (win)
 				c.A.ExpLastStage = stage;
 			c.Add(BattleEnd(c, win, heroes, 30 * stage, 10 * stage, h => ExpHeroNode(c.A, h)), X("expedition_battle_end", "stage", stage, "last_clear_stage", c.A.ExpLastStage));

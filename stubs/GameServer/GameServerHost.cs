@@ -29,6 +29,9 @@ namespace GameServer
 		public int I(string attr, int def = 0) => int.TryParse(S(attr), out int n) ? n : def;
 		public uint U(string attr) => uint.TryParse(S(attr), out uint n) ? n : 0;
 		public IEnumerable<XElement> All(string name) => In.Descendants(name);
+
+		// The id attributes of the name elements (0 where missing).
+		public List<uint> Ids(string name) => All(name).Select(e => (uint?)e.Attribute("id") ?? 0).ToList();
 	}
 }
 
@@ -46,8 +49,11 @@ public static class GameServerHost
 		Tables.Dir = Path.Combine(root, "Resources", "db", "ko");
 		_cdnDir = Env("PJ1_CDN_DIR", Path.Combine(root, "stubs", "GameServer", "cdn"));
 		_statePath = statePath;
+		// A new state is seeded: it is written at once.
+		bool seeded = !File.Exists(statePath);
 		_state = State.Load(statePath);
-		_state.Save(statePath);
+		if (seeded)
+			_state.Save(statePath);
 		_listener = new HttpListener();
 		_listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
 		_listener.Start();
@@ -157,9 +163,10 @@ public static class GameServerHost
 					return Reply(outType, "invalid_version", c);
 				if (token != null)
 				{
-					c.A = _state.Accounts.FirstOrDefault(a => a.Nid == (string)package.Attribute("nid") && a.Token == token && token.Length > 0);
-					if (c.A == null)
+					Account a = _state.ByNid((string)package.Attribute("nid"));
+					if (a == null || token.Length == 0 || a.Token != token)
 						return Reply(outType, "token_failed", c);
+					c.A = a;
 					Handlers.Regen(c.A);
 				}
 				Handlers.S = _state;

@@ -12,8 +12,7 @@ namespace GameServer
 		public static State S;
 		public static readonly Dictionary<string, Tuple<string, Action<Ctx>>> Table = new Dictionary<string, Tuple<string, Action<Ctx>>>();
 
-		const int kFoodInterval = 300, kFoodBuyInterval = 3600, kFpMax = 100, kFriendMax = 30, kPvpMax = 5, kPvpInterval = 1800;
-		static readonly string[] kCherries = { "exp1", "exp2", "exp3", "vit", "int", "spr", "spd", "str" };
+		const int kFoodMax = 100, kFoodInterval = 300, kFoodBuyInterval = 3600, kFpMax = 100, kFriendMax = 30, kPvpMax = 5, kPvpInterval = 1800;
 
 		// names: the php names (space-separated) answered by fn; outType null: "<first name>_output".
 		static void R(string names, string outType, Action<Ctx> fn)
@@ -64,9 +63,9 @@ namespace GameServer
 			R("hero_equip", null, HeroEquip);
 			R("hero_unequip", null, HeroUnequip);
 			R("hero_delete", null, HeroDelete);
-			R("heropic2_list", "heropic_list_output", c => c.Add(X("heropic_list", c.A.Pics.Select(p => X("pic", "id", p.Id, "hero_code", p.Code)))));
+			R("heropic2_list", "heropic_list_output", c => c.Add(X("heropic_list", c.A.Pics.Select(PicNode))));
 			R("heropic2_consume", null, HeroPicConsume);
-			R("heropic2_buy", null, c => { if (!Tables.HeroCodes.Contains(c.U("code"))) c.Fail("invalid_pic"); else if (Pay(c, "gold", 30)) c.Add(X("heropic_list", PicNode(c.A, c.U("code")))); });
+			R("heropic2_buy", null, c => { if (!Tables.HeroCodes.Contains(c.U("code"))) c.Fail("invalid_pic"); else if (Pay(c, "gold", 30)) c.Add(X("heropic_list", PicNode(S.AddPic(c.A, c.U("code"))))); });
 			R("heropic2_sell", null, c => { Pic p = MyPic(c); if (p == null) c.Fail("invalid_pic"); else { c.A.Pics.Remove(p); c.A.Silver += 100; c.Add(X("heropic2_sell", X("pic", "id", p.Id))); } });
 			R("hero_basic_info", null, c => c.Add(X("hero", "code", c.U("code"), "person_code", Tables.PersonCode(c.U("code")), "class", Tables.Int("db_hero", c.U("code"), "class"))));
 			R("heropic2_use", null, HeroPicUse);
@@ -90,15 +89,15 @@ namespace GameServer
 			R("message_list", null, MessageList);
 			R("message_acquire", null, MessageAcquire);
 			R("event_attendance_check", null, AttendanceCheck);
-			R("quest_info", null, c => c.Add(X("quest_info", c.A.Quests.Select(QuestNode))));
+			R("quest_info", null, c => c.Add(QuestInfo(c.A)));
 			R("quest_thessia_accept", null, QuestAccept);
 			R("quest_npc_accept", null, QuestAccept);
 			R("quest_thessia_giveup", null, QuestGiveUp);
 			R("quest_npc_giveup", null, QuestGiveUp);
 			R("quest_thessia_prize", null, QuestPrize);
 			R("quest_npc_prize", null, QuestPrize);
-			R("quest_reset", null, c => { c.A.Quests.RemoveAll(q => q.End <= Tables.Now); c.Add(X("quest_info", c.A.Quests.Select(QuestNode))); });
-			R("map_info", null, c => c.Add(X("map_info", c.A.Maps.Select(kv => X("history", "index", kv.Key, kv.Value.Select(s => X("map", "step", s)))))));
+			R("quest_reset", null, c => { c.A.Quests.RemoveAll(q => q.End <= Tables.Now); c.Add(QuestInfo(c.A)); });
+			R("map_info", null, c => c.Add(X("map_info", c.A.Maps.Select(kv => MapHistory(kv.Key, kv.Value)))));
 			RegisterBattles();
 		}
 
@@ -118,8 +117,8 @@ namespace GameServer
 		// ---- shared nodes --------------------------------------------------------------------
 
 		public static XElement UserNode(Account a) => X("user", "nid", a.Nid, "sid", a.Sid, "level", a.Level, "gold", a.Gold, "silver", a.Silver,
-			"food", a.Food, "food_max", a.FoodMax, "food_update_time", a.FoodTime, "food_update_interval", kFoodInterval, "scoch_stone", a.Stone, "symbol", a.Symbol,
-			new XElement("cherry", kCherries.Select(k => new XAttribute(k, a.Cherry.GetValueOrDefault(k)))),
+			"food", a.Food, "food_max", kFoodMax, "food_update_time", a.FoodTime, "food_update_interval", kFoodInterval, "scoch_stone", a.Stone, "symbol", a.Symbol,
+			new XElement("cherry", State.Cherries.Select(k => new XAttribute(k, a.Cherry.GetValueOrDefault(k)))),
 			X("food_buy", "last_time", a.FoodBuyTime, "interval", kFoodBuyInterval),
 			X("friend_point", "cur", a.FriendPoint, "max", kFpMax));
 
@@ -127,7 +126,8 @@ namespace GameServer
 			"grade_exp", h.GradeExp, "next_grade_exp", 100, "hp", h.Hp, "hp_max", Tables.HpMax(h), "mp", h.Mp, "sp", h.Sp, "dispatch_slot_id", 0, "irregular", 0,
 			X("cherry_bonus", "str", h.Str, "spd", h.Spd, "spr", h.Spr, "int", h.Int, "vit", h.Vit));
 
-		public static XElement HeroList(IEnumerable<Hero> heroes) => X("herolist", heroes.Distinct().Select(HeroNode));
+		// node: how a hero is written (HeroNode if not given).
+		public static XElement HeroList(IEnumerable<Hero> heroes, Func<Hero, XElement> node = null) => X("herolist", heroes.Distinct().Select(node ?? HeroNode));
 
 		static XElement ItemNode(Item i) => X("item", "id", i.Id, "code", i.Code, "level", i.Level, "hero_id", i.HeroId, "part", i.Part, "lock", i.Lock ? 1 : 0,
 			i.Polish.Select(p => X("polish", "type", p[0], "value", p[1], "grade", p[2])));
@@ -136,8 +136,22 @@ namespace GameServer
 
 		static XElement CardList(Account a, IEnumerable<uint> codes) => X("cardlist", codes.Distinct().Select(k => X("card", "code", k, "count", a.Cards.GetValueOrDefault(k))));
 
-		static XElement Teams(Account a) => X("teams", a.Teams.Select(t => X("team", "id", t.Id, "leader_hero_id", t.Leader,
-			t.Heroes.Select(h => X("hero", "id", h.Id, "code", h.Code, "x", h.X, "y", h.Y)))));
+		// A team of a's (its heroes are a's: a hero in a team can't be released).
+		static XElement TeamNode(Account a, Team t) => X("team", "id", t.Id, "leader_hero_id", t.Leader,
+			t.Heroes.Select(d => X("hero", "id", d.Id, "code", a.Heroes.First(h => h.Id == d.Id).Code, "x", d.X, "y", d.Y)));
+
+		static XElement Teams(Account a) => X("teams", a.Teams.Select(t => TeamNode(a, t)));
+
+		// <team id leader_hero_id><hero id x y/>..</team>; none: an empty team 0.
+		static Team ReadTeam(XElement te)
+		{
+			Team t = new Team { Id = (uint?)te?.Attribute("id") ?? 0, Leader = (uint?)te?.Attribute("leader_hero_id") ?? 0 };
+			foreach (XElement he in te?.Elements("hero") ?? Enumerable.Empty<XElement>())
+				t.Heroes.Add(new TeamHero { Id = (uint?)he.Attribute("id") ?? 0, X = (int?)he.Attribute("x") ?? 0, Y = (int?)he.Attribute("y") ?? 0 });
+			return t;
+		}
+
+		static XElement PicNode(Pic p) => X("pic", "id", p.Id, "hero_code", p.Code);
 
 		static XElement PrizeNode(Prize p) => X("prize", "code", p.Code, "count", p.Count, "param1", p.Param1);
 
@@ -169,21 +183,20 @@ namespace GameServer
 		public static void Regen(Account a)
 		{
 			long now = Tables.Now;
-			if (a.Food >= a.FoodMax)
-				a.FoodTime = now;
+			Refill(ref a.Food, ref a.FoodTime, kFoodMax, kFoodInterval, now);
+			Refill(ref a.PvpTicket, ref a.PvpTime, kPvpMax, kPvpInterval, now);
+		}
+
+		// One a whole interval since time, up to max; at max the time is now (the next interval starts there).
+		static void Refill(ref int have, ref long time, int max, int interval, long now)
+		{
+			if (have >= max)
+				time = now;
 			else
 			{
-				int n = (int)((now - a.FoodTime) / kFoodInterval);
-				a.Food = Math.Min(a.FoodMax, a.Food + n);
-				a.FoodTime = a.Food >= a.FoodMax ? now : a.FoodTime + n * kFoodInterval;
-			}
-			if (a.PvpTicket >= kPvpMax)
-				a.PvpTime = now;
-			else
-			{
-				int n = (int)((now - a.PvpTime) / kPvpInterval);
-				a.PvpTicket = Math.Min(kPvpMax, a.PvpTicket + n);
-				a.PvpTime = a.PvpTicket >= kPvpMax ? now : a.PvpTime + n * kPvpInterval;
+				int n = (int)((now - time) / interval);
+				have = Math.Min(max, have + n);
+				time = have >= max ? now : time + n * interval;
 			}
 		}
 
@@ -197,9 +210,9 @@ namespace GameServer
 			case 3: a.Food += p.Count; break;
 			case 4: a.FriendPoint = Math.Min(kFpMax, a.FriendPoint + p.Count); break;
 			case 5: a.Stone += p.Count; break;
-			case 6: string k = kCherries[Math.Clamp(p.Param1, 0, kCherries.Length - 1)]; a.Cherry[k] = a.Cherry.GetValueOrDefault(k) + p.Count; break;
+			case 6: string k = State.Cherries[Math.Clamp(p.Param1, 0, State.Cherries.Length - 1)]; a.Cherry[k] = a.Cherry.GetValueOrDefault(k) + p.Count; break;
 			case 7: a.Cards[(uint)p.Param1] = a.Cards.GetValueOrDefault((uint)p.Param1) + p.Count; cards.Add((uint)p.Param1); break;
-			case 201: for (int n = 0; n < Math.Max(1, p.Count); ++n) PicNode(a, (uint)p.Param1); break;
+			case 201: for (int n = 0; n < Math.Max(1, p.Count); ++n) S.AddPic(a, (uint)p.Param1); break;
 			case 301: for (int n = 0; n < Math.Max(1, p.Count); ++n) items.Add(S.AddItem(a, (uint)p.Param1)); break;
 			case 348: heroes.Add(S.AddHero(a, (uint)p.Param1)); break;
 			}
@@ -352,7 +365,7 @@ namespace GameServer
 
 		static List<Item> PickItems(Ctx c)
 		{
-			List<uint> ids = c.All("item").Select(e => (uint?)e.Attribute("id") ?? 0).ToList();
+			List<uint> ids = c.Ids("item");
 			if (c.U("id") > 0) ids.Add(c.U("id"));
 			List<Item> items = ids.Select(id => MyItem(c, id)).ToList();
 			if (ids.Count == 0 || items.Any(i => i == null))
@@ -364,30 +377,23 @@ namespace GameServer
 			return null;
 		}
 
-		static void ItemSell(Ctx c)
+		// The picked items leave for what gain gives for each; the reply node lists their ids.
+		static void TakeItems(Ctx c, string reply, Action<Item> gain)
 		{
 			List<Item> items = PickItems(c);
 			if (items == null) return;
 			foreach (Item i in items)
 			{
-				c.A.Silver += Tables.ItemPrice(i.Code);
+				gain(i);
 				c.A.Items.Remove(i);
 			}
-			c.Add(X("item_sell", items.Select(i => X("item", "id", i.Id))));
+			c.Add(X(reply, items.Select(i => X("item", "id", i.Id))));
 		}
 
+		static void ItemSell(Ctx c) => TakeItems(c, "item_sell", i => c.A.Silver += Tables.ItemPrice(i.Code));
+
 		// Extraction breaks the items into scoch stones, one for each grade step.
-		static void ItemMelt(Ctx c)
-		{
-			List<Item> items = PickItems(c);
-			if (items == null) return;
-			foreach (Item i in items)
-			{
-				c.A.Stone += 1 + Tables.Int("db_itemBase", i.Code, "grade");
-				c.A.Items.Remove(i);
-			}
-			c.Add(X("item_melt", items.Select(i => X("item", "id", i.Id))));
-		}
+		static void ItemMelt(Ctx c) => TakeItems(c, "item_melt", i => c.A.Stone += 1 + Tables.Int("db_itemBase", i.Code, "grade"));
 
 		// One level up for silver; the top level is the last one db_itemUpgrade holds (10 without it).
 		static void ItemUpgrade(Ctx c)
@@ -486,7 +492,7 @@ namespace GameServer
 				c.Fail("time_mismatch");
 			else if (Pay(c, fpoint ? "friend_point" : "gold", price))
 			{
-				c.A.Food += c.A.FoodMax;
+				c.A.Food += kFoodMax;
 				if (fpoint) c.A.FoodBuyTime = Tables.Now;
 			}
 		}
@@ -495,7 +501,7 @@ namespace GameServer
 
 		static bool UseCherry(Ctx c, string cherry)
 		{
-			if (!kCherries.Contains(cherry))
+			if (!State.Cherries.Contains(cherry))
 				return c.Fail("invalid_cherry");
 			if (c.A.Cherry.GetValueOrDefault(cherry) <= 0)
 				return c.Fail("not_enough_cherry");
@@ -579,17 +585,10 @@ namespace GameServer
 				c.A.Heroes.Remove(h);
 				foreach (Item i in c.A.Items.Where(i => i.HeroId == h.Id))
 					i.HeroId = 0;
-				int exp = Math.Max(1, h.Level / 2);
+				int exp = HtCore.Eval_exp_cherry_for_delete(h.Level);
 				c.A.Cherry["exp1"] = c.A.Cherry.GetValueOrDefault("exp1") + exp;
 				c.Add(X("hero_delete", X("prize", X("cherry", "exp", exp))));
 			}
-		}
-
-		static XElement PicNode(Account a, uint code)
-		{
-			Pic p = new Pic { Id = S.NewId(), Code = code };
-			a.Pics.Add(p);
-			return X("pic", "id", p.Id, "hero_code", p.Code);
 		}
 
 		static Pic MyPic(Ctx c) => c.A.Pics.FirstOrDefault(p => p.Id.ToString() == c.S("pic_id"));
@@ -657,21 +656,16 @@ namespace GameServer
 			}
 		}
 
-		// <team_edit><team id leader_hero_id><hero id x y/>..</team></team_edit>: own heroes only.
+		// <team_edit><team ..>..</team></team_edit>: own heroes only.
 		static void TeamEdit(Ctx c)
 		{
 			foreach (XElement te in c.All("team"))
 			{
-				Team t = new Team { Id = (uint?)te.Attribute("id") ?? 0, Leader = (uint?)te.Attribute("leader_hero_id") ?? 0 };
-				foreach (XElement he in te.Elements("hero"))
+				Team t = ReadTeam(te);
+				if (t.Heroes.Any(d => c.A.Heroes.All(h => h.Id != d.Id)))
 				{
-					Hero h = c.A.Heroes.FirstOrDefault(x => x.Id == ((uint?)he.Attribute("id") ?? 0));
-					if (h == null)
-					{
-						c.Fail("invalid_hero");
-						return;
-					}
-					t.Heroes.Add(new TeamHero { Id = h.Id, Code = h.Code, X = (int?)he.Attribute("x") ?? 0, Y = (int?)he.Attribute("y") ?? 0 });
+					c.Fail("invalid_hero");
+					return;
 				}
 				int at = c.A.Teams.FindIndex(x => x.Id == t.Id);
 				if (at < 0)
@@ -704,9 +698,8 @@ namespace GameServer
 				c.Fail("invalid_target");
 				return;
 			}
-			List<Hero> heroes = b.Heroes.Where(h => t.Heroes.Any(d => d.Id == h.Id)).ToList();
-			c.Add(X("teams", X("team", "id", t.Id, "leader_hero_id", t.Leader, t.Heroes.Select(h => X("hero", "id", h.Id, "code", h.Code, "x", h.X, "y", h.Y)))),
-				HeroList(heroes), X("item_hero", b.Items.Where(i => heroes.Any(h => h.Id == i.HeroId)).Select(ItemNode)));
+			List<Hero> heroes = TeamHeroes(b, t);
+			c.Add(X("teams", TeamNode(b, t)), HeroList(heroes), X("item_hero", b.Items.Where(i => heroes.Any(h => h.Id == i.HeroId)).Select(ItemNode)));
 		}
 
 		// ---- friends ----------------------------------------------------------------------------
@@ -813,7 +806,12 @@ namespace GameServer
 
 		static void FriendPointTake(Ctx c)
 		{
-			List<string> from = c.S("all") == "1" ? c.A.PointsFrom.ToList() : c.A.PointsFrom.Where(n => n == Target(c)?.Nid).ToList();
+			List<string> from = c.A.PointsFrom.ToList();
+			if (c.S("all") != "1")
+			{
+				string one = Target(c)?.Nid;
+				from.RemoveAll(n => n != one);
+			}
 			if (from.Count == 0)
 			{
 				c.Fail("no_point");
@@ -857,8 +855,7 @@ namespace GameServer
 			{
 				a.InvitesToday++;
 				a.InvitesTotal++;
-				Message m = new Message { Id = S.NextMsg++, Title = 3, Expire = Tables.Now + 7 * 86400, P1 = "invite", P2 = c.S("id"), Prize = new Prize { Code = 4, Count = 5 } };
-				a.Messages.Add(m);
+				Message m = S.AddMessage(a, 3, "invite", c.S("id"), new Prize { Code = 4, Count = 5 });
 				c.Add(X("external_friend_invite", "platform", c.S("platform"), "id", c.S("id"), "daily_count", a.InvitesToday, "total_count", a.InvitesTotal), X("messages", MsgNode(m)));
 			}
 		}
@@ -901,8 +898,7 @@ namespace GameServer
 			}
 			c.A.LastAttend = today;
 			c.A.AttendDay = c.A.AttendDay % 7 + 1;
-			Message m = new Message { Id = S.NextMsg++, Title = 2, Expire = Tables.Now + 7 * 86400, P1 = "attendance", P2 = c.A.AttendDay.ToString(), Prize = AttendPrize(c.A.AttendDay) };
-			c.A.Messages.Add(m);
+			Message m = S.AddMessage(c.A, 2, "attendance", c.A.AttendDay.ToString(), AttendPrize(c.A.AttendDay));
 			c.Add(X("event_attendance_check", "last_day", c.A.AttendDay,
 				X("attendance_prizes", Enumerable.Range(1, 7).Select(d => X("attendance_prize", "day", d, PrizeNode(AttendPrize(d))))),
 				X("messages", MsgNode(m))));
@@ -912,10 +908,12 @@ namespace GameServer
 
 		static XElement QuestNode(Quest q) => X("quest", "code", q.Code, "region", q.Region, "slot", q.Slot, "start_time", q.Start, "complete_time", q.End, q.Heroes.Select(h => X("hero", "id", h)));
 
+		static XElement QuestInfo(Account a) => X("quest_info", a.Quests.Select(QuestNode));
+
 		// <quest_*_accept code region slot><hero id/>..</..>: free heroes only, 5 minutes a region.
 		static void QuestAccept(Ctx c)
 		{
-			List<uint> heroes = c.All("hero").Select(e => (uint?)e.Attribute("id") ?? 0).ToList();
+			List<uint> heroes = c.Ids("hero");
 			if (c.U("code") == 0 || heroes.Count == 0 || heroes.Any(id => c.A.Heroes.All(h => h.Id != id)))
 				c.Fail("invalid_quest");
 			else if (c.A.Quests.Any(q => q.Code == c.U("code")))
@@ -936,7 +934,7 @@ namespace GameServer
 			if (c.A.Quests.RemoveAll(q => q.Code == c.U("code")) == 0)
 				c.Fail("invalid_quest");
 			else
-				c.Add(X("quest_info", c.A.Quests.Select(QuestNode)));
+				c.Add(QuestInfo(c.A));
 		}
 
 		// A finished quest gives 100 silver and 100 exp a region to each of its heroes.

@@ -13,7 +13,7 @@ namespace GameServer
 	public class Hero { public uint Id, Code; public int Level = 1, Exp, GetExp, GradeExp, Hp, Mp, Sp, Str, Spd, Spr, Int, Vit; }
 	public class Item { public uint Id, Code, HeroId; public int Level; public string Part = ""; public bool Lock; public List<int[]> Polish = new List<int[]>(); }
 	public class Pic { public uint Id, Code; }
-	public class TeamHero { public uint Id, Code; public int X, Y; }
+	public class TeamHero { public uint Id; public int X, Y; }
 	public class Team { public uint Id, Leader; public List<TeamHero> Heroes = new List<TeamHero>(); }
 	public class Prize { public int Code, Count, Param1; }
 	public class Message { public int Id, Title = 1; public long Expire; public string P1 = "", P2 = ""; public Prize Prize; }
@@ -22,7 +22,7 @@ namespace GameServer
 	public class Account
 	{
 		public string Nid, Name = "", Pwd = "", Platform = "", MemberId = "", Secure = "", PlatformToken = "", Token = "", Sid = "";
-		public int Symbol = -1, Level = 1, Exp, Gold, Silver, Food = 100, FoodMax = 100, Stone, FriendPoint, PvpTicket = 5, PvpScore = 1000, Tutorial, StockSlot = 20, AttendDay;
+		public int Symbol = -1, Level = 1, Exp, Gold, Silver, Food = 100, Stone, FriendPoint, PvpTicket = 5, PvpScore = 1000, Tutorial, StockSlot = 20, AttendDay;
 		public long FoodTime, FoodBuyTime, PvpTime, LastLogin, LastAttend, InviteDay;
 		public int InvitesToday, InvitesTotal, SaleCount, Markers;
 		public string PvpTarget = "";
@@ -83,18 +83,21 @@ namespace GameServer
 		public static string Sha1(string s) => Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
 		public static string RandomHex(int len) => Convert.ToHexString(RandomNumberGenerator.GetBytes(len / 2)).ToLowerInvariant();
 
+		// The cherry kinds, in the order of the client's cherry node and of a prize's param1.
+		public static readonly string[] Cherries = { "exp1", "exp2", "exp3", "vit", "int", "spr", "spd", "str" };
+
 		public Account NewAccount()
 		{
 			Account a = new Account { Nid = (NextNid++).ToString(), Gold = 100, Silver = 1000, LastLogin = Tables.Now };
 			a.FoodTime = Tables.Now;
-			foreach (string c in new[] { "exp1", "exp2", "exp3", "vit", "int", "spr", "spd", "str" })
+			foreach (string c in Cherries)
 				a.Cherry[c] = 1;
 			// Every member starts with the first two heroes of the hero table in team 1.
 			Team t = new Team { Id = 1 };
 			foreach (uint code in Tables.HeroCodes.Take(2))
 			{
 				Hero h = AddHero(a, code);
-				t.Heroes.Add(new TeamHero { Id = h.Id, Code = code, X = 2 - t.Heroes.Count, Y = 1 + t.Heroes.Count });
+				t.Heroes.Add(new TeamHero { Id = h.Id, X = 2 - t.Heroes.Count, Y = 1 + t.Heroes.Count });
 			}
 			t.Leader = t.Heroes.Count > 0 ? t.Heroes[0].Id : 0;
 			a.Teams.Add(t);
@@ -115,6 +118,21 @@ namespace GameServer
 			Item i = new Item { Id = NewId(), Code = code };
 			a.Items.Add(i);
 			return i;
+		}
+
+		public Pic AddPic(Account a, uint code)
+		{
+			Pic p = new Pic { Id = NewId(), Code = code };
+			a.Pics.Add(p);
+			return p;
+		}
+
+		// A message that expires in 7 days.
+		public Message AddMessage(Account a, int title, string p1, string p2, Prize prize)
+		{
+			Message m = new Message { Id = NextMsg++, Title = title, Expire = Tables.Now + 7 * 86400, P1 = p1, P2 = p2, Prize = prize };
+			a.Messages.Add(m);
+			return m;
 		}
 
 		// tester, tester2 and tester3 (password 123456: the login page takes 6 to 16 letters or
@@ -149,8 +167,8 @@ namespace GameServer
 					a.Cards[code] = 2;
 				// Pictures of the first hero (grade exp) and of the third.
 				foreach (uint code in Tables.HeroCodes.Take(3).Where((c, i) => i != 1))
-					a.Pics.Add(new Pic { Id = NewId(), Code = code });
-				a.Messages.Add(new Message { Id = NextMsg++, Expire = Tables.Now + 7 * 86400, P1 = "welcome", Prize = new Prize { Code = 1, Count = 10 } });
+					AddPic(a, code);
+				AddMessage(a, 1, "welcome", "", new Prize { Code = 1, Count = 10 });
 			}
 			Accounts[0].Friends.Add(Accounts[1].Nid);
 			Accounts[1].Friends.Add(Accounts[0].Nid);
@@ -216,7 +234,7 @@ namespace GameServer
 		public static int NextExp(int level) => level * 100;
 		public static int HpMax(Hero h) => 60 + h.Level * 10 + h.Vit * 5;
 		public static int PersonCode(uint code) => Int("db_hero", code, "person_code", (int)(code / 100));
-		public static int ItemPrice(uint code) => 10 * Math.Max(1, Int("db_itemBase", code, "reqLv")) * (Math.Max(0, Int("db_itemBase", code, "grade")) + 1);
+		public static int ItemPrice(uint code) => (int)HtCore.EvalItemPrice(Int("db_itemBase", code, "reqLv"), Int("db_itemBase", code, "grade"));
 		public static int StockGold(int step) => 10 * step;
 
 		public static void Heal(Hero h)
