@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -14,6 +15,8 @@ public sealed class PlayerRun : IDisposable
 	public const string Pages = "Root/UI Root (2D)/Pages/";
 
 	public readonly int Port;
+	/// <summary>Settings (environment) that each start of the player gets besides the addresses.</summary>
+	public readonly Dictionary<string, string> Settings = new Dictionary<string, string> ();
 	public readonly string Dir = Path.Combine (Path.GetTempPath (), "pj1-test-" + Guid.NewGuid ().ToString ("N"));
 
 	/// <summary>The repository's root, found from this file's place.</summary>
@@ -65,6 +68,7 @@ public sealed class PlayerRun : IDisposable
 		psi.Environment["PJ1_SERVER"] = "http://127.0.0.1:" + Port + "/";
 		psi.Environment["PJ1_CDN"] = "http://127.0.0.1:" + Port + "/cdn/";
 		psi.Environment["PJ1_DATA"] = Path.Combine (Dir, "device");
+		foreach (KeyValuePair<string, string> setting in Settings) psi.Environment[setting.Key] = setting.Value;
 		using (Process p = Process.Start (psi))
 		{
 			string err = null;

@@ -8,11 +8,12 @@ using UnityEngine;
 public class LoginPage
 {
 	/// <summary>
-	/// Holds the test and Ht login pages. Only one of them is activated, and only after
-	/// GooglePGS.Init reports back.
+	/// Holds the test page and either the Hive page (HIVE_ONLY) or the Ht page. Only one of them
+	/// is activated, and only after GooglePGS.Init reports back.
 	/// </summary>
 	public TestLoginPage _testLoginPage = null;
 	public HtLoginPage _htLoginPage = null;
+	public HiveLoginPage _hiveLoginPage = null;
 	private bool _isActive = false;
 
 	//----------------------------------------------------------------------------
@@ -28,6 +29,11 @@ public class LoginPage
 		_testLoginPage = new TestLoginPage();
 		_testLoginPage.Init(this);
 
+		if (LoginConfig.GetLoginType() == LoginConfig.LoginType.HIVE_ONLY) {
+			_hiveLoginPage = new HiveLoginPage();
+			_hiveLoginPage.Init(this);
+			return;
+		}
 		_htLoginPage = new HtLoginPage();
 		_htLoginPage.Init(this);
 	}
@@ -40,6 +46,11 @@ public class LoginPage
 		_testLoginPage.Uninit();
 		_testLoginPage = null;
 
+		if (_hiveLoginPage != null) {
+			_hiveLoginPage.Uninit();
+			_hiveLoginPage = null;
+			return;
+		}
 		_htLoginPage.Uninit();
 		_htLoginPage = null;
 	}
@@ -60,7 +71,7 @@ public class LoginPage
 		_isActive = true;
 
 		_testLoginPage.Deactivate();
-		_htLoginPage.Deactivate();
+		DeactivateNetworkPage();
 
 		// The IGAWorks session and notification setup run once per process, guarded by a flag on
 		// the game manager. Reopening the page does not repeat them.
@@ -81,9 +92,11 @@ public class LoginPage
 	}
 	private void OnLoginResult(bool success, string callbackData, string additionalData)
 	{
-		// TEST_ONLY builds show the test login page; all other login types use HtLoginPage.
+		// TEST_ONLY builds show the test login page, HIVE_ONLY the Hive page; the others use HtLoginPage.
 		if (LoginConfig.GetLoginType() == LoginConfig.LoginType.TEST_ONLY) {
 			_testLoginPage.Activate();
+		} else if (_hiveLoginPage != null) {
+			_hiveLoginPage.Activate();
 		} else {
 			_htLoginPage.Activate();
 		}
@@ -96,7 +109,7 @@ public class LoginPage
 	{
 		_isActive = false;
 		_testLoginPage.Deactivate();
-		_htLoginPage.Deactivate();
+		DeactivateNetworkPage();
 	}
 
 	//----------------------------------------------------------------------------
@@ -104,6 +117,19 @@ public class LoginPage
 	//----------------------------------------------------------------------------
 	public void Update()
 	{
-		_htLoginPage.Update();
+		if (_hiveLoginPage != null) {
+			_hiveLoginPage.Update();
+		} else {
+			_htLoginPage.Update();
+		}
+	}
+
+	private void DeactivateNetworkPage()
+	{
+		if (_hiveLoginPage != null) {
+			_hiveLoginPage.Deactivate();
+		} else {
+			_htLoginPage.Deactivate();
+		}
 	}
 }
