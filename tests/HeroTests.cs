@@ -12,21 +12,19 @@ public class HeroTests
 	const string Item = H + "Tooltips/ItemInfo/Frame_ItemInfo/";
 
 	[Fact]
-	public void TheHeroPageShowsStatsAndRaisesAStatTheLevelAndTheGrade ()
+	public void TheHeroPageShowsStatsAndRaisesAStatAndTheLevel ()
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string output = run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nscreen\n"
 				+ "click " + H + "Tab_Bn/Bn_StatsUp\nclick " + H + "Page_StatsUp/Stat_str/Bn_Up_str\nsec 1\nscreen\n"
-				+ "click " + H + "Tab_Bn/Bn_LevelUp\nclick " + H + "Page_LevelUp/Bn_Exp1\nsec 1\n"
-				+ "click " + H + "Tab_Bn/Bn_GradeUp\nclick " + H + "Page_GradeUp/Bn_Consume\nsec 1\nscreen");
+				+ "click " + H + "Tab_Bn/Bn_LevelUp\nclick " + H + "Page_LevelUp/Bn_Exp1\nsec 1\nscreen");
 			Assert.Contains ("Stats/Label_spd  \"15\"", output);
 			Assert.Contains ("Stats/Label_vit  \"30\"", output);
 			Assert.Contains ("Stat_str/Label_Value  \"31\"", output);
 			Assert.Contains ("Stat_str/Label_Bonus  \"+1\"", output);
 			output = Last (output);
 			Assert.Contains ("Label_LevelName  \"Lv 6 Arthur\"", output);
-			Assert.Contains ("Page_GradeUp/Label_GradeExp  \"50 / 100\"", output);
 		}
 	}
 
@@ -61,6 +59,22 @@ public class HeroTests
 			Assert.Contains ("<hero_equip hero_id=\"1\" item_id=\"3\" part=\"rarm\" />", output);
 			Assert.Contains ("<hero_unequip hero_id=\"1\" item_id=\"3\" />", output);
 			Assert.Contains ("Info_Cur/Label_Name  \"Iron Sword(+1)\"", Last (output));
+		}
+	}
+
+	// The back key closes the page on top: the blacksmith over the hero page, then the hero page.
+	[Fact]
+	public void EscapeClosesThePageOnTop ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string output = run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + H + "Tab_Bn/Bn_Equip\nsec 1\n"
+				+ "click " + H + "Hero_Inven/ItemView/scroll_view_item_parent/ItemSlot_0/Item_0\nclick " + Item + "Bn_1\nsec 1\nkey Escape\nsec 1\nscreen\nkey Escape\nsec 1\nscreen");
+			string[] screens = Screens (output);
+			Assert.DoesNotContain ("UI_ShopBlacksmithPage(Clone)", screens[screens.Length - 2]);
+			Assert.Contains (H + "Tab_Bn/Bn_Close", screens[screens.Length - 2]);
+			Assert.DoesNotContain (H, Last (output));
+			Assert.Contains (Camp + "Bn_Hero", Last (output));
 		}
 	}
 

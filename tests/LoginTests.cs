@@ -72,7 +72,7 @@ public class LoginTests
 			run.Settings["PJ1_LOGIN_TYPE"] = "HIVE_ONLY";
 			string name = "type " + Name + "PagePanel/UsernamePage/UsernameInput | HiveUser1\nclick " + Name + "button/OkButton\nclick " + Name + "button_002/OkButton\n";
 			string first = run.Play ("screen\nclick " + Ht + "HiveLoginButton\nsec 2\n" + name + "sec 5\nscreen");
-			Assert.DoesNotContain (Ht + "TestLoginButton ", Screens (first)[2]);
+			Assert.DoesNotContain ("TestLoginButton ", Screens (first)[2]);
 			Assert.Contains ("<member_login vid=\"", first);
 			Assert.Contains ("<event_prize_acquire event_id=\"" + (int)GameData.EventPrize_EventCode.HiveLoginPrize + "\"", first);
 			Assert.Contains (Camp, Last (first));

@@ -24,7 +24,7 @@ public class ShopTests
 			Assert.Contains ("Gold/Label_Value  \"490\"", screen);
 			screen = Last (screen);
 			Assert.Contains ("HorItem_1/Label_Count  \"1장\"", screen);
-			Assert.Contains ("Silver/Label_Value  \"5,045\"", screen);
+			Assert.Contains ("Silver/Label_Value  \"5,070\"", screen);
 		}
 	}
 
@@ -38,7 +38,7 @@ public class ShopTests
 			Assert.Contains ("protocol(marker_buy)", screen);
 			Assert.Contains (Top + "CashInfo/Gold/Label_Value  \"450\"", screen);
 			Assert.Contains (Top + "CashInfo/Silver/Label_Value  \"6,000\"", screen);
-			Assert.Contains (Top + "CashInfo/Food/Label_Value  \"200/100\"", screen);
+			Assert.Contains (Top + "CashInfo/Food/Label_Value  \"100/100\"", screen);
 			Assert.Contains (Top + "ScochStone/Label_Value  \"4\"", screen);
 		}
 	}

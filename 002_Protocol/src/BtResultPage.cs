@@ -27,6 +27,15 @@ public class BtResultPage
 		_goldLabel = _pageGo.transform.Find("Anchor/Label_Gold").GetComponent<UILabel>();
 		_gold = resultNode["gold"] != null ? Util.ToInt32(resultNode["gold"].InnerText) : 0;
 		_goldLabel.text = "0";
+		// A picture prize of the battle (its hero code in param1) is drawn on the win page.
+		CommonPrize prize = resultNode["prize"] != null ? new CommonPrize(resultNode["prize"]) : null;
+		if (prize != null && prize.IsPicture)
+		{
+			prize.Param1 = prize.GetParam(CommonPrize.ParamType.param1);
+			PicturePrizeIcon prizeIcon = new PicturePrizeIcon();
+			prizeIcon.Init(_pageGo.transform.Find("Anchor/Prize").gameObject);
+			prizeIcon.Draw(prize);
+		}
 		_activeTime = Time.time;
 		_isEnd = false;
 		_pageGo.SetActive(true);

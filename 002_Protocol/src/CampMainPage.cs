@@ -24,6 +24,8 @@ public class CampMainPage : BasePage
 
 		_pageGo = Util.AddUiPage(9, "UiPage/UI_CampMainPage", true, true, true, true);
 		_pageGo.SetActive(false);
+		_pageGo.transform.Find("Anchor/Bn_Expedition/Label").GetComponent<UILabel>().text = TextMacro.TextUI.Text_원정;
+		_pageGo.transform.Find("Anchor/Bn_Adventure/Label").GetComponent<UILabel>().text = TextMacro.TextUI.Text_모험;
 		_attendanceCheckPage.Init();
 	}
 
@@ -78,6 +80,7 @@ public class CampMainPage : BasePage
 		{
 		case Pj1.GameEvent.AttendanceCheckOutput: _attendanceCheckPage.Active(); return true;
 		case Pj1.GameEvent.EventInfoOutput: Pj1._eventIconPage.Active(_pageGo.layer); return true;
+		case Pj1.GameEvent.MapInitializeOutput: SetNextPage("DungeonPage"); return true;
 		}
 		return false;
 	}
@@ -98,6 +101,16 @@ public class CampMainPage : BasePage
 		case "Bn_Book": SetNextPage("BookPage"); break;
 		case "Bn_Shop": SetNextPage("ShopCashPage"); break;
 		case "Bn_Message": SetNextPage("MessagePage"); break;
+		// The first history's next map (map_info).
+		case "Bn_Adventure": Pj1.RequestWww("map_initialize", Protocol.Common.MakeInput("map_initialize", "map_id", MapUtil.GetNextMapId(1).ToString())); break;
+		case "Bn_Expedition":
+			// Open from the level at which IntroStage loads the expedition; below it the box gives that level.
+			int reqLevel = GameData._expeditionData.GetReqLevel(Episode.난이도.보통);
+			if (GameData._userData._level >= reqLevel)
+				SetNextPage("ExpeditionPage");
+			else
+				CommonUi._basicMsgBox.Activate(null, 33, new string[] { reqLevel.ToString() });
+			break;
 		}
 	}
 }

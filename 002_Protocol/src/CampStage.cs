@@ -23,6 +23,8 @@ public class CampStage : BaseStage
 		AddPage(new ShopCashPage());
 		AddPage(new ShopBlacksmithPage());
 		AddPage(new MessagePage());
+		AddPage(new DungeonPage());
+		AddPage(new ExpeditionPage());
 	}
 
 	private void AddPage(BasePage page)

@@ -46,6 +46,11 @@ public class CinemaPlayer
 		}
 	}
 
+	public bool IsPlaying()
+	{
+		return _isPlaying;
+	}
+
 	public void Update()
 	{
 		if (!_isPlaying || _bubbleMgr.IsSpeaking() || Pj1._fullCinemaMgr.IsActive() || Time.time < _waitEndTime)

@@ -3,12 +3,15 @@ using UnityEngine;
 
 /// <summary>
 /// The picture frame of a tooltip: the hero a picture (or a hero code) shows, with its name,
-/// class and grade, and its level when a hero node from the server is given.
+/// class and grade, and its level when a hero node from the server is given. A picture that can
+/// call its hero offers Bn_Call (under the CanSpawn mark), which sends heropic2_use for it and
+/// closes the tooltip.
 /// </summary>
 public class CommonPictureInfo
 {
 	GameObject _tooltipGo;
 	GameObject _frameGo;
+	PictureData.HeroPic _pic;
 
 	/// <summary>
 	/// picture is a PictureData.HeroPic or a hero code (string).
@@ -30,6 +33,16 @@ public class CommonPictureInfo
 		tr.Find("Sprite_Class").GetComponent<UISprite>().spriteName = Util.GetHeroClassSpriteName(TableData.GetInt("db_hero", heroCode, "class"));
 		tr.Find("Sprite_Grade").GetComponent<UISprite>().spriteName = Util.GetHeroGradeSpriteName(heroCode);
 		tr.Find("CanSpawn").gameObject.SetActive(pic != null && pic.canCall);
+		_pic = pic;
+		Pj1._gameMgr.RegisterUiBtnOnClickHandler(this, OnClick);
+	}
+
+	void OnClick(GameObject uiObj)
+	{
+		if (uiObj.name != "Bn_Call" || !uiObj.transform.IsChildOf(_frameGo.transform))
+			return;
+		Pj1.RequestWww("heropic2_use", Protocol.HeroPicUse.MakeInput(_pic.id), true);
+		CommonUi.TooltipRemove(_tooltipGo, true);
 	}
 
 	public void Active()
@@ -44,6 +57,7 @@ public class CommonPictureInfo
 
 	public void Uninit()
 	{
+		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
 		GameObject.Destroy(_tooltipGo);
 		_tooltipGo = null;
 		_frameGo = null;

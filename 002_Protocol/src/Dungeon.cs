@@ -14,11 +14,13 @@ public class Dungeon
 	public BtResultPage _btResultWinPage;
 	public BtResultPage _btResultLosePage;
 	public MapCamController _mapCamController;
+	public CinemaTrigger _cinemaTrigger;
 
 	string _dungeonTypeName;
 	TileMapMgr _tileMapMgr;
 	GameObject _mapGo;
 	DgNode _curNode;
+	DgNode _lastNode;
 
 	/// <summary>
 	/// The type is "normal" for a chapter map and "temple" for a daily dungeon. Pj1._dungeon must
@@ -38,6 +40,12 @@ public class Dungeon
 		foreach (Transform nodeTr in _mapGo.transform.Find("Nodes"))
 		{
 			DgNode node = new DgNode(nodeTr);
+			nodeTr.gameObject.AddComponent<BoxCollider>();
+			Util.Register_GameMgr_OnClick(nodeTr.gameObject.AddComponent<UIButtonMessage>());
+			if (_lastNode == null || node.GetNodeId()._nodeNo > _lastNode.GetNodeId()._nodeNo)
+			{
+				_lastNode = node;
+			}
 			if (node.GetNodeId()._pathId == curPathId && node.GetNodeId()._nodeNo == curNodeNo)
 			{
 				_curNode = node;
@@ -48,10 +56,13 @@ public class Dungeon
 		_btResultLosePage = new BtResultPage("UiPage/UI_BattleResult_Lose");
 		_cinemaPlayer = new CinemaPlayer();
 		_cinemaPlayer.Init();
+		_cinemaTrigger = new CinemaTrigger();
+		_cinemaTrigger.Init(mapId.ToString());
 	}
 
 	public void Uninit()
 	{
+		_cinemaTrigger.Uninit();
 		_tileMapMgr.Clear();
 		GameObject.Destroy(_mapGo);
 		_curNode = null;
@@ -66,6 +77,28 @@ public class Dungeon
 	public DgNode GetCurNode()
 	{
 		return _curNode;
+	}
+
+	public void SetCurNode(DgNode node)
+	{
+		_curNode = node;
+	}
+
+	/// <summary>
+	/// The last node is the one with the highest number; winning it clears the map.
+	/// </summary>
+	public bool IsLastNode(DgNode node)
+	{
+		return node.GetNodeId().Equals(_lastNode.GetNodeId());
+	}
+
+	/// <summary>
+	/// The map and its backgrounds are hidden while a node battle is shown.
+	/// </summary>
+	public void SetVisible(bool visible)
+	{
+		_mapGo.SetActive(visible);
+		_tileMapMgr.SetVisibleBackGround(visible);
 	}
 
 	public string GetDungeonTypeName()

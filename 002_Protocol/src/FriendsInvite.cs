@@ -163,7 +163,7 @@ public class FriendsInvite
 		}
 		else
 		{
-			CommonUi._basicMsgBox.Activate(null, result == "daily_invite_limit" ? 46 : 47);
+			CommonUi._basicMsgBox.Activate(null, result == "daily_invite_limit" ? 46 : 49);
 		}
 		_invitingId = null;
 		return true;

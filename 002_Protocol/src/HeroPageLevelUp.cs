@@ -13,7 +13,7 @@ public class HeroPageLevelUp
 	protected GameObject _go;
 	bool _isActive;
 
-	public void Init(HeroPage heroPage, GameObject go)
+	public virtual void Init(HeroPage heroPage, GameObject go)
 	{
 		_heroPage = heroPage;
 		_go = go;
@@ -42,7 +42,7 @@ public class HeroPageLevelUp
 		Draw();
 	}
 
-	public void Deactive()
+	public virtual void Deactive()
 	{
 		_isActive = false;
 		_go.SetActive(false);

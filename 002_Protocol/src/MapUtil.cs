@@ -25,4 +25,15 @@ public class MapUtil
 		}
 		return true;
 	}
+
+	/// <summary>
+	/// The map that the history offers next: its first map not cleared, or the one after its last;
+	/// map 1010 is history 1, map 0.
+	/// </summary>
+	public static int GetNextMapId(int history)
+	{
+		List<int> mapStepList = MapInfo._historyMapStepDict.ContainsKey(history) ? MapInfo._historyMapStepDict[history] : new List<int>();
+		int mapIdx = mapStepList.IndexOf((int)MapStep.Class.NONE);
+		return history * 1000 + ((mapIdx < 0 ? mapStepList.Count : mapIdx) + 1) * 10;
+	}
 }

@@ -35,7 +35,8 @@ public class TeamData
 		}
 
 		/// <summary>
-		/// Places the hero at pos; a hero already in the team only moves there.
+		/// Places the hero at pos; a hero already in the team only moves there. The first hero of a
+		/// team without a leader leads it.
 		/// </summary>
 		public void AddDpHero(uint id, uint code, BtPos pos)
 		{
@@ -48,6 +49,8 @@ public class TeamData
 				if (hero != null)
 					dpHero._level = hero._level;
 				_dpHeroList.Add(dpHero);
+				if (_leaderHeroId == 0)
+					_leaderHeroId = id;
 			}
 			dpHero._code = code;
 			dpHero._pos = pos;

@@ -230,10 +230,10 @@ namespace GameServer
 		}
 
 		// The members with their expedition hp and the stages: stage n's monsters grow with n and the
-		// expedition level.
+		// expedition level; the first leads them.
 		static XElement Expedition(string name, Account a) => X(name, "id", 1, "level", a.ExpLevel, "last_clear_stage", a.ExpLastStage,
 			HeroList(a.Heroes.Where(h => a.ExpHeroes.Contains(h.Id)), h => ExpHeroNode(a, h)),
-			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", Monsters(a.ExpLevel * 3 + n * 2, 2).Select(m =>
+			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", "leader_hero_id", 900000, Monsters(a.ExpLevel * 3 + n * 2, 2).Select(m =>
 				X("hero", "id", m.Iid, "code", m.Code, "level", m.Level, "x", m.X, "y", m.Y, "hp", m.Hp, "hp_max", m.Hp, "mp", m.Sp, "sp", m.Sp)))))));
 
 		static void ExpeditionStart(Ctx c)

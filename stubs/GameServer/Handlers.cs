@@ -462,7 +462,7 @@ namespace GameServer
 			else
 			{
 				c.A.Cards[code] -= n;
-				c.A.Silver += n * Tables.Int("db_tactical_card", code, "price", 50) / 2;
+				c.A.Silver += n * Tables.Int("db_tactical_card", code, "price", 50);
 				c.Add(CardList(c.A, new[] { code }));
 			}
 		}
@@ -492,7 +492,7 @@ namespace GameServer
 				c.Fail("time_mismatch");
 			else if (Pay(c, fpoint ? "friend_point" : "gold", price))
 			{
-				c.A.Food += kFoodMax;
+				c.A.Food = Math.Max(c.A.Food, kFoodMax);
 				if (fpoint) c.A.FoodBuyTime = Tables.Now;
 			}
 		}

@@ -22,7 +22,8 @@ namespace Protocol
 		/// <summary>
 		/// Attributes id, level, last_clear_stage; herolist/hero are the members (hero attributes as
 		/// HeroUpdate reads them) and what they start with; stages/stage (id) hold their
-		/// monster_team/hero (id, code, level, x, y, hp, hp_max, mp, sp and the bonus rates).
+		/// monster_team (leader_hero_id)/hero (id, code, level, x, y, hp, hp_max, mp, sp and the bonus
+		/// rates).
 		/// </summary>
 		public static void SetExpeditionData (XmlNode expedNode)
 		{
@@ -46,6 +47,7 @@ namespace Protocol
 			{
 				ExpeditionStage stage = new ExpeditionStage ();
 				stage.Id = Convert.ToInt32 (s.Attributes["id"].Value);
+				stage.Team._leaderHeroId = Convert.ToUInt32 (s["monster_team"].Attributes["leader_hero_id"].Value);
 				foreach (XmlNode n in s.SelectNodes ("monster_team/hero"))
 				{
 					ExpeditionEnemy enemy = new ExpeditionEnemy ();

@@ -9,7 +9,7 @@ namespace Protocol
 	{
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			Common.RaiseIfSuccess (outputDoc, "map_clear_output", Pj1.GameEvent.MapClearOutput);
+			Common.RaiseIfSuccess (outputDoc, "map_clear_output", Pj1.GameEvent.MapClearOutput, "map_info", MapInfo.SetMapInfo);
 		}
 	}
 }

@@ -19,17 +19,20 @@ namespace Protocol
 		/// </summary>
 		public static void ProcessOutput (XmlDocument outputDoc)
 		{
-			if (Common.IsSuccess (outputDoc, "map_info_output"))
-			{
-				foreach (XmlNode h in outputDoc.DocumentElement.SelectNodes ("map_info/history"))
-				{
-					List<int> steps = new List<int> ();
-					foreach (XmlNode m in h.SelectNodes ("map"))
-						steps.Add (Convert.ToInt32 (m.Attributes["step"].Value));
-					global::MapInfo._historyMapStepDict[Convert.ToInt32 (h.Attributes["index"].Value)] = steps;
-				}
+			Common.RaiseIfSuccess (outputDoc, "map_info_output", Pj1.GameEvent.MapInfoOutput, "map_info", SetMapInfo);
+		}
 
-				Pj1._gameMgr.OnGameEvent (Pj1.GameEvent.MapInfoOutput, outputDoc);
+		/// <summary>
+		/// The map_info node of a map info or map clear reply.
+		/// </summary>
+		public static void SetMapInfo (XmlNode mapInfoNode)
+		{
+			foreach (XmlNode h in mapInfoNode.SelectNodes ("history"))
+			{
+				List<int> steps = new List<int> ();
+				foreach (XmlNode m in h.SelectNodes ("map"))
+					steps.Add (Convert.ToInt32 (m.Attributes["step"].Value));
+				global::MapInfo._historyMapStepDict[Convert.ToInt32 (h.Attributes["index"].Value)] = steps;
 			}
 		}
 	}
