@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MapInfo
 {
-	public const int HISTORY_THIRD = 2;
+	public const int HISTORY_THIRD = 3;
 
 	public enum ThirdHistoryMap
 	{

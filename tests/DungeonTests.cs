@@ -1,0 +1,43 @@
+using System;
+using Xunit;
+using static PlayerRun;
+
+public class DungeonTests
+{
+	const string Adventure = "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Adventure\nsec 2\n";
+
+	[Fact]
+	public void AWinAtTheMapsLastNodeClearsTheMapBackToTheCamp ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string output = run.Play (LoginToCamp ("tester2") + Adventure + "screen\nclick 1010/Nodes/node_1_03\nsec 3\n"
+				+ "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec 120\nscreen\n"
+				+ "click " + Pages + "UI_BattleResult_Win(Clone)/Anchor/Bn_Ok\nsec 3\nscreen");
+			Assert.Contains ("<map_initialize map_id=\"1010\" />", output);
+			Assert.Contains ("1010/Nodes/node_1_03  (click)", output);
+			Assert.Contains ("<node_battle_end giveup=\"0\">", output);
+			Assert.Contains ("UI_BattleResult_Win(Clone)/Anchor/Label_Gold  \"50\"", output);
+			Assert.Contains ("<map_clear map_id=\"1010\" step=\"1\" />", output);
+			Assert.Contains ("<map_info><history index=\"1\"><map step=\"1\" /></history></map_info>", output);
+			string camp = Last (output);
+			Assert.Contains ("Bn_Adventure/Label  \"모험\"", camp);
+			Assert.DoesNotContain ("1010/", camp);
+		}
+	}
+
+	// tester has cleared map 1010, so the camp asks for 1020; with no food the server refuses it.
+	[Fact]
+	public void WithoutFoodTheServerRefusesTheNextMap ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			run.EditState ((GameServer.State s) => { s.Accounts[0].Food = 0; s.Accounts[0].FoodTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds (); });
+			string output = run.Play (LoginToCamp ("tester") + Adventure + "screen");
+			Assert.Contains ("<map_initialize map_id=\"1020\" />", output);
+			Assert.Contains ("not_enough_food", output);
+			Assert.Contains ("Bn_Adventure  (click)", Last (output));
+			Assert.DoesNotContain ("UI_DungeonPage", Last (output));
+		}
+	}
+}
