@@ -55,4 +55,20 @@ public class ExpeditionTests
 			Assert.DoesNotContain ("UI_Hero_Deploy_Expedition", Last (output));
 		}
 	}
+
+	// BattleUi only pauses an expedition battle's give-up; the expedition asks, and the stage given up ends as lost.
+	[Fact]
+	public void AGiveUpIsAskedAndEndsTheStageLost ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			run.EditState (s => s.Replace ("\"Level\": 5,", "\"Level\": 10,"));
+			string output = run.Play (Expedition + Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1201") + Click (Team + "EditView/Hero_1_1/Sprite_Slot")
+				+ Click (Team + "Bn_Fight") + "sec 8\n" + Click (Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_GiveUpBattle") + "screen\n"
+				+ Click (Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button02") + "sec 20\nscreen");
+			Assert.Contains ("Label_Msg  \"전투를 포기하시겠습니까?\"", Screens (output)[^2]);
+			Assert.Contains ("<expedition_battle_end stage=\"1\" giveup=\"1\">", output);
+			Assert.Contains ("UI_Hero_Deploy_Expedition(Clone)/Anchor/Bn_Fight", Last (output));
+		}
+	}
 }

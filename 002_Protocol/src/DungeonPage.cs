@@ -40,6 +40,7 @@ public class DungeonPage : BasePage
 		Pj1._dungeon = new Dungeon();
 		Pj1._dungeon.Init(Util.ToInt32(mapNode.GetAttribute("map_id")), "normal", 0, 0);
 		Util.GetMarkerDiceList(mapNode.GetAttribute("dice"), Pj1._dungeon._diceNoList);
+		Protocol.ClientStepReport.ReportClientStep("DungeonNormal Start " + Pj1._dungeon._mapId);
 		_isNodeBattleWaiting = false;
 		_pageGo.SetActive(true);
 	}
@@ -111,6 +112,7 @@ public class DungeonPage : BasePage
 			Pj1._battlePlayer.ActivateBattleSeq_ForManualBattle((eventData as XmlDocument).DocumentElement["node_battle_start"], null);
 			return true;
 		case Pj1.GameEvent.MapClearOutput:
+			Protocol.ClientStepReport.ReportClientStep("DungeonNormal End(clear) " + Pj1._dungeon._mapId);
 			SetNextPage("CampMainPage");
 			return true;
 		}

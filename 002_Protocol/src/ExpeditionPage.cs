@@ -1,4 +1,5 @@
 using System.Xml;
+using UnityEngine;
 
 /// <summary>
 /// The expedition opened from the camp. The expedition_start reply opens the team screen
@@ -80,6 +81,16 @@ public class ExpeditionPage : BasePage
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// BattleUi pauses an expedition battle's give-up without asking; the expedition asks here.
+	/// </summary>
+	public override void OnClick(GameObject uiObj)
+	{
+		if (uiObj.name == "Bn_GiveUpBattle" && Pj1._battlePlayer != null && Pj1._battlePlayer._curState != null && Pj1._battlePlayer._curState.GetStateType() == BtBaseState.Type.Turn
+			&& Pj1._battlePlayer._playOrder == BattlePlayer.PlayOrder.Play)
+			CommonUi._basicMsgBox.Activate(Pj1._battlePlayer._newBattleUi.OnMsgBoxResult, BattleUi.kGiveupMsgIndex, null, null, "GiveUpBattle");
 	}
 
 	private void StartBattle(XmlDocument outputDoc)
