@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Running dispatches as the dispatch replies give them: per slot, its heroes and the unix time
-/// the dispatch completes.
+/// Running dispatches as the dispatch replies give them: per slot, the unix time the dispatch
+/// completes.
 /// </summary>
 public class DispatchData
 {
 	public class Slot
 	{
-		public int _id;
-		public List<uint> _heroIdList = new List<uint>();
 		public long _completeTime;
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: maps, node battles, PvP, expeditions and raids. A battle start
+// Stand-in for the game's server: maps, node battles, PvP and expeditions. A battle start
 // answers the node_battle_start the battle core runs (config, init_stat with both teams); a battle
 // end reads the winner from the battle result the client sends and grants exp and gold.
 using System;
@@ -14,15 +14,11 @@ namespace GameServer
 
 		static void RegisterBattles()
 		{
-			R("chapter_list", null, c => c.Add(X("chapter_list", c.A.Maps.Keys.DefaultIfEmpty(1).Select(k => X("chapter", "index", k, "clear", c.A.Maps.GetValueOrDefault(k)?.Count ?? 0)))));
 			R("map_initialize", null, MapInitialize);
 			R("map_clear", null, MapClear);
 			R("node_battle_start", null, NodeBattleStart);
-			R("node_battle", null, NodeBattleStart);
 			R("node_battle_end", null, NodeBattleEnd);
-			R("node_revive", null, NodeRevive);
 			R("pvp_info", null, c => c.Add(PvpInfo(c.A)));
-			R("pvp_life_restore", null, c => { if (c.A.PvpTicket >= kPvpMax) c.Fail("full_ticket"); else if (Pay(c, "gold", 10)) { c.A.PvpTicket = kPvpMax; c.Add(PvpInfo(c.A)); } });
 			R("pvp_battle_target_list", null, c => c.Add(X("pvp_battle_target_list", S.Accounts.Where(b => b != c.A && b.Sid.Length > 0 && b.Teams.Any(t => t.Heroes.Count > 0))
 				.OrderBy(b => Math.Abs(b.PvpScore - c.A.PvpScore)).Take(10).Select(Target))));
 			R("pvp_ranking_list", null, c => c.Add(X("pvp_ranking_list", S.Accounts.Where(b => b.Sid.Length > 0).OrderByDescending(b => b.PvpScore).Take(50).Select(Target))));
@@ -34,8 +30,6 @@ namespace GameServer
 			R("expedition_battle_start", null, ExpeditionBattleStart);
 			R("expedition_battle_end", null, ExpeditionBattleEnd);
 			R("expedition_prize_acquire", null, ExpeditionPrize);
-			R("expedition_end", null, c => { c.A.ExpHeroes.Clear(); c.A.ExpHp.Clear(); c.A.ExpLastStage = 0; c.Add(Expedition("expedition_end", c.A)); });
-			R("raid_battle_end", null, RaidBattleEnd);
 		}
 
 		// ---- battle documents -------------------------------------------------------------------
@@ -150,17 +144,6 @@ namespace GameServer
 				h.Hp = Math.Max(win ? 1 : 0, EndHp(end, h, win));
 			c.Add(BattleEnd(c, win, heroes, 50 * c.A.Level, 20 + 5 * c.A.Level), X("dice", Dice()));
 			c.Add(HeroList(heroes));
-		}
-
-		// Brings a team's heroes back to full for 5 gold.
-		static void NodeRevive(Ctx c)
-		{
-			List<Hero> heroes = TeamHeroes(c.A, UserTeam(c));
-			if (Pay(c, "gold", 5))
-			{
-				heroes.ForEach(Tables.Heal);
-				c.Add(HeroList(heroes));
-			}
 		}
 
 		// ---- PvP --------------------------------------------------------------------------------
@@ -298,13 +281,6 @@ namespace GameServer
 				c.A.Gold += 20 * stage;
 				c.Add(X("expedition_prize_acquire", "stage", stage, PrizeNode(new Prize { Code = 1, Count = 20 * stage })));
 			}
-		}
-
-		// The raid's win is the client's own flag (the record list is kept by the client).
-		static void RaidBattleEnd(Ctx c)
-		{
-			bool win = c.S("giveup") != "1" && c.S("win") == "1";
-			c.Add(BattleEnd(c, win, TeamHeroes(c.A, UserTeam(c)), 100, 50));
 		}
 	}
 }

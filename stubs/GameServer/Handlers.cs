@@ -14,12 +14,8 @@ namespace GameServer
 
 		const int kFoodMax = 100, kFoodInterval = 300, kFoodBuyInterval = 3600, kFpMax = 100, kFriendMax = 30, kPvpMax = 5, kPvpInterval = 1800;
 
-		// names: the php names (space-separated) answered by fn; outType null: "<first name>_output".
-		static void R(string names, string outType, Action<Ctx> fn)
-		{
-			foreach (string n in names.Split(' '))
-				Table[n] = Tuple.Create(outType ?? names.Split(' ')[0] + "_output", fn);
-		}
+		// name: the php name answered by fn; outType null: "<name>_output".
+		static void R(string name, string outType, Action<Ctx> fn) => Table[name] = Tuple.Create(outType ?? name + "_output", fn);
 
 		static Handlers()
 		{
@@ -42,10 +38,8 @@ namespace GameServer
 			R("item_melt", null, ItemMelt);
 			R("item_upgrade", null, ItemUpgrade);
 			R("item_polish", null, ItemPolish);
-			R("item_buy", null, ItemBuy);
 			R("item_stock_buy", "item_stock_output", StockBuy);
 			R("card_sell", null, CardSell);
-			R("card_buy", null, CardBuy);
 			R("food_buy", null, FoodBuy);
 			R("silver_buy", null, c => { if (Pay(c, "gold", c.I("gold", 10))) c.A.Silver += c.I("gold", 10) * 100; });
 			R("marker_buy", null, c => { int n = c.I("count", 1); if (Pay(c, "gold", 10 * n)) c.Add(X("marker_buy", "count", c.A.Markers += n)); });
@@ -65,38 +59,25 @@ namespace GameServer
 			R("hero_delete", null, HeroDelete);
 			R("heropic2_list", "heropic_list_output", c => c.Add(X("heropic_list", c.A.Pics.Select(PicNode))));
 			R("heropic2_consume", null, HeroPicConsume);
-			R("heropic2_buy", null, c => { if (!Tables.HeroCodes.Contains(c.U("code"))) c.Fail("invalid_pic"); else if (Pay(c, "gold", 30)) c.Add(X("heropic_list", PicNode(S.AddPic(c.A, c.U("code"))))); });
-			R("heropic2_sell", null, c => { Pic p = MyPic(c); if (p == null) c.Fail("invalid_pic"); else { c.A.Pics.Remove(p); c.A.Silver += 100; c.Add(X("heropic2_sell", X("pic", "id", p.Id))); } });
-			R("hero_basic_info", null, c => c.Add(X("hero", "code", c.U("code"), "person_code", Tables.PersonCode(c.U("code")), "class", Tables.Int("db_hero", c.U("code"), "class"))));
 			R("heropic2_use", null, HeroPicUse);
 			R("herobook_info", null, HeroBookInfo);
 			R("herobook_page_prize", null, HeroBookPrize);
-			R("team_edit", null, TeamEdit);
-			R("team_add", null, TeamAdd);
 			R("team_info", null, TeamInfo);
-			R("friend2_list friend_list", "friend_list_output", c => c.Add(X("friend_list", "max", kFriendMax, Users(c.A.Friends).Select(b => FriendNode(b, c.A)))));
-			R("friend2_find friend_find", "friend_find_output", FriendFind);
-			R("friend2_request friend_request", "friend_request_output", FriendRequest);
-			R("friend2_request_list friend_request_list", "friend_request_list_output", c => c.Add(X("friend_request_list", Users(c.A.Requests).Select(b => FriendNode(b, null)))));
-			R("friend_accept friend2_accept", "friend_accept_output", FriendAccept);
-			R("friend2_deny friend_deny", "friend_deny_output", FriendDeny);
-			R("friend2_break friend_break", "friend_break_output", FriendBreak);
-			R("friend2_point_give friend_point_give", "friend_point_give_output", FriendPointGive);
-			R("friend2_point_take friend_point_take", "friend_point_take_output", FriendPointTake);
-			R("friend2_recommend_list friend_recommend_list", "friend_recommend_list_output", c => c.Add(X("friend_recommend_list", S.Accounts.Where(b => b != c.A && b.Sid.Length > 0 && !c.A.Friends.Contains(b.Nid) && !b.Requests.Contains(c.A.Nid)).Take(10).Select(b => FriendNode(b, null)))));
-			R("friend_team friend2_team", "friend_team_output", FriendTeam);
+			R("friend2_list", "friend_list_output", c => c.Add(X("friend_list", "max", kFriendMax, Users(c.A.Friends).Select(b => FriendNode(b, c.A)))));
+			R("friend2_find", "friend_find_output", FriendFind);
+			R("friend2_request", "friend_request_output", FriendRequest);
+			R("friend2_request_list", "friend_request_list_output", c => c.Add(X("friend_request_list", Users(c.A.Requests).Select(b => FriendNode(b, null)))));
+			R("friend_accept", null, FriendAccept);
+			R("friend2_deny", "friend_deny_output", FriendDeny);
+			R("friend2_break", "friend_break_output", FriendBreak);
+			R("friend2_point_give", "friend_point_give_output", FriendPointGive);
+			R("friend2_point_take", "friend_point_take_output", FriendPointTake);
+			R("friend2_recommend_list", "friend_recommend_list_output", c => c.Add(X("friend_recommend_list", S.Accounts.Where(b => b != c.A && b.Sid.Length > 0 && !c.A.Friends.Contains(b.Nid) && !b.Requests.Contains(c.A.Nid)).Take(10).Select(b => FriendNode(b, null)))));
+			R("friend_team", null, FriendTeam);
 			R("external_friend_invite", null, ExternalFriendInvite);
 			R("message_list", null, MessageList);
 			R("message_acquire", null, MessageAcquire);
 			R("event_attendance_check", null, AttendanceCheck);
-			R("quest_info", null, c => c.Add(QuestInfo(c.A)));
-			R("quest_thessia_accept", null, QuestAccept);
-			R("quest_npc_accept", null, QuestAccept);
-			R("quest_thessia_giveup", null, QuestGiveUp);
-			R("quest_npc_giveup", null, QuestGiveUp);
-			R("quest_thessia_prize", null, QuestPrize);
-			R("quest_npc_prize", null, QuestPrize);
-			R("quest_reset", null, c => { c.A.Quests.RemoveAll(q => q.End <= Tables.Now); c.Add(QuestInfo(c.A)); });
 			R("map_info", null, c => c.Add(X("map_info", c.A.Maps.Select(kv => MapHistory(kv.Key, kv.Value)))));
 			RegisterBattles();
 		}
@@ -429,17 +410,6 @@ namespace GameServer
 			}
 		}
 
-		static void ItemBuy(Ctx c)
-		{
-			uint code = c.U("code");
-			if (!Tables.ItemCodes.Contains(code))
-				c.Fail("invalid_item");
-			else if (c.A.Items.Count >= c.A.StockSlot)
-				c.Fail("not_enough_stock");
-			else if (Pay(c, "silver", 4 * Tables.ItemPrice(code)))
-				c.Add(ItemList(new[] { S.AddItem(c.A, code) }));
-		}
-
 		// The gold sent must be the price of the next 5 slots.
 		static void StockBuy(Ctx c)
 		{
@@ -463,19 +433,6 @@ namespace GameServer
 			{
 				c.A.Cards[code] -= n;
 				c.A.Silver += n * Tables.Int("db_tactical_card", code, "price", 50);
-				c.Add(CardList(c.A, new[] { code }));
-			}
-		}
-
-		static void CardBuy(Ctx c)
-		{
-			uint code = c.U("code");
-			int n = c.I("count", 1);
-			if (n <= 0 || !Tables.CardCodes.Contains(code))
-				c.Fail("invalid_card");
-			else if (Pay(c, "silver", n * Tables.Int("db_tactical_card", code, "price", 50)))
-			{
-				c.A.Cards[code] = c.A.Cards.GetValueOrDefault(code) + n;
 				c.Add(CardList(c.A, new[] { code }));
 			}
 		}
@@ -578,7 +535,7 @@ namespace GameServer
 			Hero h = MyHero(c, "id");
 			if (h == null)
 				c.Fail("invalid_hero");
-			else if (c.A.Teams.Any(t => t.Heroes.Any(d => d.Id == h.Id)) || c.A.Quests.Any(q => q.Heroes.Contains(h.Id)))
+			else if (c.A.Teams.Any(t => t.Heroes.Any(d => d.Id == h.Id)))
 				c.Fail("hero_in_use");
 			else
 			{
@@ -653,38 +610,6 @@ namespace GameServer
 				c.A.BookPrizes.Add(page);
 				c.A.Gold += BookGold(page);
 				c.Add(X("herobook_page_prize", X("page", "id", page, "prize_gold", BookGold(page))));
-			}
-		}
-
-		// <team_edit><team ..>..</team></team_edit>: own heroes only.
-		static void TeamEdit(Ctx c)
-		{
-			foreach (XElement te in c.All("team"))
-			{
-				Team t = ReadTeam(te);
-				if (t.Heroes.Any(d => c.A.Heroes.All(h => h.Id != d.Id)))
-				{
-					c.Fail("invalid_hero");
-					return;
-				}
-				int at = c.A.Teams.FindIndex(x => x.Id == t.Id);
-				if (at < 0)
-				{
-					c.Fail("invalid_team");
-					return;
-				}
-				c.A.Teams[at] = t;
-			}
-			c.Add(Teams(c.A));
-		}
-
-		// A new empty team for 10 gold a team already owned.
-		static void TeamAdd(Ctx c)
-		{
-			if (Pay(c, "gold", 10 * c.A.Teams.Count))
-			{
-				c.A.Teams.Add(new Team { Id = c.A.Teams.Max(t => t.Id) + 1 });
-				c.Add(Teams(c.A));
 			}
 		}
 
@@ -902,58 +827,6 @@ namespace GameServer
 			c.Add(X("event_attendance_check", "last_day", c.A.AttendDay,
 				X("attendance_prizes", Enumerable.Range(1, 7).Select(d => X("attendance_prize", "day", d, PrizeNode(AttendPrize(d))))),
 				X("messages", MsgNode(m))));
-		}
-
-		// ---- quests -------------------------------------------------------------------------------
-
-		static XElement QuestNode(Quest q) => X("quest", "code", q.Code, "region", q.Region, "slot", q.Slot, "start_time", q.Start, "complete_time", q.End, q.Heroes.Select(h => X("hero", "id", h)));
-
-		static XElement QuestInfo(Account a) => X("quest_info", a.Quests.Select(QuestNode));
-
-		// <quest_*_accept code region slot><hero id/>..</..>: free heroes only, 5 minutes a region.
-		static void QuestAccept(Ctx c)
-		{
-			List<uint> heroes = c.Ids("hero");
-			if (c.U("code") == 0 || heroes.Count == 0 || heroes.Any(id => c.A.Heroes.All(h => h.Id != id)))
-				c.Fail("invalid_quest");
-			else if (c.A.Quests.Any(q => q.Code == c.U("code")))
-				c.Fail("already_accepted");
-			else if (c.A.Quests.Any(q => q.Heroes.Intersect(heroes).Any()))
-				c.Fail("hero_in_use");
-			else
-			{
-				Quest q = new Quest { Code = c.U("code"), Region = c.I("region", 1), Slot = c.I("slot"), Start = Tables.Now, Heroes = heroes };
-				q.End = q.Start + 300 * Math.Max(1, q.Region);
-				c.A.Quests.Add(q);
-				c.Add(X("quest_info", QuestNode(q)));
-			}
-		}
-
-		static void QuestGiveUp(Ctx c)
-		{
-			if (c.A.Quests.RemoveAll(q => q.Code == c.U("code")) == 0)
-				c.Fail("invalid_quest");
-			else
-				c.Add(QuestInfo(c.A));
-		}
-
-		// A finished quest gives 100 silver and 100 exp a region to each of its heroes.
-		static void QuestPrize(Ctx c)
-		{
-			Quest q = c.A.Quests.FirstOrDefault(x => x.Code == c.U("code"));
-			if (q == null)
-				c.Fail("invalid_quest");
-			else if (q.End > Tables.Now)
-				c.Fail("not_completed");
-			else
-			{
-				c.A.Quests.Remove(q);
-				c.A.Silver += 100 * q.Region;
-				List<Hero> heroes = c.A.Heroes.Where(h => q.Heroes.Contains(h.Id)).ToList();
-				foreach (Hero h in heroes)
-					Tables.GiveExp(h, 100 * q.Region);
-				c.Add(HeroList(heroes), X("quest_prize", "code", q.Code, PrizeNode(new Prize { Code = 2, Count = 100 * q.Region })));
-			}
 		}
 	}
 }

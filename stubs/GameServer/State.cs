@@ -17,7 +17,6 @@ namespace GameServer
 	public class Team { public uint Id, Leader; public List<TeamHero> Heroes = new List<TeamHero>(); }
 	public class Prize { public int Code, Count, Param1; }
 	public class Message { public int Id, Title = 1; public long Expire; public string P1 = "", P2 = ""; public Prize Prize; }
-	public class Quest { public uint Code; public int Region, Slot; public long Start, End; public List<uint> Heroes = new List<uint>(); }
 
 	public class Account
 	{
@@ -38,7 +37,6 @@ namespace GameServer
 		public Dictionary<int, List<int>> Maps = new Dictionary<int, List<int>>();
 		public List<string> BookPrizes = new List<string>();
 		public List<int> EventPrizes = new List<int>();
-		public List<Quest> Quests = new List<Quest>();
 		public int ExpLevel = 1, ExpLastStage;
 		public List<uint> ExpHeroes = new List<uint>(), ExpTeam = new List<uint>();
 		public List<int> ExpPrizes = new List<int>();

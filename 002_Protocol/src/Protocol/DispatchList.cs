@@ -15,8 +15,7 @@ namespace Protocol
 		}
 
 		/// <summary>
-		/// The running dispatches are replaced: one slot node (id, complete_time, hero children with
-		/// id) each.
+		/// The running dispatches are replaced: one slot node (complete_time) each.
 		/// </summary>
 		public static void SetSlotList (XmlNode dispatchListNode)
 		{
@@ -26,10 +25,7 @@ namespace Protocol
 			foreach (XmlNode n in dispatchListNode.SelectNodes ("slot"))
 			{
 				DispatchData.Slot slot = new DispatchData.Slot ();
-				slot._id = Convert.ToInt32 (n.Attributes["id"].Value);
 				slot._completeTime = Convert.ToInt64 (n.Attributes["complete_time"].Value);
-				foreach (XmlNode h in n.SelectNodes ("hero"))
-					slot._heroIdList.Add (Convert.ToUInt32 (h.Attributes["id"].Value));
 				GameData._dispatchData._slotList.Add (slot);
 			}
 		}
