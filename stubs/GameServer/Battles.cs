@@ -10,7 +10,7 @@ namespace GameServer
 {
 	public static partial class Handlers
 	{
-		const int kMapFood = 5, kStages = 5;
+		const int kMapFood = 5, kStages = 5, kFirstMonsterIid = 900000;
 
 		static void RegisterBattles()
 		{
@@ -52,7 +52,7 @@ namespace GameServer
 		static IEnumerable<(string Iid, uint Code, int Level, int Hp, int Sp, int X, int Y)> Monsters(int power, int count) => Enumerable.Range(0, count).Select(n =>
 		{
 			int level = Math.Max(1, power);
-			return ((900000 + n).ToString(), Tables.HeroCodes[(2 + n) % Tables.HeroCodes.Length], level, 40 + level * 8, 25, 4 + n % 2, n % 3);
+			return ((kFirstMonsterIid + n).ToString(), Tables.HeroCodes[(2 + n) % Tables.HeroCodes.Length], level, 40 + level * 8, 25, 4 + n % 2, n % 3);
 		});
 
 		static XElement MonsterSide(int power, int count) => X("team", "side", "right", Monsters(power, count).Select(m => BtHero(m.Iid, m.Code, m.Level, m.Hp, m.Hp, m.Sp, m.X, m.Y)));
@@ -216,7 +216,7 @@ namespace GameServer
 		// expedition level; the first leads them.
 		static XElement Expedition(string name, Account a) => X(name, "id", 1, "level", a.ExpLevel, "last_clear_stage", a.ExpLastStage,
 			HeroList(a.Heroes.Where(h => a.ExpHeroes.Contains(h.Id)), h => ExpHeroNode(a, h)),
-			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", "leader_hero_id", 900000, Monsters(a.ExpLevel * 3 + n * 2, 2).Select(m =>
+			X("stages", Enumerable.Range(1, kStages).Select(n => X("stage", "id", n, X("monster_team", "leader_hero_id", kFirstMonsterIid, Monsters(a.ExpLevel * 3 + n * 2, 2).Select(m =>
 				X("hero", "id", m.Iid, "code", m.Code, "level", m.Level, "x", m.X, "y", m.Y, "hp", m.Hp, "hp_max", m.Hp, "mp", m.Sp, "sp", m.Sp)))))));
 
 		static void ExpeditionStart(Ctx c)
