@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 using static PlayerRun;
 
@@ -26,16 +25,30 @@ public class DungeonTests
 		}
 	}
 
-	// tester has cleared map 1010, so the camp asks for 1020; with no food the server refuses it.
+	// A node battle given up is lost: after the Defeat page the visit ends in the camp.
 	[Fact]
-	public void WithoutFoodTheServerRefusesTheNextMap ()
+	public void ALostNodeBattleEndsTheVisitInTheCamp ()
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			run.EditState ((GameServer.State s) => { s.Accounts[0].Food = 0; s.Accounts[0].FoodTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds (); });
+			string output = run.Play (LoginToCamp ("tester2") + Adventure + "click 1010/Nodes/node_1_03\nsec 3\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_GiveUpBattle\n"
+				+ "click " + Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button02\nsec 10\nclick " + Pages + "UI_BattleResult_Lose(Clone)/Anchor/Bn_Ok\nsec 3\nscreen");
+			Assert.Contains ("<client_step_report step=\"7\" param1=\"0\" />", output);
+			Assert.Contains ("Bn_Adventure/Label  \"모험\"", Last (output));
+			Assert.DoesNotContain ("1010/", Last (output));
+		}
+	}
+
+	// tester has cleared map 1010, so the camp asks for 1020, which doesn't ship: the server refuses
+	// it before taking food, and the user stays in the camp.
+	[Fact]
+	public void TheNextMapAfterTheShippedOneIsRefusedInTheCamp ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
 			string output = run.Play (LoginToCamp ("tester") + Adventure + "screen");
 			Assert.Contains ("<map_initialize map_id=\"1020\" />", output);
-			Assert.Contains ("not_enough_food", output);
+			Assert.Contains ("<result>invalid_map</result><user nid=\"10001\" sid=\"Tester1\" level=\"5\" gold=\"500\" silver=\"5000\" food=\"100\"", output);
 			Assert.Contains ("Bn_Adventure  (click)", Last (output));
 			Assert.DoesNotContain ("UI_DungeonPage", Last (output));
 		}

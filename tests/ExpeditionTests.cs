@@ -8,7 +8,7 @@ public class ExpeditionTests
 
 	static string Click (string path) => "click " + path + "\n";
 
-	// The stage's enemies and a listed hero's info shown; two heroes placed from the list, swapped,
+	// The stage's enemies and a listed hero's info shown, chosen after another; two heroes placed from the list, swapped,
 	// the leader changed; the stage won, its prize is taken and the team screen offers the next,
 	// stronger stage.
 	[Fact]
@@ -17,7 +17,8 @@ public class ExpeditionTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			run.EditState (s => s.Replace ("\"Level\": 5,", "\"Level\": 10,"));
-			string output = run.Play (Expedition + Click (Team + "Bn_enemyInfo") + "screen\n" + Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1201") + "screen\n"
+			string output = run.Play (Expedition + Click (Team + "Bn_enemyInfo") + "screen\n" + Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1501")
+				+ Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1201") + "screen\n"
 				+ Click (Team + "EditView/Hero_1_1/Sprite_Slot")
 				+ Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1501") + Click (Team + "EditView/Hero_0_0/Sprite_Slot")
 				+ Click (Team + "EditView/Hero_1_1/Sprite_Slot") + Click (Team + "EditView/Hero_0_0/Sprite_Slot")
@@ -44,6 +45,7 @@ public class ExpeditionTests
 		{
 			string output = run.Play (Expedition + "screen");
 			Assert.Contains ("Label_Msg  \"원정은 레벨 10부터 갈 수 있습니다.\"", Last (output));
+			Assert.Contains ("Anchor/Button01/Label  \"확인\"", Last (output));
 			Assert.DoesNotContain ("expedition_start", output);
 
 			run.EditState (s => s.Replace ("\"Level\": 5,", "\"Level\": 10,"));
@@ -56,7 +58,7 @@ public class ExpeditionTests
 		}
 	}
 
-	// BattleUi only pauses an expedition battle's give-up; the expedition asks, and the stage given up ends as lost.
+	// BattleUi only pauses an expedition battle's give-up; the expedition asks (cancel or confirm), and the stage given up ends as lost.
 	[Fact]
 	public void AGiveUpIsAskedAndEndsTheStageLost ()
 	{
@@ -67,6 +69,8 @@ public class ExpeditionTests
 				+ Click (Team + "Bn_Fight") + "sec 8\n" + Click (Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_GiveUpBattle") + "screen\n"
 				+ Click (Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button02") + "sec 20\nscreen");
 			Assert.Contains ("Label_Msg  \"전투를 포기하시겠습니까?\"", Screens (output)[^2]);
+			Assert.Contains ("Anchor/Button01/Label  \"취소\"", Screens (output)[^2]);
+			Assert.Contains ("Anchor/Button02/Label  \"확인\"", Screens (output)[^2]);
 			Assert.Contains ("<expedition_battle_end stage=\"1\" giveup=\"1\">", output);
 			Assert.Contains ("UI_Hero_Deploy_Expedition(Clone)/Anchor/Bn_Fight", Last (output));
 		}

@@ -133,7 +133,7 @@ public class FriendTests
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
-			string output = run.Play (Friends ("tester") + "click " + Row + "Bn_Delete\nsec 1\nscreen\nclick " + Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button01\nsec 1\nscreen");
+			string output = run.Play (Friends ("tester") + "click " + Row + "Bn_Delete\nsec 1\nscreen\nclick " + Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button02\nsec 1\nscreen");
 			Assert.Contains ("Label_Msg  \"Tester2님과 친구를 끊을까요?\"", output);
 			Assert.Contains ("<friend_break><friend nid=\"10002\" /></friend_break>", output);
 			Assert.DoesNotContain ("Friend_Sample", Last (output));

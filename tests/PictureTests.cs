@@ -42,6 +42,7 @@ public class PictureTests
 		}
 	}
 
+	// Robin's picture, another person's, fed to Arthur as the picker offers it.
 	[Fact]
 	public void TheGradeTabFeedsThePictureChosenInThePickerAndNothingUnchosen ()
 	{
@@ -49,10 +50,10 @@ public class PictureTests
 		{
 			string items = Pages + "UI_Common(Clone)/PopupHorScroll/Scroll/ScrollView/";
 			string output = run.Play (LoginToCamp ("tester") + "click " + Camp + "Bn_Hero\nsec 2\nclick " + Pages + "UI_HeroPage(Clone)/Anchor/Tab_Bn/Bn_GradeUp\n"
-				+ "click " + Grade + "Bn_Consume\nsec 1\nclick " + Grade + "Bn_Picture\nsec 1\nscreen\nclick " + items + "HorItem_6\nclick " + Grade + "Bn_Consume\nsec 1\nscreen");
+				+ "click " + Grade + "Bn_Consume\nsec 1\nclick " + Grade + "Bn_Picture\nsec 1\nscreen\nclick " + items + "HorItem_7\nclick " + Grade + "Bn_Consume\nsec 1\nscreen");
 			Assert.Contains (items + "HorItem_6/Count/Label_Count  \"x1\"", output);
-			Assert.Single (Regex.Matches (output, "<heropic2_consume hero_id=\"1\" pic_id=\"6\" />"));
-			Assert.DoesNotContain ("HorItem_6", Last (output));
+			Assert.Single (Regex.Matches (output, "<heropic2_consume hero_id=\"1\" pic_id=\"7\" />"));
+			Assert.DoesNotContain ("HorItem_7", Last (output));
 			Assert.Contains (Grade + "Label_GradeExp  \"50 / 100\"", Last (output));
 		}
 	}

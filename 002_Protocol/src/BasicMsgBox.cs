@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The common message box. Its text is row TextIndex of db_popupString, formatted with the given
-/// arguments. A box with a result handler shows two buttons (Button01 left, Button02 right), one
-/// without shows only Button01; the handler gets the button clicked and the two custom data values.
+/// arguments. A box with a result handler shows two buttons (Button01 cancel on the left, Button02
+/// confirm on the right), one without shows only Button01, confirm; the handler gets the button
+/// clicked and the two custom data values.
 /// </summary>
 public class BasicMsgBox
 {
@@ -103,6 +104,8 @@ public class BasicMsgBox
 		_customData02 = customData02;
 
 		_pageGo.transform.Find("Anchor/Label_Msg").GetComponent<UILabel>().text = msg;
+		_pageGo.transform.Find("Anchor/Button01/Label").GetComponent<UILabel>().text = twoButtons ? TextMacro.TextUI.Text_취소 : TextMacro.TextUI.Text_확인;
+		_pageGo.transform.Find("Anchor/Button02/Label").GetComponent<UILabel>().text = TextMacro.TextUI.Text_확인;
 		_pageGo.transform.Find("Anchor/Button02").gameObject.SetActive(twoButtons);
 		_pageGo.SetActive(true);
 	}

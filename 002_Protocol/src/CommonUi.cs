@@ -145,10 +145,13 @@ public class CommonUi
 		tooltip.Uninit();
 	}
 
+	/// <summary>
+	/// Closes every tooltip without telling their close handlers: the caller resets its own choice.
+	/// </summary>
 	public static void TooltipClear()
 	{
 		List<GameObject> goList = new List<GameObject>(_commonTooltipList.Keys);
 		for (int i = 0; i < goList.Count; i++)
-			TooltipRemove(goList[i], true);
+			TooltipRemove(goList[i], false);
 	}
 }

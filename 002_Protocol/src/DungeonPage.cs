@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The dungeon map entered from the camp with its map_initialize reply. A node clicked plays its
 /// story cinema, if any, then starts its node battle for the user's team; winning the map's last
-/// node clears the map and returns to the camp.
+/// node clears the map and returns to the camp; losing a node battle ends the visit there too.
 /// </summary>
 public class DungeonPage : BasePage
 {
@@ -81,11 +81,12 @@ public class DungeonPage : BasePage
 	}
 
 	/// <summary>
-	/// The battle ends after its result page; the map shows again.
+	/// The battle ends after its result page; the map shows again, unless the battle was lost.
 	/// </summary>
 	void EndNodeBattle()
 	{
-		bool isMapClear = Pj1._battlePlayer.IsBattleWin() && Pj1._dungeon.IsLastNode(Pj1._dungeon.GetCurNode());
+		bool isWin = Pj1._battlePlayer.IsBattleWin();
+		bool isMapClear = isWin && Pj1._dungeon.IsLastNode(Pj1._dungeon.GetCurNode());
 		Pj1._battlePlayer.DeactivateBattleSeq();
 		Pj1._battlePlayer.DeactivateBattleEnv();
 		Pj1._battlePlayer.Uninit();
@@ -94,6 +95,11 @@ public class DungeonPage : BasePage
 		_pageGo.SetActive(true);
 		if (isMapClear)
 			Pj1.RequestWww("map_clear", Protocol.Common.MakeInput("map_clear", "map_id", Pj1._dungeon._mapId.ToString(), "step", ((int)MapStep.Class.CLEAR).ToString()));
+		else if (!isWin)
+		{
+			Protocol.ClientStepReport.ReportClientStep("DungeonNormal End(lose) " + Pj1._dungeon._mapId);
+			SetNextPage("CampMainPage");
+		}
 	}
 
 	/// <summary>

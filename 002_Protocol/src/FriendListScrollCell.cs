@@ -108,7 +108,7 @@ public class FriendListScrollCell : FriendRowCell
 
 	public void OnResultMsgBox(BasicMsgBox.Button button, object customData01, object customData02)
 	{
-		if (button == BasicMsgBox.Button.LeftButtonOrOk && customData01 as string == "BreakFriend" && _verItemGo != null)
+		if (button == BasicMsgBox.Button.Button02 && customData01 as string == "BreakFriend" && _verItemGo != null)
 		{
 			Friend.FriendData friend = Data as Friend.FriendData;
 			Pj1.RequestWww("friend2_break", Protocol.FriendBreak.MakeInput(friend._nid), true);

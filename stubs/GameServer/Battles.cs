@@ -10,7 +10,7 @@ namespace GameServer
 {
 	public static partial class Handlers
 	{
-		const int kMapFood = 5, kStages = 5, kFirstMonsterIid = 900000;
+		const int kMapFood = 5, kStages = 5, kFirstMonsterIid = 900000, kShippedMap = 1010;
 
 		static void RegisterBattles()
 		{
@@ -91,11 +91,14 @@ namespace GameServer
 
 		// ---- map and node battles -----------------------------------------------------------------
 
-		static int MapId(Ctx c) => c.I("map_id", c.I("map", 1010));
+		static int MapId(Ctx c) => c.I("map_id", c.I("map", kShippedMap));
 
+		// Only map 1010 ships with the client; any other is refused before food is taken.
 		static void MapInitialize(Ctx c)
 		{
-			if (Pay(c, "food", kMapFood))
+			if (MapId(c) != kShippedMap)
+				c.Fail("invalid_map");
+			else if (Pay(c, "food", kMapFood))
 			{
 				c.A.Heroes.ForEach(Tables.Heal);
 				c.Add(X("map_initialize", "map_id", MapId(c), "dice", Dice(), HeroList(c.A.Heroes)));

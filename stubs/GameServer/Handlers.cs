@@ -550,12 +550,12 @@ namespace GameServer
 
 		static Pic MyPic(Ctx c) => c.A.Pics.FirstOrDefault(p => p.Id.ToString() == c.S("pic_id"));
 
-		// A picture of the same person raises the hero's grade exp.
+		// Any picture the user holds raises the hero's grade exp, as the client offers them all.
 		static void HeroPicConsume(Ctx c)
 		{
 			Hero h = MyHero(c, "hero_id");
 			Pic p = MyPic(c);
-			if (h == null || p == null || p.Code / 100 != h.Code / 100)
+			if (h == null || p == null)
 				c.Fail("invalid_pic");
 			else
 			{
