@@ -11,7 +11,7 @@ public class DungeonTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string output = run.Play (LoginToCamp ("tester2") + Adventure + "screen\nclick 1010/Nodes/node_1_03\nsec 3\n"
-				+ "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec 120\nscreen\n"
+				+ AutoBattle (120) + "screen\n"
 				+ "click " + Pages + "UI_BattleResult_Win(Clone)/Anchor/Bn_Ok\nsec 3\nscreen");
 			Assert.Contains ("<map_initialize map_id=\"1010\" />", output);
 			Assert.Contains ("1010/Nodes/node_1_03  (click)", output);

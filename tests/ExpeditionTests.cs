@@ -23,7 +23,7 @@ public class ExpeditionTests
 				+ Click (Team + "HeroNavi_Expedition/ScrollView/HorItem_1501") + Click (Team + "EditView/Hero_0_0/Sprite_Slot")
 				+ Click (Team + "EditView/Hero_1_1/Sprite_Slot") + Click (Team + "EditView/Hero_0_0/Sprite_Slot")
 				+ Click (Team + "Bn_Leader_Change") + Click (Team + "Popup_LeaderChange_New/Hero_1") + Click (Team + "Popup_LeaderChange_New/Bn_Ok")
-				+ Click (Team + "Bn_Fight") + "sec 3\n" + Click (Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto") + Click (Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5") + "sec 60\nscreen");
+				+ Click (Team + "Bn_Fight") + "sec 3\n" + AutoBattle (60) + "screen");
 			string[] screens = Screens (output);
 			Assert.Contains ("Frame_UnitInfo/Bn_Hero_1_1/Info/Label_Level  \"Lv8\"", screens[2]);
 			Assert.Contains ("Frame_HeroInfo/Label_Name  \"Lv. 10 Arthur\"", screens[3]);

@@ -36,6 +36,9 @@ public sealed class PlayerRun : IDisposable
 	/// <summary>Login (user), then the attendance popup of the day's first camp closed.</summary>
 	public static string LoginToCamp (string user) => Login (user) + "click " + Pages + "UI_EventPopup_present(Clone)/Bn_AttendanceCheck_Close\nsec 1\n";
 
+	/// <summary>The battle on screen set to play itself at five times speed, then sec seconds run.</summary>
+	public static string AutoBattle (int sec) => "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec " + sec + "\n";
+
 	/// <summary>The output from its last screen on.</summary>
 	public static string Last (string output) => output.Substring (output.LastIndexOf ("== screen"));
 

@@ -9,7 +9,7 @@ public class PvpTests
 	static readonly string Pvp = Login ("tester") + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nsec 1\n"
 		+ "click " + Pages + "UI_PvP_Lobby(Clone)/Anchor/Bn_PvP_Normal\nsec 3\n"
 		+ "click " + Pages + "UI_PvP(Clone)/Anchor/TargetList/scroll_view_item_parent/Sample(Clone)\nsec 5\n";
-	static readonly string Battle = Pvp + "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_Auto\nclick " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_BtPlay_x5\nsec 120\n";
+	static readonly string Battle = Pvp + AutoBattle (120);
 	const string Result = Pages + "UI_CommonPrizeResult(Clone)/";
 
 	[Fact]
