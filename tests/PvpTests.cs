@@ -11,6 +11,7 @@ public class PvpTests
 		+ "click " + Pages + "UI_PvP(Clone)/Anchor/TargetList/scroll_view_item_parent/Sample(Clone)\nsec 5\n";
 	static readonly string Battle = Pvp + AutoBattle (120);
 	const string Result = Pages + "UI_CommonPrizeResult(Clone)/";
+	const string Camp = Pages + "UI_CampMainPage(Clone)/Anchor/";
 
 	[Fact]
 	public void TheArenaListsTargetsRanksAndRewardsAndABattleEndsOnItsResult ()
@@ -45,6 +46,23 @@ public class PvpTests
 			Assert.Contains ("Prize/Slot_0/Label_num  \"10\"", reward);
 			Assert.Contains ("PvP/Label_Score  \"20\"", reward);
 			Assert.DoesNotContain ("UI_ResultHero", reward);
+		}
+	}
+
+	// Each PvP battle that ends is one step of the arena quest; a quest stops at its count.
+	[Fact]
+	public void TheDailyQuestsCountAnEndedBattleAndStopAtTheirCount ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string h = Pages + "UI_HeroPage(Clone)/Anchor/", b = Pages + "UI_ShopBlacksmithPage(Clone)/Anchor/Page_Enchant/Bn_Enchant\nsec 1\n";
+			string output = run.Play (Pvp + "click " + Pages + "UI_Battle(Clone)/Anchor/Battle/Bn_GiveUpBattle\nclick " + Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/Button02\nsec 5\n"
+				+ "click " + Result + "Bn_CommonPrizeResultOk\nsec 3\nclick " + Pages + "UI_PvP(Clone)/Anchor/Bn_Close\nsec 1\nclick " + Pages + "UI_PvP_Lobby(Clone)/Anchor/Bn_Close\nsec 1\n"
+				+ "click " + Camp + "Bn_Hero\nsec 2\nclick " + h + "Tab_Bn/Bn_Equip\nsec 1\nclick " + h + "Hero_Inven/ItemView/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\n"
+				+ "click " + h + "Tooltips/ItemInfo/Frame_ItemInfo/Bn_1\nsec 1\nclick " + b + "click " + b + "key Escape\nsec 1\nkey Escape\nsec 1\nclick " + Camp + "Bn_Thessia\nsec 2\nscreen");
+			Assert.Contains ("<pvp_battle_end giveup=\"1\">", output);
+			Assert.Equal (2, Regex.Matches (output, "type=\"item_upgrade_output\"><result>success").Count);
+			Assert.Contains ("UI_DailyQuest(Clone)/Anchor/Label_Quest  \"투기장 전투 3회 1/3\\n장비 강화 1회 1/1\"", Last (output));
 		}
 	}
 
