@@ -6,7 +6,7 @@ using static PlayerRun;
 public class PvpTests
 {
 	// The first click on the camp closes the attendance popup.
-	static readonly string Pvp = Login ("tester") + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_PvP\nsec 1\n"
+	static readonly string Pvp = Login ("tester") + "click " + Camp + "Bn_PvP\nclick " + Camp + "Bn_PvP\nsec 1\n"
 		+ "click " + Pages + "UI_PvP_Lobby(Clone)/Anchor/Bn_PvP_Normal\nsec 3\n"
 		+ "click " + Pages + "UI_PvP(Clone)/Anchor/TargetList/scroll_view_item_parent/Sample(Clone)\nsec 5\n";
 	static readonly string Battle = Pvp + AutoBattle (120);
