@@ -35,12 +35,16 @@ public class BattleTests
 		}
 	}
 
-	// A replay plays on through its finale (the banner stays up) to its end.
-	[Fact]
-	public void SimResultPlayShowsItsResult ()
+	// A replay plays on through its finale (the banner stays up) to its end, in the same time where
+	// the device's locale writes a decimal comma.
+	[Theory]
+	[InlineData ("C.UTF-8")]
+	[InlineData ("de_DE.UTF-8")]
+	public void SimResultPlayShowsItsResult (string locale)
 	{
 		using (PlayerRun run = new PlayerRun ())
 		{
+			run.Settings["LC_ALL"] = locale;
 			string output = run.Play (Steps (120, 10), "--run BattleTest_SimResultPlay");
 			Assert.True (output.Split ("Anchor/Win/Label_Result  \"WIN\"").Length > 2);
 			Assert.DoesNotContain ("Root/", PlayerRun.Last (output));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class BattleSetting
@@ -69,25 +70,25 @@ public class BattleSetting
 
 		var rootNode = _battleSettingDoc.DocumentElement;
 
-		kNormalPlayTimeScale = Convert.ToDouble(rootNode["normal_play"].Attributes["rate"].Value);
+		kNormalPlayTimeScale = Convert.ToDouble(rootNode["normal_play"].Attributes["rate"].Value, CultureInfo.InvariantCulture);
 
 		kAutoFastPlayTimeText = rootNode["fast_play"].Attributes["text"].Value;
-		kAutoFastPlayTimeScale = Convert.ToDouble(rootNode["fast_play"].Attributes["rate"].Value);
+		kAutoFastPlayTimeScale = Convert.ToDouble(rootNode["fast_play"].Attributes["rate"].Value, CultureInfo.InvariantCulture);
 
 		{
 			var preNode = rootNode["battle_prepare"];
 
-			kBattlePreparePreSpaceTime = System.Convert.ToSingle(preNode.Attributes["pre_space_time"].Value);
-			kBattlePreparePostSpaceTime = System.Convert.ToSingle(preNode.Attributes["post_space_time"].Value);
-			kBattlePrepareAppearGapTime = System.Convert.ToSingle(preNode.Attributes["hero_appear_gap_time"].Value);
-			kBattlePrepareZRecoverTime = System.Convert.ToSingle(preNode.Attributes["hero_z_recover_time"].Value);
-			kBattlePrepareUI_StartFight_modTime = System.Convert.ToSingle(preNode.Attributes["ui_start_fight_mod_time"].Value);
+			kBattlePreparePreSpaceTime = System.Convert.ToSingle(preNode.Attributes["pre_space_time"].Value, CultureInfo.InvariantCulture);
+			kBattlePreparePostSpaceTime = System.Convert.ToSingle(preNode.Attributes["post_space_time"].Value, CultureInfo.InvariantCulture);
+			kBattlePrepareAppearGapTime = System.Convert.ToSingle(preNode.Attributes["hero_appear_gap_time"].Value, CultureInfo.InvariantCulture);
+			kBattlePrepareZRecoverTime = System.Convert.ToSingle(preNode.Attributes["hero_z_recover_time"].Value, CultureInfo.InvariantCulture);
+			kBattlePrepareUI_StartFight_modTime = System.Convert.ToSingle(preNode.Attributes["ui_start_fight_mod_time"].Value, CultureInfo.InvariantCulture);
 		}
 
 		{
-			kSkillStartFxActHeroModelScale = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["act_hero_model_scale"].Value);
-			kSkillStartFxTimeScale = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["time_scale"].Value);
-			kSkillStartFxDurSec = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["dur_sec"].Value);
+			kSkillStartFxActHeroModelScale = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["act_hero_model_scale"].Value, CultureInfo.InvariantCulture);
+			kSkillStartFxTimeScale = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["time_scale"].Value, CultureInfo.InvariantCulture);
+			kSkillStartFxDurSec = System.Convert.ToSingle(rootNode["skill_start_fx"].Attributes["dur_sec"].Value, CultureInfo.InvariantCulture);
 			// The attribute really is spelled "dart_color_rgba" in the XML; renaming it here alone
 			// breaks loading.
 			kSkillStartFxDarkColor = ConvertToColor(rootNode["skill_start_fx"].Attributes["dart_color_rgba"].Value);
@@ -102,7 +103,7 @@ public class BattleSetting
 
 		// This is the only HeroActPart value the XML overrides; the other durations stay as
 		// compiled constants.
-		kHeroActPartMoveDur = System.Convert.ToSingle(rootNode["hero_action"].Attributes["move_dur"].Value);
+		kHeroActPartMoveDur = System.Convert.ToSingle(rootNode["hero_action"].Attributes["move_dur"].Value, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -113,7 +114,7 @@ public class BattleSetting
 	{
 		List<string> col = Util.Split(rgba, ",");
 
-		return new Color(System.Convert.ToSingle(col[0]), System.Convert.ToSingle(col[1]), System.Convert.ToSingle(col[2]), System.Convert.ToSingle(col[3]));
+		return new Color(System.Convert.ToSingle(col[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(col[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(col[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(col[3], CultureInfo.InvariantCulture));
 	}
 
 	/**
