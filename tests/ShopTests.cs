@@ -79,14 +79,14 @@ public class ShopTests
 			string output = run.Play (Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Hero\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Hero\nsec 2\n"
 				+ "click " + h + "Tab_Bn/Bn_Equip\nsec 1\nclick " + h + "Hero_Inven/ItemView/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\nclick " + h + "Tooltips/ItemInfo/Frame_ItemInfo/Bn_1\nsec 1\n"
 				+ "click " + b + "Page_Enchant/Bn_Enchant\nsec 1\nclick " + b + "Tab_Bn/Bn_Tab_Polish\nclick " + b + "Page_Polish/Bn_Polish\nsec 1\nscreen\n"
-				+ "click " + b + "Tab_Bn/Bn_Tab_Extract\nclick " + b + "ItemList/ScrollView/scroll_view_item_parent/ItemSlot_2/Item_2\nclick " + b + "Page_Extract/Bn_Extract\nsec 1\nscreen");
+				+ "click " + b + "Tab_Bn/Bn_Tab_Extract\nclick " + b + "ItemList/ScrollView/scroll_view_item_parent/ItemSlot_1/Item_1\nclick " + b + "Page_Extract/Bn_Extract\nsec 1\nscreen");
 			string polished = output.Substring (output.IndexOf ("== screen"));
 			Assert.Contains ("ItemSlot_0/Item_0/Item/Label_Level  \"1\"", polished);
 			Assert.Matches ("Page_Polish/Label_Polish  \".+ \\+[0-9]+", polished);
 			string screen = Last (output);
 			Assert.Contains (Top + "CashInfo/Silver/Label_Value  \"4,700\"", screen);
 			Assert.Contains (Top + "ScochStone/Label_Value  \"7\"", screen);
-			Assert.DoesNotContain (b + "ItemList/ScrollView/scroll_view_item_parent/ItemSlot_4/Item_4", screen);
+			Assert.DoesNotContain (b + "ItemList/ScrollView/scroll_view_item_parent/ItemSlot_2/Item_2", screen);
 		}
 	}
 

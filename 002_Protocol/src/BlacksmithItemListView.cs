@@ -203,7 +203,7 @@ public class BlacksmithItemListView : MonoBehaviour
             } else {
                 for(int i=0; i<i_Count; i++) {
                     BlacksmithItemListCell cell = new BlacksmithItemListCell();
-                    cell.Index = _itemListScroll.GetScrollDataCount() + i;
+                    cell.Index = _itemListScroll.GetScrollDataCount();
                     cell.Init(go.transform.Find("ScrollView/ItemSlotSample").gameObject, go.transform.Find("ScrollView/scroll_view_item_parent").gameObject);
                     _itemListScroll.AddItem(cell);
                 }
@@ -234,7 +234,7 @@ public class BlacksmithItemListView : MonoBehaviour
         int addCount = itemDataList.Count - _itemListScroll.GetScrollDataCount();
         for(int i=0; i<addCount; i++) {
             BlacksmithItemListCell cell = new BlacksmithItemListCell();
-            cell.Index = _itemListScroll.GetScrollDataCount() + i;
+            cell.Index = _itemListScroll.GetScrollDataCount();
             cell.Init(go.transform.Find("ScrollView/ItemSlotSample").gameObject, go.transform.Find("ScrollView/scroll_view_item_parent").gameObject);
             _itemListScroll.AddItem(cell);
             
