@@ -15,6 +15,7 @@ public class BtActionSelectPage
     BtHero _actorHero = null;
     List<UnityEngine.GameObject> _shadowGoList = new List<UnityEngine.GameObject>();
     List<UnityEngine.GameObject> _offedSmoothMovesObjList = new List<UnityEngine.GameObject>();
+    List<UnityEngine.GameObject> _offedBgSmoothMovesObjList = new List<UnityEngine.GameObject>();
 
     UnityEngine.GameObject _heroFrameGo = null;
     UnityEngine.GameObject _heroModelGo = null;
@@ -165,9 +166,9 @@ public class BtActionSelectPage
         // sprites survive; Deactivate restores white the same way.
         SetColor(Pj1._battlePlayer._battleBgGo.transform, BattleSetting.kDarkForManualSelectionColor, false);
         // SmoothMoves bone objects under the background are switched off, not tinted, and
-        // remembered in _offedSmoothMovesObjList so BackActorsToOriginalParent can turn exactly
+        // remembered in _offedBgSmoothMovesObjList so Deactivate can turn exactly
         // those back on.
-        OffSmoothMovesObj(Pj1._battlePlayer._battleBgGo.transform, _offedSmoothMovesObjList);
+        OffSmoothMovesObj(Pj1._battlePlayer._battleBgGo.transform, _offedBgSmoothMovesObjList);
         _turnStateObj = turnStateObj;
 
         _userSelInfoDoc = new XmlDocument();
@@ -303,6 +304,7 @@ public class BtActionSelectPage
         // returning the model, matching the order used by Refresh.
         BackActorsToOriginalParent();       
         
+        RevertSmoothMovesObj(_offedBgSmoothMovesObjList);
         SetColor(Pj1._battlePlayer._battleBgGo.transform, UnityEngine.Color.white, false);
         ClearActionSelectEffect();
         
