@@ -86,12 +86,17 @@ public class BtHero {
 			}
 		} else {
 			if( heroNode.Attributes[ "mp" ] != null ) {
-				SetSp( Util.ToInt32( heroNode.Attributes[ "mp" ].Value ) , true );
 				if( heroNode.Attributes[ "mp_max" ] != null ) {
 					_maxSp		= Util.ToInt32( heroNode.Attributes[ "mp_max" ].Value );
 				}
 
 				_skillCode		= TableData.GetStr( "db_hero" , _heroCode.ToString() , "m_skill" );
+				if( _skillCode != null &&
+					_skillCode.Length > 0 &&
+					_skillCode != "0" ) {
+					_skillCost		= TableData.GetInt( "db_skill" , _skillCode.ToString() , "cost" );
+				}
+				SetSp( Util.ToInt32( heroNode.Attributes[ "mp" ].Value ) , true );
 			}
 		}
 		// The cost is looked up only for a real skill code; an empty string or "0" leaves
