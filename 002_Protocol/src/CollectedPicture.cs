@@ -31,7 +31,7 @@ public class CollectedPicture
 		Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
 		Pj1._gameMgr.UnregisterGameEventHandler(this);
 
-		_heroPicList.Clear();
+		_heroPicList = new List<PictureData.HeroPic>();
 		_bookPage					 = null;
 		_selectedHeroPic			 = null;
 		GameObject.Destroy(_collectedPictureGo);
@@ -77,6 +77,10 @@ public class CollectedPicture
 			// Returns false so other handlers also receive the list event.
 			return false;
 		case Pj1.GameEvent.HeroBasicInfoOutput:
+			if (!IsActive() || _selectedHeroPic == null)
+			{
+				return false;
+			}
 			ReceivePictureInfo(eventData as XmlDocument);
 			return true;
 		case Pj1.GameEvent.HeroPicUseOutput:
