@@ -299,7 +299,11 @@ public class CommonItem{
 	}
 	public void FullInit ( GameObject posSlot )
 	{
-		_itemGo.SetActive( true );
+		if( _itemGo != null )
+		{
+			Pj1._gameMgr.UnregisterUiBtnOnClickHandler(this);
+			MonoBehaviour.Destroy( _itemGo );
+		}
 		
 		//! Create Item
 		_itemGo = Util.AddUiObj( posSlot.transform.parent.gameObject, CommonUi._item, true );
@@ -442,6 +446,9 @@ public class CommonItem{
 			}				
 		}				
 		if( commonItem == null ) commonItem = GetEmptyCommonItemData();
+		commonItem._onClickEventHandler = null;
+		commonItem.DeselectedItem();
+		commonItem.CanSelect();
 		
 		commonItem.LinkInit( slotGo );
 		commonItem._onSelectEventHandler = onSelectEventHandler;	
@@ -561,6 +568,7 @@ public class CommonItem{
 			if( slotParent.transform.GetChild(i).name.StartsWith("ItemSlot_") == true )
 			{
 				CommonItem item = new CommonItem();
+				item._singleCreate = true;
 				item.PreInit();
 				item.LinkInit( slotParent.transform.GetChild(i).gameObject );
 				item._onClickEventHandler = onClickEventHandler;
@@ -577,6 +585,7 @@ public class CommonItem{
 			if( slotParent.transform.GetChild(i).name.StartsWith("ItemSlot_") == true )
 			{
 				CommonItem item = new CommonItem();
+				item._singleCreate = true;
 				item.PreInit();
 				item.LinkInit( slotParent.transform.GetChild(i).gameObject );
 				item._onClickEventHandler = onClickEventHandler;
@@ -598,6 +607,7 @@ public class CommonItem{
 		// Depths are laid out relative to the slot sprite. For example, slot depth 10 gives base
 		// 13: grade 11, icon 12, empty 13, unknown/lack/backgrounds 14, frame 15, frame light 16,
 		// better 16, level 17, select and labels 18, lock 19.
+		if( sprt_Slot == null ) return;
 		int depth = sprt_Slot.depth + 3;
 		
 		sprt_Item		.depth = depth - 1;	
