@@ -27,8 +27,9 @@ public class DownloadAssetBundle : MonoBehaviour
     {
         WWW www = WWW.LoadFromCacheOrDownload(bundleURL + assetName + ".unity3d", (int)version);
 
-        if (www.error != null)
+        if (!www.isDone || www.error != null || www.assetBundle == null)
         {
+            www.Dispose();
             return false;
         }
 
