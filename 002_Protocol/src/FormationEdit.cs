@@ -131,7 +131,12 @@ public class FormationEdit
 
     public HeroData.Hero GetLeader()
     {
-        return GameData._heroData.GetHeroData(GetSelectTeam()._leaderHeroId);
+        TeamData.Team team = _team ?? GetSelectTeam();
+
+        if (_type == Type.Expedition)
+            return GameData._expeditionData.GetMemberFromId(team._leaderHeroId);
+
+        return GameData._heroData.GetHeroData(team._leaderHeroId);
     }
 
     /// <summary>
