@@ -153,9 +153,10 @@ public class FullCinemaMgr {
 	//----------------------------------------------------------------------------
 	public void	Play()
 	{
-		// Pause does not clear _isPause, so Reset keeps re-pausing after the player has been
+		// Play clears the flag set by Pause, so Reset keeps playing after the player has been
 		// resumed from here.
 		_isStart = true;
+		_isPause = false;
 		_mediaPlayerCtrl.Play();
 	}
 
