@@ -188,10 +188,10 @@ using System.Collections.Generic;
                         Animator[] anims = fxData._fxObj.GetComponentsInChildren<Animator>();
                         for (int i = 0; i < anims.Length; i++)
                         {
-                            // A current state of non-zero length counts as playing, even after the
-                            // clip has ended, so an effect with a looping or held Animator is
-                            // never auto-removed.
-                            if (anims[i].GetCurrentAnimatorStateInfo(0).length != 0f)
+                            // A current state of non-zero length counts as playing until its
+                            // clip has reached its end.
+                            AnimatorStateInfo stateInfo = anims[i].GetCurrentAnimatorStateInfo(0);
+                            if (stateInfo.length != 0f && stateInfo.normalizedTime < 1f)
                             {
                                 deleteFx = false;
                                 break;
