@@ -21,6 +21,7 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     public RandomAcquireDefaultIcon.CallBack _callBack = null;
 
     private int soundkey = -1;
+    private bool _revealStarted = false;
     /// <summary>
     /// Pic_Normal uses one pack image; every other pack type uses the other.
     /// </summary>
@@ -35,11 +36,11 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     private string HeroBgSprtName { get { int heroGrade = (int)Util.GetHeroGrade(_heroCode); return string.Format("picture_bg{0}", heroGrade - 1); } }
 
     /// <summary>
-    /// Jumps to the end state at once and stops the draw sound. It does not stop the coroutine, so
-    /// the callback can fire twice if Start is still running.
+    /// Jumps to the end state at once, stops the reveal coroutine and stops the draw sound.
     /// </summary>
     public void Skip()
     {
+        StopCoroutine("Start");
         _heroPicOpenFx.SetActive(false);
         _heroPackSprite.alpha = 0.0f;
         _heroPackSprite.GetComponent<TweenPosition>().enabled = false;
@@ -65,6 +66,11 @@ public class Fx_GradePicOpenUi : MonoBehaviour
 
     IEnumerator Start()
     {
+        if(_revealStarted)
+        {
+            yield break;
+        }
+        _revealStarted = true;
         _heroPackSprite.alpha = 1.0f;
         _heroPackSprite.spriteName = HeroPackSprtName;
         _heroPackSprite.GetComponent<TweenPosition>().enabled = true;
@@ -108,6 +114,7 @@ public class Fx_GradePicOpenUi : MonoBehaviour
         _heroPicObj.SetActive(false);
         _heroBackEffect.SetActive(false);
         StopCoroutine("Start");
+        _revealStarted = false;
         Resources.UnloadAsset(_heroThumbSprite.mainTexture);
     }
 
