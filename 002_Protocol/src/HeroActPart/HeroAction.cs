@@ -519,12 +519,16 @@ public class LeaderSkillAction : BaseAction
                     }
                     XmlNodeList leaderSkillTargetNodeList = _leaderSkillNode.SelectNodes(string.Format("./target/hero[@iid='{0}']", targetHeroIid));
                     Util.Assert(leaderSkillTargetNodeList.Count > 0);
+                    if (targetHero == null)
+                    {
+                        continue;
+                    }
                     foreach (XmlNode leaderSkillTargetNode in leaderSkillTargetNodeList)
                     {
                         if (leaderSkillTargetNode.Attributes["state"] != null)
                         {
-                            // A target that cannot be resolved is still looked up here, so the
-                            // lookup must succeed for state, hp, sp or mp entries.
+                            // A target that cannot be resolved is skipped above, so the lookup
+                            // has succeeded for state, hp, sp or mp entries.
                             targetHero.ApplyAsState(leaderSkillTargetNode);
                         }
 
@@ -802,6 +806,7 @@ public class BattleFxMgr
     {
         public GameObject _fxGo;
         public Transform _posTr;
+        public bool _isMirrored;
         public PlayingFx(GameObject fxGo)
         {
             _fxGo = fxGo;
@@ -979,9 +984,8 @@ public class BattleFxMgr
         fxPos.z += _zDict[playFxName];
         fxGo.transform.position = fxPos;
 
-        // The x scale is negated on every mirrored play and never restored, so a pooled object
-        // that is flipped once comes back flipped, and a second mirrored play of it flips it back
-        // to normal.
+        // The x scale is negated on a mirrored play and restored when the object returns to the
+        // unused pool.
         if (playDir == -1)
         {
             Vector3 scale = fxGo.transform.localScale;
@@ -994,7 +998,7 @@ public class BattleFxMgr
             _playingFxDict.Add(playFxName, new List<PlayingFx>());
         }
         List<PlayingFx> playingFxList = _playingFxDict[playFxName];
-        playingFxList.Add(new PlayingFx(fxGo, posTr));
+        playingFxList.Add(new PlayingFx(fxGo, posTr) { _isMirrored = (playDir == -1) });
 
         // Only a ParticleSystem reports a duration; for any other effect the caller gets -1.
         float fxDur = -1.0f;
@@ -1067,6 +1071,12 @@ public class BattleFxMgr
                 if (IsFxPlaying(playingFx._fxGo) == false)
                 {
                     playingFx._fxGo.SetActive(false);
+                    if (playingFx._isMirrored)
+                    {
+                        Vector3 scale = playingFx._fxGo.transform.localScale;
+                        scale.x *= -1.0f;
+                        playingFx._fxGo.transform.localScale = scale;
+                    }
                     playingFxList.RemoveAt(i);
                     GetUnusedFxList(fxName).Add(playingFx._fxGo);
                 }
