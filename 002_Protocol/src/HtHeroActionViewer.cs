@@ -1235,7 +1235,7 @@ public class HtHeroActionViewer : MonoBehaviour
                             hero._maxHp,
                             BtHero.HpVarType.Damage,
                             damage,
-                            0,
+                            damageEx,
                             doHpBasedShow);
                         if (doHpBasedShow)
                         {
