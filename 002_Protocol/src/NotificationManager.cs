@@ -140,7 +140,7 @@ public class NotificationManager
 
             if ( GameData._userData._food < GameData._userData._foodMax - 1 )
             {
-                int remainCount = GameData._userData._foodMax - GameData._userData._food + 1;
+                int remainCount = GameData._userData._foodMax - GameData._userData._food - 1;
                 long addSec = remainCount * GameData._userData._foodUpdateInterval;
                 // The guard skips adding a zero or negative interval.
                 if ( addSec > 0 )
@@ -177,7 +177,7 @@ public class NotificationManager
 
             if ( PvpData._curTicket < PvpData._maxTicket - 1 )
             {
-                int remainCount = PvpData._maxTicket - PvpData._curTicket + 1;
+                int remainCount = PvpData._maxTicket - PvpData._curTicket - 1;
                 long addSec = remainCount * (long)PvpData._interval;
                 // The guard skips adding a zero or negative interval.
                 if ( addSec > 0 )
