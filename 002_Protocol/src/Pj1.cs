@@ -300,6 +300,9 @@ public class Pj1
                     cnt++;
             }
 
+            while ( _updateProtocolDic.ContainsKey( phpName + "*" + cnt ) )
+                cnt++;
+
             _updateProtocolDic.Add( phpName + "*" + cnt, inputProtocol );
 
             return;
