@@ -133,6 +133,8 @@ public class PopupPrizeInfo : CommonTooltip
 			if ( i < _slotList.Count )
 				_slotList[i].Draw(_prizeList[i]);
 		}
+		for (int i = _prizeList.Count; i < _slotList.Count; ++i)
+			_slotList[i]._go.SetActive(false);
 
 		SortCenterHorizontal(132);
 	}
