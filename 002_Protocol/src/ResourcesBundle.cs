@@ -331,7 +331,7 @@ public class ResourcesBundle
 					if(sizeCheck){
 						// With sizeCheck, only textures wider than 256 are freed; for example, 512
 						// is unloaded and 256 is kept.
-						if(mainTexture.mainTexture.width <= 256)
+						if(mainTexture.mainTexture == null || mainTexture.mainTexture.width <= 256)
 							continue;
 					}
 					try
