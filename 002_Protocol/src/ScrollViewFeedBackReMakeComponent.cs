@@ -99,16 +99,16 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 			
 			// Despite the names, top and left track the largest and smallest x, and right and down
 			// track the largest and smallest y.
-			if(topVector == Vector3.zero || topVector.x <= childTr.localPosition.x )
+			if(i == 0 || topVector.x <= childTr.localPosition.x )
 				topVector = childTr.localPosition;
 			
-			if(leftVector == Vector3.zero || leftVector.x >= childTr.localPosition.x )
+			if(i == 0 || leftVector.x >= childTr.localPosition.x )
 				leftVector = childTr.localPosition;
 			
-			if(rightVector == Vector3.zero || rightVector.y <= childTr.localPosition.y )
+			if(i == 0 || rightVector.y <= childTr.localPosition.y )
 				rightVector = childTr.localPosition;
 			
-			if(downVector == Vector3.zero || downVector.y >= childTr.localPosition.y )				
+			if(i == 0 || downVector.y >= childTr.localPosition.y )				
 				downVector = childTr.localPosition;
 			
 		}
