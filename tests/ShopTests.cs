@@ -28,6 +28,22 @@ public class ShopTests
 		}
 	}
 
+	// Items picked for a bulk sale are sold when the player leaves for the card tab, not kept with
+	// their silver already shown.
+	[Fact]
+	public void ABulkSaleLeftForTheCardTabIsSent ()
+	{
+		using (PlayerRun run = new PlayerRun ())
+		{
+			string s = Pages + "UI_Stock(Clone)/Anchor/";
+			string output = run.Play (Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nsec 2\n"
+				+ "click " + s + "item/Bn_sale\nclick " + s + "item/scroll_view/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\n"
+				+ "click " + s + "Tab_Bn/Bn_card_Off\nsec 1\nclick " + s + "Tab_Bn/Bn_item_Off\nsec 1\nscreen");
+			Assert.Contains ("<item_sell><item id=\"3\" /></item_sell>", output);
+			Assert.Contains ("ItemSlot_0/Item_0/Item/Texture_Item  [item_10201_AlphaClip]", Last (output));
+		}
+	}
+
 	[Fact]
 	public void TheShopSpendsGoldOnSilverFoodAStoneAndAMarker ()
 	{

@@ -121,7 +121,7 @@ public class StockItemPage
 	{
 		_isActive = false;
 		
-		_multiSell = false;
+		RequestItemSell();
 		_itemSellList.Clear();
 
 		_stockItemList.Clear();
@@ -213,11 +213,10 @@ public class StockItemPage
 	/// </summary>
 	private bool PlusHandler(ShopCashPage.Tab tab)
 	{
-		_btnTab_Plus = tab;
-		
 		bool requestingSell = _itemSellList.Count > 0;
 		if (requestingSell)
 		{
+			_btnTab_Plus = tab;
 			RequestItemSell();
 		}
 		
