@@ -33,6 +33,10 @@ internal class TimeCbMgr
         // added during the pass goes to the end and waits for the next frame.
         for (int ix = _timeCbDataList.Count - 1; ix >= 0; ix--)
         {
+            if (ix >= _timeCbDataList.Count)
+            {
+                continue;
+            }
             TimeCbData timeCbData = _timeCbDataList[ix];
 
             // Time.time only changes between frames, so a callback due now fires on the next
