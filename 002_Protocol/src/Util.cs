@@ -615,8 +615,8 @@ public class Util
 			goTr.localScale 			= Vector3.one;
 		}
 
-		// The font is set on the prefab's transform, not on the new instance.
-		SetFont(prefab.transform);
+		// The font is set on the new instance's transform.
+		SetFont(go.transform);
 
 		if (resetLayerAsParent)
 		{
@@ -1879,14 +1879,6 @@ public class Util
 			string classSprite = Util.GetHeroClassSpriteName(TableData.GetInt("db_hero", heroCodeStr, "class"));
 			string gradeSprite = Util.GetHeroGradeSpriteName(heroCode.ToString());
 			string thumbSprite = string.Format("thumb{0}", Util.GetThreeFiguresHeroPersonCodeStr(heroCode.ToString()));
-			
-			PictureData.HeroPic heroPic 											= new PictureData.HeroPic();
-			heroPic.id 																= picid.ToString();
-			heroPic.code 															= heroCode.ToString();
-			heroPic.canCall 														= Protocol.HeroPicList.CheckCall ((uint)heroCode);
-			// This adds the hero picture to the list again. GetPrizeData has already added it
-			// above because setData was true, so a pic prize ends up in the list twice.
-			GameData._pictureData._heroPicList.Add (heroPic);
 			
 			prizeGo.transform.Find("Picture/Label_Name").GetComponent<UILabel>().text = name;
 			prizeGo.transform.Find("Picture/Sprite_Class").GetComponent<UISprite>().spriteName = classSprite;
