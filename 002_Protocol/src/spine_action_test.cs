@@ -50,50 +50,46 @@ public class spine_action_test : MonoBehaviour {
             _spineObj.animationName = "Walk";
         }
 
-        // GetKey fires every frame the key is held, so holding A starts a new AttackStart
-        // coroutine each frame and keeps restarting the attack.
-        if (Input.GetKey(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A))
         {
             StartCoroutine(AttackStart());
         }
 
-        if (Input.GetKey(KeyCode.S))
+        if (Input.GetKeyDown(KeyCode.S))
         {
-            // Setting track 0 every held frame restarts Talk from its first frame until the key is
-            // released.
             _spineObj.state.SetAnimation(0, "Talk", true);
         }
 
-        if (Input.GetKey(KeyCode.D))
+        if (Input.GetKeyDown(KeyCode.D))
         {
             _spineObj.state.SetAnimation(0, "Idle", true);
         }
 
-        if (Input.GetKey(KeyCode.Q))
+        if (Input.GetKeyDown(KeyCode.Q))
         {
             _spineObj.state.SetAnimation(0, "Skill", false);
             _spineObj.state.AddAnimation(0, "Idle", true, 0f);
         }
 
-        if (Input.GetKey(KeyCode.W))
+        if (Input.GetKeyDown(KeyCode.W))
         {
             _spineObj.state.SetAnimation(0, "Win", false);
             _spineObj.state.AddAnimation(0, "Idle", true, 0f);
         }
 
-        if (Input.GetKey(KeyCode.E))
+        if (Input.GetKeyDown(KeyCode.E))
         {
             _spineObj.state.SetAnimation(0, "Engage", false);
             _spineObj.state.AddAnimation(0, "Idle", true, 0f);
         }
 
-        if (Input.GetKey(KeyCode.R))
+        if (Input.GetKeyDown(KeyCode.R))
         {
             _spineObj.state.SetAnimation(0, "Death", false);
             _spineObj.state.AddAnimation(0, "Idle", true, 0f);
         }
 
-        if (Input.GetKey(KeyCode.F))
+        if (Input.GetKeyDown(KeyCode.F))
         {
             _spineObj.state.SetAnimation(0, "Hit", false);
             // Queues a fixed chain on track 0 ending in Death, which is not looped, so the
@@ -105,7 +101,7 @@ public class spine_action_test : MonoBehaviour {
             _spineObj.state.AddAnimation(0, "Death", false, 0f);
         }
 
-        if (Input.GetKey(KeyCode.Z))
+        if (Input.GetKeyDown(KeyCode.Z))
         {
             StartCoroutine(SkillStart());
         }
