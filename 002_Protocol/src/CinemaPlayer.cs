@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Plays a story scene of a map from Cinema/cinema_{mapId}: its commands run in order, each waiting
@@ -81,7 +82,7 @@ public class CinemaPlayer
 				}
 				break;
 			case "wait":
-				_waitEndTime = Time.time + System.Convert.ToSingle(cmdNode.Attributes["sec"].Value);
+				_waitEndTime = Time.time + System.Convert.ToSingle(cmdNode.Attributes["sec"].Value, CultureInfo.InvariantCulture);
 				break;
 			case "bgm":
 				Pj1._soundMgr.AddBgm(cmdNode.Attributes["name"].Value);

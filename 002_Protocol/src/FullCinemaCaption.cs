@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// The subtitles of a full-screen movie from Caption/{movie name}: lines "startMs TAB endMs TAB text",
@@ -34,13 +35,13 @@ public class FullCinemaCaption
 			}
 			if (cols[0] == "offset")
 			{
-				_offsetX = System.Convert.ToSingle(cols[1]);
-				_offsetY = System.Convert.ToSingle(cols[2]);
+				_offsetX = System.Convert.ToSingle(cols[1], CultureInfo.InvariantCulture);
+				_offsetY = System.Convert.ToSingle(cols[2], CultureInfo.InvariantCulture);
 				continue;
 			}
 			Caption caption = new Caption();
-			caption._startMs = System.Convert.ToSingle(cols[0]);
-			caption._endMs = System.Convert.ToSingle(cols[1]);
+			caption._startMs = System.Convert.ToSingle(cols[0], CultureInfo.InvariantCulture);
+			caption._endMs = System.Convert.ToSingle(cols[1], CultureInfo.InvariantCulture);
 			caption._text = cols[2];
 			_captionList.Add(caption);
 		}

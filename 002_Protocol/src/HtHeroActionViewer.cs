@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 
 public class HtHeroActionViewer : MonoBehaviour
 {
@@ -610,7 +611,7 @@ public class HtHeroActionViewer : MonoBehaviour
         string aniName = TargetActUtil.GetAttackAniName(heroClass, targetRelativePos, aniNode.Attributes["name"].Value, isTdAttackSfx);
         // The hit time is the animation's frame divided by 30, added to the start. Frame 15 with a
         // 0.5 s preDur lands 1 s from now.
-        float hitTime = time + Convert.ToSingle(aniNode.Attributes["frame"].Value) / 30f;
+        float hitTime = time + Convert.ToSingle(aniNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
 
         // Gauge Highlight
         if (!isReflectionAttack)
@@ -659,7 +660,7 @@ public class HtHeroActionViewer : MonoBehaviour
                 {
                     foreach (XmlNode sndNode in sndNodeList)
                     {
-                        float evtHitTime = time + Convert.ToSingle(sndNode.Attributes["frame"].Value) / 30f;
+                        float evtHitTime = time + Convert.ToSingle(sndNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
                         string sndName = sndNode.Attributes["name"].Value;
                         if (sndName.Length > 0)
                         {
@@ -727,7 +728,7 @@ public class HtHeroActionViewer : MonoBehaviour
             // Fx
             foreach (XmlNode fxNode in fxNodeList)
             {
-                float evtHitTime = time + Convert.ToSingle(fxNode.Attributes["frame"].Value) / 30f;
+                float evtHitTime = time + Convert.ToSingle(fxNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
                 string name = fxNode.Attributes["name"].Value;
 
                 if (name.Length > 0 || isTdAttackSfx)
@@ -791,7 +792,7 @@ public class HtHeroActionViewer : MonoBehaviour
 
         // Subtracting the effect's frame offset aligns it with the hit. Frame 12 moves the
         // animation 0.4 s earlier.
-        float adjHitTime = hitTime - Convert.ToSingle(fxNode.Attributes["frame"].Value) / 30f;
+        float adjHitTime = hitTime - Convert.ToSingle(fxNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
 
         // Ani
         Pj1._btTriggerMgr.AddTrigger(new HtTrigger.PlayAni(
@@ -903,7 +904,7 @@ public class HtHeroActionViewer : MonoBehaviour
         XmlNodeList fxNodeList = viewerTargetHeroNode.SelectNodes("./fx");
         XmlNodeList sndNodeList = viewerTargetHeroNode.SelectNodes("./snd");
 
-        float hitTime = Time.time + preDur + Convert.ToSingle(aniNode.Attributes["frame"].Value) / 30f;
+        float hitTime = Time.time + preDur + Convert.ToSingle(aniNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
         // This has to match TargetActUtil's own hit time formula. The float comparison is exact,
         // so both must do the same arithmetic.
         Util.Assert(hitTime == TargetActUtil.GetHitTime(preDur, viewerTargetHeroNode), string.Empty);
@@ -995,7 +996,7 @@ public class HtHeroActionViewer : MonoBehaviour
                 string evtSfx = sndNode.Attributes["name"].Value;
                 if (evtSfx.Length > 0)
                 {
-                    float evtHitTime = Time.time + preDur + Convert.ToSingle(sndNode.Attributes["frame"].Value) / 30f;
+                    float evtHitTime = Time.time + preDur + Convert.ToSingle(sndNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
                     Pj1._btTriggerMgr.AddTrigger(new HtTrigger.PlaySnd(evtHitTime, evtSfx));
                 }
             }
@@ -1019,7 +1020,7 @@ public class HtHeroActionViewer : MonoBehaviour
                 }
 
                 string name = fxNode.Attributes["name"].Value;
-                float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value) / 30f;
+                float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
 
                 if (name.Length > 0 || isTdHitFx)
                 {
@@ -1285,7 +1286,7 @@ public class HtHeroActionViewer : MonoBehaviour
         XmlNodeList fxNodeList = viewerTargetHeroNode.SelectNodes("./fx");
 
         string aniName = aniNode.Attributes["name"].Value;
-        float hitTime = Time.time + preDur + Convert.ToSingle(aniNode.Attributes["frame"].Value) / 30f;
+        float hitTime = Time.time + preDur + Convert.ToSingle(aniNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
         Util.Assert(hitTime == TargetActUtil.GetHitTime(preDur, viewerTargetHeroNode), string.Empty);
 
         if (doHpBasedShow)
@@ -1339,7 +1340,7 @@ public class HtHeroActionViewer : MonoBehaviour
         foreach (XmlNode fxNode in fxNodeList)
         {
             string name = fxNode.Attributes["name"].Value;
-            float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value) / 30f;
+            float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
 
             if (name.Length > 0)
             {
@@ -1387,7 +1388,7 @@ public class HtHeroActionViewer : MonoBehaviour
             }
 
             string name = fxNode.Attributes["name"].Value;
-            float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value) / 30f;
+            float evtHitTime = Time.time + preDur + Convert.ToSingle(fxNode.Attributes["frame"].Value, CultureInfo.InvariantCulture) / 30f;
             Vector3 cellScrPos = cellScrPosition;
 
             if (fxNode.Attributes["cell_pos"] != null)

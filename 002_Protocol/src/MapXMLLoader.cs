@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Fills a TileMap from the map data Map/map_{id}:
@@ -103,7 +104,7 @@ public class MapXMLLoader
 
 	static float GetFloat(XmlElement ele, string attrName, float defaultValue)
 	{
-		return ele.HasAttribute(attrName) ? Convert.ToSingle(ele.GetAttribute(attrName)) : defaultValue;
+		return ele.HasAttribute(attrName) ? Convert.ToSingle(ele.GetAttribute(attrName), CultureInfo.InvariantCulture) : defaultValue;
 	}
 
 	static Color GetColor(XmlElement ele, string attrName)
@@ -113,6 +114,6 @@ public class MapXMLLoader
 			return Color.white;
 		}
 		string[] rgba = ele.GetAttribute(attrName).Split(',');
-		return new Color(Convert.ToSingle(rgba[0]), Convert.ToSingle(rgba[1]), Convert.ToSingle(rgba[2]), Convert.ToSingle(rgba[3]));
+		return new Color(Convert.ToSingle(rgba[0], CultureInfo.InvariantCulture), Convert.ToSingle(rgba[1], CultureInfo.InvariantCulture), Convert.ToSingle(rgba[2], CultureInfo.InvariantCulture), Convert.ToSingle(rgba[3], CultureInfo.InvariantCulture));
 	}
 }

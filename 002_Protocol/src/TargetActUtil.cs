@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System;
+using System.Globalization;
 
 //! 対象行為計算処理。
 public class TargetActUtil
@@ -92,7 +93,7 @@ public class TargetActUtil
 		XmlNode targetHeroAniNode = targetHeroNode[ "ani" ];
 		// Absolute time: now plus the pre-motion plus the frame count at 30 fps, e.g. 0.4 + 15/30
 		// = 0.9 s ahead.
-		float hitTime = Time.time + preDur + Convert.ToSingle( targetHeroAniNode.Attributes[ "frame" ].Value ) / 30f;
+		float hitTime = Time.time + preDur + Convert.ToSingle( targetHeroAniNode.Attributes[ "frame" ].Value, CultureInfo.InvariantCulture ) / 30f;
 		return hitTime;
 	}
 

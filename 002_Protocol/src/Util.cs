@@ -7,6 +7,7 @@ using System.Xml.XPath;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 
 
 // 이 class 에는 static funtion / value 만을 사용 하자.
@@ -368,21 +369,21 @@ public class Util
 			XmlNode xmlNodeRow0 		= xmlNodeGrid["row_0"];
 			XmlNode xmlNodeRow1 		= xmlNodeGrid["row_1"];
 			XmlNode xmlNodeRow2 		= xmlNodeGrid["row_2"];
-			_yList 						= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["y"].Value),
-				Convert.ToSingle(xmlNodeRow1.Attributes["y"].Value),
-				Convert.ToSingle(xmlNodeRow2.Attributes["y"].Value)
+			_yList 						= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["y"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow1.Attributes["y"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow2.Attributes["y"].Value, CultureInfo.InvariantCulture)
 			};
-			_leftXList 					= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["x_left"].Value),
-				Convert.ToSingle(xmlNodeRow1.Attributes["x_left"].Value),
-				Convert.ToSingle(xmlNodeRow2.Attributes["x_left"].Value)
+			_leftXList 					= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["x_left"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow1.Attributes["x_left"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow2.Attributes["x_left"].Value, CultureInfo.InvariantCulture)
 			};
-			_rightXList					= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["x_right"].Value),
-				Convert.ToSingle(xmlNodeRow1.Attributes["x_right"].Value),
-				Convert.ToSingle(xmlNodeRow2.Attributes["x_right"].Value)
+			_rightXList					= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["x_right"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow1.Attributes["x_right"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow2.Attributes["x_right"].Value, CultureInfo.InvariantCulture)
 			};
-			_zList						= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["z"].Value),
-				Convert.ToSingle(xmlNodeRow1.Attributes["z"].Value),
-				Convert.ToSingle(xmlNodeRow2.Attributes["z"].Value)
+			_zList						= new float[]{Convert.ToSingle(xmlNodeRow0.Attributes["z"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow1.Attributes["z"].Value, CultureInfo.InvariantCulture),
+				Convert.ToSingle(xmlNodeRow2.Attributes["z"].Value, CultureInfo.InvariantCulture)
 			};
 		}
 

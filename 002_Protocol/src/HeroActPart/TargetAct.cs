@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 namespace HeroActPart
 {
@@ -327,8 +328,8 @@ namespace HeroActPart
 				// 子攻撃。
 				XmlNodeList viewerTargetHeroNodeList = viewerActionNode.SelectNodes( "./target_hero" );
 				Util.Assert( viewerTargetHeroNodeList.Count == 2 );
-				float startTime0 = Convert.ToSingle( viewerTargetHeroNodeList[ 0 ].SelectSingleNode( "./ani" ).Attributes[ "frame" ].Value );
-				float startTime1 = Convert.ToSingle( viewerTargetHeroNodeList[ 1 ].SelectSingleNode( "./ani" ).Attributes[ "frame" ].Value );
+				float startTime0 = Convert.ToSingle( viewerTargetHeroNodeList[ 0 ].SelectSingleNode( "./ani" ).Attributes[ "frame" ].Value, CultureInfo.InvariantCulture );
+				float startTime1 = Convert.ToSingle( viewerTargetHeroNodeList[ 1 ].SelectSingleNode( "./ani" ).Attributes[ "frame" ].Value, CultureInfo.InvariantCulture );
 				// Frame gap between the two timings at 30 fps; a negative gap becomes 0. Example:
 				// frames 10 and 25 give 0.5 s.
 				float childOffset = Math.Max( startTime1 - startTime0, 0f ) / 30f;
@@ -374,7 +375,7 @@ namespace HeroActPart
 				
 				// Each later target's swing starts this much after the previous, e.g. 15 frames is
 				// 0.5 s per target.
-				float atkInterval = Convert.ToSingle( viewerActionNode.Attributes[ "atk_interval_frame" ].Value ) / 30f;
+				float atkInterval = Convert.ToSingle( viewerActionNode.Attributes[ "atk_interval_frame" ].Value, CultureInfo.InvariantCulture ) / 30f;
 				int targetIdx = 0;
 				for ( int i  = 0; i < _targetNodesList.Count; i++ ) {
 					for ( int j = 0; j < _targetNodesList[ i ].Count; j++ ) {

@@ -2,6 +2,7 @@ namespace Protocol
 {
 	using System;
 	using System.Xml;
+	using System.Globalization;
 
 	/// <summary>
 	/// Client side of the pvp info call. SetPvpInfo applies the pvp_info node that the pvp replies
@@ -33,9 +34,9 @@ namespace Protocol
 				{
 				case "ticket":		PvpData._curTicket = Convert.ToInt32 (a.Value); break;
 				case "max_ticket":	PvpData._maxTicket = Convert.ToInt32 (a.Value); break;
-				case "interval":	PvpData._interval = Convert.ToSingle (a.Value); break;
-				case "last_update":	PvpData._lastUpdate = Convert.ToDouble (a.Value); break;
-				case "next_season":	PvpData._nextSeason = Convert.ToDouble (a.Value); break;
+				case "interval":	PvpData._interval = Convert.ToSingle (a.Value, CultureInfo.InvariantCulture); break;
+				case "last_update":	PvpData._lastUpdate = Convert.ToDouble (a.Value, CultureInfo.InvariantCulture); break;
+				case "next_season":	PvpData._nextSeason = Convert.ToDouble (a.Value, CultureInfo.InvariantCulture); break;
 				case "rank":		PvpData._curRank = Convert.ToInt32 (a.Value); break;
 				case "score":		PvpData._curScore = Convert.ToInt32 (a.Value); break;
 				}
