@@ -36,7 +36,7 @@ public class PopupSelectPicture
 		Pj1._gameMgr.UnregisterGameEventHandler(this);
 		
 		_onSelectPicture = null;
-		_heroPicList.Clear();
+		_heroPicList = new List<PictureData.HeroPic>();
 		_selectedPicList.Clear();
 		_nonSelectedPicList.Clear();
 		
