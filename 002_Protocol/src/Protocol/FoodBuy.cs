@@ -11,7 +11,7 @@ namespace Protocol
 	{
 		public FoodBuy () {}
 
-		public static XmlDocument MakeInput (string foodType, string gold, bool isFpoint = false)
+		public static XmlDocument MakeInput (string foodType, string price, bool isFpoint = false)
 		{
 			XmlDocument inputDoc = new XmlDocument ();
 			XmlNode command = Common.WriteInputHeader (inputDoc, "food_buy_input", true, true);
@@ -20,7 +20,7 @@ namespace Protocol
 			food_buy.SetAttribute ("type", foodType);
 			// The price goes under either "friend_point" or "gold", never both. The value is
 			// passed through as given, with no parsing.
-			food_buy.SetAttribute (isFpoint ? "friend_point" : "gold", gold);
+			food_buy.SetAttribute (isFpoint ? "friend_point" : "gold", price);
 
 			return inputDoc;
 		}

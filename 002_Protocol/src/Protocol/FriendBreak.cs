@@ -17,9 +17,9 @@ namespace Protocol
 			// friend_break_output.
 			XmlNode command = Common.WriteInputHeader(inputDoc, "friend2_break_input", true, true);
 			
-			XmlElement friendAccept = command.AppendChild(inputDoc.CreateElement("friend_break")) as XmlElement;
+			XmlElement friendBreak = command.AppendChild(inputDoc.CreateElement("friend_break")) as XmlElement;
 			
-			XmlElement friend = friendAccept.AppendChild(inputDoc.CreateElement("friend")) as XmlElement;
+			XmlElement friend = friendBreak.AppendChild(inputDoc.CreateElement("friend")) as XmlElement;
 			friend.SetAttribute("nid", friendNid);
 			
 			return inputDoc;

@@ -30,7 +30,7 @@ namespace Protocol
 			{
 				// The receive time is stamped before the list is rebuilt and before listeners run.
 				Friend.LastRecieveTime = Util.GetUnixTimestampUtcNow(true);
-				RequestListView (outputDoc);
+				SetRequestList (outputDoc);
 				Pj1._gameMgr.OnGameEvent(Pj1.GameEvent.FriendRequestListOutput, outputDoc);
 			}
 			else 
@@ -57,7 +57,7 @@ namespace Protocol
 		/// <summary>
 		/// Sets the new-request flag, then replaces the local request list with the reply.
 		/// </summary>
-		private static void RequestListView ( XmlDocument outputDoc)
+		private static void SetRequestList ( XmlDocument outputDoc)
 		{
 			XmlNode node = outputDoc.DocumentElement;	// Package or root depending on the call.
 			

@@ -18,10 +18,10 @@ namespace Protocol
 			XmlDocument inputDoc = new XmlDocument ();
 			XmlNode command = Common.WriteInputHeader (inputDoc, name + "_input", true, true);
 
-			XmlElement item_sell = command.AppendChild (inputDoc.CreateElement (name)) as XmlElement;
+			XmlElement callNode = command.AppendChild (inputDoc.CreateElement (name)) as XmlElement;
 			foreach (ItemData.Item item in itemList)
 			{
-				XmlElement itemNode = item_sell.AppendChild (inputDoc.CreateElement ("item")) as XmlElement;
+				XmlElement itemNode = callNode.AppendChild (inputDoc.CreateElement ("item")) as XmlElement;
 				itemNode.SetAttribute ("id", item._id.ToString ());
 			}
 			return inputDoc;
