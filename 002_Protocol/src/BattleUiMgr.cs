@@ -47,10 +47,10 @@ public class BattleUiMgr
 
 	public void CreateHeroHeader(object key, uint heroIid)
 	{
-		Transform anchorTrans = _pageGo.transform;
+		Transform pageTrans = _pageGo.transform;
 
-		var anchorGo = anchorTrans.Find("Anchor").gameObject;
-		var headerGo = Util.AddUiObj(anchorGo, anchorTrans.Find("Anchor/Header").gameObject, true);
+		var anchorGo = pageTrans.Find("Anchor").gameObject;
+		var headerGo = Util.AddUiObj(anchorGo, pageTrans.Find("Anchor/Header").gameObject, true);
 
 		headerGo.name = string.Format("{0}{1}", kHeaderUiNamePrefix, heroIid);
 		// Dictionary.Add throws if the same key is used twice, so each key may have only one

@@ -35,9 +35,9 @@ public class BlacksmithItemListView : MonoBehaviour
         btn_hero_on = go.transform.Find("ListView_Bn/Bn_Hero_Enable").gameObject;
         btn_hero_off = go.transform.Find("ListView_Bn/Bn_Hero_Disable").gameObject;
         
-        GameObject p = go.transform.Find("ScrollView").gameObject;
+        GameObject scrollViewGo = go.transform.Find("ScrollView").gameObject;
         
-        GameObject fixed_parent_go = p.transform.FindChild("scroll_view_item_parent").gameObject;
+        GameObject fixed_parent_go = scrollViewGo.transform.FindChild("scroll_view_item_parent").gameObject;
         
         _itemListScroll = new VerticalScroll();
         // Items per line is set before the scroll is initialised.
@@ -45,11 +45,11 @@ public class BlacksmithItemListView : MonoBehaviour
         _itemListScroll.Init(go.transform.Find("ScrollView").gameObject);
 
         
-        _scrollFeedBack = p.AddComponent<ScrollViewFeedBackComponent>();
+        _scrollFeedBack = scrollViewGo.AddComponent<ScrollViewFeedBackComponent>();
         
         if(_scrollFeedBack != null)
         {
-            _scrollFeedBack.Init(p.GetComponent<UIScrollView>(), fixed_parent_go);
+            _scrollFeedBack.Init(scrollViewGo.GetComponent<UIScrollView>(), fixed_parent_go);
         }
     }
 

@@ -180,7 +180,7 @@ public class BtActionSelectPage
         uint actorIid = Convert.ToUInt32(actorNode.Attributes["iid"].Value);
         _actorHero = Pj1._battlePlayer.GetHero(actorIid.ToString());
 
-        bool isMagicSkillOrNormalActionDisable = false;
+        bool isSpecialActionAvailable = false;
         switch (_actorHero._classType)
         {
             case McrData.kClassType_Warrior:
@@ -207,14 +207,13 @@ public class BtActionSelectPage
                         // least one target.
                         if (targetNodes.Count > 0)
                         {
-                            isMagicSkillOrNormalActionDisable = true;
+                            isSpecialActionAvailable = true;
                         }
                     }
 
-                    // isMagicSkillOrNormalActionDisable true means the special button is usable,
-                    // so its Disable sprite is hidden; Refresh then opens with the special action
-                    // selected.
-                    if (isMagicSkillOrNormalActionDisable == true)
+                    // A usable special action hides the button's Disable sprite; Refresh then
+                    // opens with the special action selected.
+                    if (isSpecialActionAvailable == true)
                     {
                         _rootTr.Find("Type1/Bn_Action_UltimateSkill/Sprite_Disable").gameObject.SetActive(false);
                     }
@@ -235,7 +234,7 @@ public class BtActionSelectPage
                         // Any action with a nonzero skill code makes the magic skill available.
                         if (curActionNode.Attributes["skill_code"].Value != "0")
                         {
-                            isMagicSkillOrNormalActionDisable = true;
+                            isSpecialActionAvailable = true;
                         }
 
                         // Mana recovery is disabled only by an explicit is_mp_recovery of "0"; a
@@ -247,7 +246,7 @@ public class BtActionSelectPage
                         }
                     }
 
-                    if (isMagicSkillOrNormalActionDisable == true)
+                    if (isSpecialActionAvailable == true)
                     {
                         _rootTr.Find("Type2/Bn_Action_MagicSkill/Sprite_Disable").gameObject.SetActive(false);
                     }
@@ -292,7 +291,7 @@ public class BtActionSelectPage
             Pj1._battlePlayer._newBattleUi.ApplyActionOrder(iidListText);
         }
         
-        Refresh(isMagicSkillOrNormalActionDisable);
+        Refresh(isSpecialActionAvailable);
     }
 
     public void Deactivate()

@@ -36,9 +36,9 @@ public class BtFinaleState : BtBaseState
 
 
 		Pj1._soundMgr.AllClearSound();
-		XmlNode finStatNode = null;
+		XmlNode battleResultNode = null;
 		bool isPlayerWin = true;
-		XmlNode battleStartNode = null;
+		XmlNode finStatNode = null;
 
 
 		// Three ways to find the outcome: the old-server result node, the manual start node, or
@@ -48,7 +48,7 @@ public class BtFinaleState : BtBaseState
 		{
 			// 전(前) 서버식 UI가 필요할 때만 실행됩니다.
 
-			finStatNode = this._oldServerBattleResultNode;
+			battleResultNode = this._oldServerBattleResultNode;
 
 			if( _oldServerBattleResultNode.SelectSingleNode("./result") != null)
 			{
@@ -60,13 +60,13 @@ public class BtFinaleState : BtBaseState
 				}
 			}
 			Util.Assert( Pj1._battlePlayer._pvpSimResultDoc != null, string.Empty);
-			battleStartNode = Pj1._battlePlayer._pvpSimResultDoc.SelectSingleNode("./res/battle/fin_stat");
+			finStatNode = Pj1._battlePlayer._pvpSimResultDoc.SelectSingleNode("./res/battle/fin_stat");
 		}
 		else if ( Pj1._battlePlayer._battleStartNode != null && Pj1._battlePlayer._manualBattleResultDoc != null)
 		{
 			// 새 서버식 UI입니다.
 
-			finStatNode = Pj1._battlePlayer._maunalBattle_BattleResultNode;
+			battleResultNode = Pj1._battlePlayer._maunalBattle_BattleResultNode;
 
 			XmlNode initStatNode = Pj1._battlePlayer._battleStartNode.SelectSingleNode("./init_stat");
 			string playerSide = initStatNode.Attributes["user_side"].Value;
@@ -78,13 +78,13 @@ public class BtFinaleState : BtBaseState
 			{
 				isPlayerWin = false;
 			}
-			battleStartNode = Pj1._battlePlayer._manualBattleResultDoc.DocumentElement.SelectSingleNode("./fin_stat");
+			finStatNode = Pj1._battlePlayer._manualBattleResultDoc.DocumentElement.SelectSingleNode("./fin_stat");
 		}
 		else if( Pj1._battlePlayer._pvpSimResultDoc != null && Pj1._battlePlayer._manualBattleResultDoc != null)
 		{
 			// 새 서버식 UI입니다.
-			finStatNode = Pj1._battlePlayer._maunalBattle_BattleResultNode;
-			Util.Assert( finStatNode != null, string.Empty );
+			battleResultNode = Pj1._battlePlayer._maunalBattle_BattleResultNode;
+			Util.Assert( battleResultNode != null, string.Empty );
 			XmlNode initFinStatNode = Pj1._battlePlayer._pvpSimResultDoc.DocumentElement.SelectSingleNode("./node_battle_start/init_stat");
 			XmlNode winnerNode = Pj1._battlePlayer._manualBattleResultDoc.SelectSingleNode(	"./battle/fin_stat/winner");
 			
@@ -92,12 +92,12 @@ public class BtFinaleState : BtBaseState
 			{
 				isPlayerWin = false;
 			}
-			battleStartNode = Pj1._battlePlayer._manualBattleResultDoc.DocumentElement.SelectSingleNode("./fin_stat");
+			finStatNode = Pj1._battlePlayer._manualBattleResultDoc.DocumentElement.SelectSingleNode("./fin_stat");
 		}
 
 
 		// With no fin_stat node the Lose banner shows even if isPlayerWin is still true.
-		if( battleStartNode != null && isPlayerWin)
+		if( finStatNode != null && isPlayerWin)
 		{
 			Pj1._battlePlayer._newBattleUi._pageGo.transform.Find("Anchor/Win").gameObject.SetActive(true);
 		}
@@ -111,8 +111,8 @@ public class BtFinaleState : BtBaseState
 		float mt = 0;		
 		List<BtHero> heroList = Pj1._battlePlayer._leftTeamHeroList;
 		// With no fin_stat node the right team is taken to be the winner.
-		if( battleStartNode == null
-			|| battleStartNode["winner"].Attributes["team"].Value == "right")
+		if( finStatNode == null
+			|| finStatNode["winner"].Attributes["team"].Value == "right")
 		{
 			heroList = Pj1._battlePlayer._rightTeamHeroList;
 		}

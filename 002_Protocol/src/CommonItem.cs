@@ -735,11 +735,11 @@ public class CommonItem{
 			//! max level
 			_childItemGo.transform.Find("Level_Max").gameObject.SetActive( itemData._level >= 13 );
 		
-			int level = ItemUtil.GetIntValue( _itemData._code.ToString(), ItemUtil.DbAtrbBase.reqLv );
-			lbl_ReqLevel.text = string.Format( "Lv {0}", level );	
+			int reqLevel = ItemUtil.GetIntValue( _itemData._code.ToString(), ItemUtil.DbAtrbBase.reqLv );
+			lbl_ReqLevel.text = string.Format( "Lv {0}", reqLevel );	
 			// A heroLevel of 0 or less means no hero level is known, so the label stays white
 			// rather than red.
-			if( heroLevel > 0 && heroLevel < level ){
+			if( heroLevel > 0 && heroLevel < reqLevel ){
 				lbl_ReqLevel.color = Color.red;
 			}else{
 				lbl_ReqLevel.color = Color.white;

@@ -82,8 +82,8 @@ public class CommonUnit {
 		_tooltipRemoveWhen_Bn_Hero_clicked = tooltipRemoveWhen_Bn_Hero_clicked;
 		
 		TeamData.Team.DpHero dpHero = team.GetDpHero(team._leaderHeroId);
-		string nameKey = TableData.GetStr("db_hero", dpHero._code.ToString(), "name");
-		string text = string.Format("Lv{0} {1}", dpHero._level, nameKey);
+		string heroName = TableData.GetStr("db_hero", dpHero._code.ToString(), "name");
+		string text = string.Format("Lv{0} {1}", dpHero._level, heroName);
 		_unitInfoGo.transform.Find("Label_Name").GetComponent<UILabel>().text = text;
 		
 		SetMonsterUnitInfo(team, teamNode);

@@ -115,10 +115,10 @@ public class DownloadMgr
                 string[] downloadlist = _crcText.Split('\n');
 
                 bool isFirst = false;
-                string str = string.Empty;
+                string firstBundleName = string.Empty;
 
-                // The list is walked from the end, so str holds the last valid line, used only to
-                // pick the first progress label.
+                // The list is walked from the end, so firstBundleName holds the last valid line, used
+                // only to pick the first progress label.
                 for (int i = downloadlist.Length - 1; i >= 0; --i)
                 {
                     string[] tempData = downloadlist[i].Split(':');
@@ -137,7 +137,7 @@ public class DownloadMgr
                     if (!isFirst)
                     {
                         isFirst = true;
-                        str = tempData[0];
+                        firstBundleName = tempData[0];
                     }
 
                     // A name repeated in the list throws from Dictionary.Add.
@@ -147,7 +147,7 @@ public class DownloadMgr
                 _bundleSearchIndex = 0;
 
                 _loadingSlider.gameObject.SetActive(true);
-                if (_loadBundleDataList.ContainsKey(str))
+                if (_loadBundleDataList.ContainsKey(firstBundleName))
                 {
                     _currentCount.text = "Loading Resources : " + 1 + " / " + _downloadBundleDataList.Count;
                 }
@@ -173,13 +173,13 @@ public class DownloadMgr
                         {
                             _bundleDownLoad = _pageUi.AddComponent<DownloadAssetBundle>();
 
-                            bool flag = true;
+                            bool needsDownload = true;
                             if (_loadBundleDataList.ContainsKey(dic.Current.Key))
-                                flag = false;
+                                needsDownload = false;
 
                             // Both branches load the same way, since LoadFromCacheOrDownload
                             // serves cached versions; only the label differs.
-                            if (!flag)
+                            if (!needsDownload)
                             {
                                 _bundleDownLoad.StartLoadBundle(URL, dic.Current.Key, dic.Current.Value);
                                 _currentCount.text = "Loading Resources : " + (_bundleSearchIndex + 1).ToString() + " / " + _downloadBundleDataList.Count;

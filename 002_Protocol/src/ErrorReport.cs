@@ -362,7 +362,7 @@ public class ErrorReport : MonoBehaviour
         doc.Save(stm);
 
         string localpath = string.Empty;
-        string ftpaddress = string.Empty ;
+        string localFileName = string.Empty ;
         
         localpath =  string.Format("{0}/ConnectBefore", Util.GetCurrentServer().ToString() );
         System.DateTime ctime = System.DateTime.Now;
@@ -393,11 +393,11 @@ public class ErrorReport : MonoBehaviour
         // The file name is YYYYMMDDhhmm plus the unpadded second, e.g. 2:05:07 on 3 April gives
         // "...04030205" plus "7". The server value ({0}) is not used in it. The year comes from
         // UtcNow while the other fields come from local time.
-        ftpaddress =string.Format("{1}{2}{3}{4}{5}{6}.xml", Util.GetCurrentServer().ToString(), DateTime.UtcNow.Year, AddMon + DateTime.Now.Month.ToString(),  AddDate + DateTime.Now.Day.ToString(), AddHour + DateTime.Now.Hour.ToString(), AddMin + DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString());
+        localFileName =string.Format("{1}{2}{3}{4}{5}{6}.xml", Util.GetCurrentServer().ToString(), DateTime.UtcNow.Year, AddMon + DateTime.Now.Month.ToString(),  AddDate + DateTime.Now.Day.ToString(), AddHour + DateTime.Now.Hour.ToString(), AddMin + DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString());
 
 
 
-        string localFilePath = Util.PathForDocumentFiles(ftpaddress);
+        string localFilePath = Util.PathForDocumentFiles(localFileName);
 
         try
         {

@@ -996,27 +996,27 @@ public class HeroPage : BasePage
 		
 		_growClassSprite.spriteName = classSpriteName;
 
-		Dictionary<ItemUtil.Atrb, string> noneItemInfo = Formula.GetHtCoreFinalStat(_hero, null, true, true, true);
-		Dictionary<ItemUtil.Atrb, string> oldItemInfo = Formula.GetHtCoreFinalStat(_hero, null, false, false, true);
-		string strStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.힘], oldItemInfo[ItemUtil.Atrb.힘]);
-		string agiStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.민], oldItemInfo[ItemUtil.Atrb.민]);
-		string magStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.기], oldItemInfo[ItemUtil.Atrb.기]);
-		string intStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.지], oldItemInfo[ItemUtil.Atrb.지]);
-		string ctlStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.체], oldItemInfo[ItemUtil.Atrb.체]);
-		string hpStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.생명], oldItemInfo[ItemUtil.Atrb.생명]);
-		string attTermStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.공속], oldItemInfo[ItemUtil.Atrb.공속]);
-		string phyAttStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.물공], oldItemInfo[ItemUtil.Atrb.물공]);
-		string magAttStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.마공], oldItemInfo[ItemUtil.Atrb.마공]);
-		string spcAttStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.필공], oldItemInfo[ItemUtil.Atrb.필공]);
-		string phyDefStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.물방], oldItemInfo[ItemUtil.Atrb.물방]);
-		string magDefStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.마방], oldItemInfo[ItemUtil.Atrb.마방]);
-		string spcDefStr = UiUtil.GetInterval(noneItemInfo[ItemUtil.Atrb.필방], oldItemInfo[ItemUtil.Atrb.필방]);
+		Dictionary<ItemUtil.Atrb, string> withItemStat = Formula.GetHtCoreFinalStat(_hero, null, true, true, true);
+		Dictionary<ItemUtil.Atrb, string> baseStat = Formula.GetHtCoreFinalStat(_hero, null, false, false, true);
+		string strStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.힘], baseStat[ItemUtil.Atrb.힘]);
+		string agiStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.민], baseStat[ItemUtil.Atrb.민]);
+		string magStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.기], baseStat[ItemUtil.Atrb.기]);
+		string intStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.지], baseStat[ItemUtil.Atrb.지]);
+		string ctlStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.체], baseStat[ItemUtil.Atrb.체]);
+		string hpStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.생명], baseStat[ItemUtil.Atrb.생명]);
+		string attTermStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.공속], baseStat[ItemUtil.Atrb.공속]);
+		string phyAttStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.물공], baseStat[ItemUtil.Atrb.물공]);
+		string magAttStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.마공], baseStat[ItemUtil.Atrb.마공]);
+		string spcAttStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.필공], baseStat[ItemUtil.Atrb.필공]);
+		string phyDefStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.물방], baseStat[ItemUtil.Atrb.물방]);
+		string magDefStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.마방], baseStat[ItemUtil.Atrb.마방]);
+		string spcDefStr = UiUtil.GetInterval(withItemStat[ItemUtil.Atrb.필방], baseStat[ItemUtil.Atrb.필방]);
 
-		_growStats[0].text = noneItemInfo[ItemUtil.Atrb.힘];
-		_growStats[1].text = noneItemInfo[ItemUtil.Atrb.민];
-		_growStats[2].text = noneItemInfo[ItemUtil.Atrb.기];
-		_growStats[3].text = noneItemInfo[ItemUtil.Atrb.지];
-		_growStats[4].text = noneItemInfo[ItemUtil.Atrb.체];
+		_growStats[0].text = withItemStat[ItemUtil.Atrb.힘];
+		_growStats[1].text = withItemStat[ItemUtil.Atrb.민];
+		_growStats[2].text = withItemStat[ItemUtil.Atrb.기];
+		_growStats[3].text = withItemStat[ItemUtil.Atrb.지];
+		_growStats[4].text = withItemStat[ItemUtil.Atrb.체];
 		
 		_growBonusStats[0].text = string.Format("[888888]{0}", strStr);
 		_growBonusStats[1].text = string.Format("[888888]{0}", agiStr);
@@ -1024,14 +1024,14 @@ public class HeroPage : BasePage
 		_growBonusStats[3].text = string.Format("[888888]{0}", intStr);
 		_growBonusStats[4].text = string.Format("[888888]{0}", ctlStr);
 
-		_growHpValueLabel.text = noneItemInfo[ItemUtil.Atrb.생명];
-		_growTtcValueLabel.text = noneItemInfo[ItemUtil.Atrb.공속];
-		_growPhyAttValueLabel.text = noneItemInfo[ItemUtil.Atrb.물공];
-		_growMagAttValueLabel.text = noneItemInfo[ItemUtil.Atrb.마공];
-		_growSpcAttValueLabel.text = noneItemInfo[ItemUtil.Atrb.필공];
-		_growPhyDefValueLabel.text = noneItemInfo[ItemUtil.Atrb.물방];
-		_growMagDefValueLabel.text = noneItemInfo[ItemUtil.Atrb.마방];
-		_growSpcDefValueLabel.text = noneItemInfo[ItemUtil.Atrb.필방];
+		_growHpValueLabel.text = withItemStat[ItemUtil.Atrb.생명];
+		_growTtcValueLabel.text = withItemStat[ItemUtil.Atrb.공속];
+		_growPhyAttValueLabel.text = withItemStat[ItemUtil.Atrb.물공];
+		_growMagAttValueLabel.text = withItemStat[ItemUtil.Atrb.마공];
+		_growSpcAttValueLabel.text = withItemStat[ItemUtil.Atrb.필공];
+		_growPhyDefValueLabel.text = withItemStat[ItemUtil.Atrb.물방];
+		_growMagDefValueLabel.text = withItemStat[ItemUtil.Atrb.마방];
+		_growSpcDefValueLabel.text = withItemStat[ItemUtil.Atrb.필방];
 		
 		_growHpBonusValueLabel.text = string.Format("[888888]{0}", hpStr);
 		_growTtcBonusValueLabel.text = string.Format("[888888]{0}", attTermStr);

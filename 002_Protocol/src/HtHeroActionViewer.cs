@@ -452,7 +452,7 @@ public class HtHeroActionViewer : MonoBehaviour
         }
 
         // Kept at zero and passed through as OnActionActHero's targetRange argument.
-        int protectionHeal = 0;
+        int targetRange = 0;
 
         // Act Hero : Pre / Act / Target
         float actHeroPreDur = OnActionPre(actHeroClass, _actHeroCmpt, viewerActionNode, isCritical);
@@ -471,7 +471,7 @@ public class HtHeroActionViewer : MonoBehaviour
             viewerActionNode,
             0,
             targetRelativePos,
-            protectionHeal,
+            targetRange,
             isCritical,
             isRampage,
             isCounterAtk,

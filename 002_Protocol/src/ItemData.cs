@@ -60,13 +60,13 @@ public class ItemData {
 	/// never fill the stock.
 	/// </summary>
 	public bool IsFullStock() {
-		int emptySlot = 0;
+		int storedItemCount = 0;
 		foreach ( Item item in GameData._itemData._eqItemDataList ) {
 			if ( item._heroId == 0 ) {
-				emptySlot++;
+				storedItemCount++;
 			}
 		}
-		return emptySlot >= GameData._itemData._eqItemStockSlotCount;
+		return storedItemCount >= GameData._itemData._eqItemStockSlotCount;
 	}
 
 	public void Add(Item item) {

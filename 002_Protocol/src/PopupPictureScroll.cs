@@ -418,8 +418,8 @@ public class PopupPictureScroll
             int picCode1 = Convert.ToInt32(pic1.code);
             int picCode2 = Convert.ToInt32(pic2.code);
 
-            bool is_Name1 = Util.GetHeroPersonCode(heroCode) == Util.GetHeroPersonCode((uint)picCode1);
-            bool is_Name2 = Util.GetHeroPersonCode(heroCode) == Util.GetHeroPersonCode((uint)picCode2);
+            bool isSamePerson1 = Util.GetHeroPersonCode(heroCode) == Util.GetHeroPersonCode((uint)picCode1);
+            bool isSamePerson2 = Util.GetHeroPersonCode(heroCode) == Util.GetHeroPersonCode((uint)picCode2);
 
             int grade1 = Util.GetHeroGrade(picCode1);
             int grade2 = Util.GetHeroGrade(picCode2);
@@ -428,7 +428,7 @@ public class PopupPictureScroll
             string name2 = TableData.GetStr("db_hero", picCode2.ToString(), "name");
 
             // Negated so pictures of the current hero's person come first.
-            int re = -(is_Name1.CompareTo(is_Name2));
+            int re = -(isSamePerson1.CompareTo(isSamePerson2));
             if (re == 0)
             {
                 // Higher grade first.

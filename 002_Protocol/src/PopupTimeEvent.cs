@@ -8,7 +8,7 @@ public class PopupTimeEvent
 	// 영역
 	bool _isActive = false;
 	// 종료일시
-	long _remain_time;
+	long _end_time;
 
 	// UI
 	GameObject _go;
@@ -72,7 +72,7 @@ public class PopupTimeEvent
 	public void Active(EventData.Event _event)
 	{
 		_isActive = true;
-		_remain_time = _event.end_time;
+		_end_time = _event.end_time;
 
 		// Camp dragging stays locked until Deactive, so every Active needs a matching Deactive.
 		CampMainPage.dragLock = true;
@@ -127,7 +127,7 @@ public class PopupTimeEvent
 	public void Deactive()
 	{
 		_isActive = false;
-		_remain_time = 0;
+		_end_time = 0;
 
 		CampMainPage.dragLock = false;
 
@@ -139,7 +139,7 @@ public class PopupTimeEvent
 		if (IsActive() == false) return;
 
 		// A null result is treated as expired and closes the banner.
-		string time = Util.GetRemainingTimeSimple(_remain_time.ToString());
+		string time = Util.GetRemainingTimeSimple(_end_time.ToString());
 		if (time == null)
 		{
 			Deactive();

@@ -61,11 +61,11 @@ public class PvPLobbyPage : BasePage
 
         base.Activate();
 
-        bool IsActive = GameData._userData._level < _advancedLevel;
-        IsActive = true; //Open goto Advanced
+        bool isLocked = GameData._userData._level < _advancedLevel;
+        isLocked = true; //Open goto Advanced
 
-        _btn_advancedPvP_lock.SetActive(IsActive);
-        _btn_advancedPvP_open.SetActive(!IsActive);
+        _btn_advancedPvP_lock.SetActive(isLocked);
+        _btn_advancedPvP_open.SetActive(!isLocked);
 
         _go.SetActive(true);
 

@@ -327,11 +327,11 @@ public class ResourcesBundle
 				// loaded.
 				if (MaterialObjects[i].name != string.Empty && (MaterialObjects[i].name.StartsWith("Font") == false))
 				{
-					Material mainTexture = (Material)MaterialObjects[i];
+					Material material = (Material)MaterialObjects[i];
 					if(sizeCheck){
 						// With sizeCheck, only textures wider than 256 are freed; for example, 512
 						// is unloaded and 256 is kept.
-						if(mainTexture.mainTexture == null || mainTexture.mainTexture.width <= 256)
+						if(material.mainTexture == null || material.mainTexture.width <= 256)
 							continue;
 					}
 					try

@@ -88,28 +88,26 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 	///</summary>
 	public void UpdatePos()
 	{
-		Vector3 topVector = Vector3.zero;
-		Vector3 rightVector = Vector3.zero;
-		Vector3 leftVector = Vector3.zero;
-		Vector3 downVector = Vector3.zero;
+		Vector3 maxXPos = Vector3.zero;
+		Vector3 maxYPos = Vector3.zero;
+		Vector3 minXPos = Vector3.zero;
+		Vector3 minYPos = Vector3.zero;
 		
 		for(int i=0; i<_attachAttributeTr.childCount; i++)
 		{
 			Transform childTr = _attachAttributeTr.GetChild(i);
 			
-			// Despite the names, top and left track the largest and smallest x, and right and down
-			// track the largest and smallest y.
-			if(i == 0 || topVector.x <= childTr.localPosition.x )
-				topVector = childTr.localPosition;
+			if(i == 0 || maxXPos.x <= childTr.localPosition.x )
+				maxXPos = childTr.localPosition;
 			
-			if(i == 0 || leftVector.x >= childTr.localPosition.x )
-				leftVector = childTr.localPosition;
+			if(i == 0 || minXPos.x >= childTr.localPosition.x )
+				minXPos = childTr.localPosition;
 			
-			if(i == 0 || rightVector.y <= childTr.localPosition.y )
-				rightVector = childTr.localPosition;
+			if(i == 0 || maxYPos.y <= childTr.localPosition.y )
+				maxYPos = childTr.localPosition;
 			
-			if(i == 0 || downVector.y >= childTr.localPosition.y )				
-				downVector = childTr.localPosition;
+			if(i == 0 || minYPos.y >= childTr.localPosition.y )				
+				minYPos = childTr.localPosition;
 			
 		}
 		
@@ -131,8 +129,8 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 				{
 					// Each wrapped child pushes the edge marker one more step, so several children
 					// moved in one pass line up instead of stacking.
-					topVector = new Vector3(topVector.x + _offsetX, topVector.y, topVector.z);
-					childTr.localPosition = topVector;
+					maxXPos = new Vector3(maxXPos.x + _offsetX, maxXPos.y, maxXPos.z);
+					childTr.localPosition = maxXPos;
 					
 					if(_feedBackFunc != null)
 						_feedBackFunc(childTr, MOVESIDE.RIGHT);
@@ -144,8 +142,8 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 			{
 				if(_cilpRange.x + groundX < childTr.localPosition.x )
 				{
-					leftVector = new Vector3(leftVector.x - _offsetX, leftVector.y, leftVector.z);
-					childTr.localPosition = leftVector;
+					minXPos = new Vector3(minXPos.x - _offsetX, minXPos.y, minXPos.z);
+					childTr.localPosition = minXPos;
 					
 					if(_feedBackFunc != null)
 						_feedBackFunc(childTr, MOVESIDE.LEFT);
@@ -160,8 +158,8 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 					// an earlier StopAdd call.
 					_addUpside = true;
 					
-					rightVector = new Vector3(rightVector.x, rightVector.y + _offsetY, rightVector.z);
-					childTr.localPosition = rightVector;
+					maxYPos = new Vector3(maxYPos.x, maxYPos.y + _offsetY, maxYPos.z);
+					childTr.localPosition = maxYPos;
 					
 					if(_feedBackFunc != null)
 						_feedBackFunc(childTr, MOVESIDE.DOWN);
@@ -174,8 +172,8 @@ public class ScrollViewFeedBackReMakeComponent : MonoBehaviour {
 				{
 					_addDownside = true;
 					
-					downVector = new Vector3(downVector.x, downVector.y - _offsetY, downVector.z);
-					childTr.localPosition = downVector;
+					minYPos = new Vector3(minYPos.x, minYPos.y - _offsetY, minYPos.z);
+					childTr.localPosition = minYPos;
 					
 					if(_feedBackFunc != null)
 						_feedBackFunc(childTr, MOVESIDE.UP);

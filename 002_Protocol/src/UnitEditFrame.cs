@@ -447,30 +447,30 @@ public class UnitEditFrame
 		
 		if(otherHero != null)
 		{
-			TeamData.Team.DpHero myDpCode = team.GetDpHero(myHero._id);
-			TeamData.Team.DpHero otherCode = team.GetDpHero(otherHero._id);
+			TeamData.Team.DpHero myDpHero = team.GetDpHero(myHero._id);
+			TeamData.Team.DpHero otherDpHero = team.GetDpHero(otherHero._id);
 			
 			if(_cellHero == null)
 			{	
 				// A hero sent back to the list hands the leader role to the hero that replaces it.
-				if(team._leaderHeroId == otherCode._id)
+				if(team._leaderHeroId == otherDpHero._id)
 				{
 					team._leaderHeroId = myHero._id;
 				}
 				
-				team.AddDpHero(myHero._id, myHero._code, otherCode._pos);
-				team.DeleteDpHero(otherCode._id);
+				team.AddDpHero(myHero._id, myHero._code, otherDpHero._pos);
+				team.DeleteDpHero(otherDpHero._id);
 			}
 			else
 			{
 				// Copies are swapped so each AddDpHero call gets the other hero's old position.
-				TeamData.Team.DpHero tempDpCode = myDpCode.Copy();
+				TeamData.Team.DpHero tempDpHero = myDpHero.Copy();
 				
-				myDpCode = otherCode.Copy();
-				otherCode = tempDpCode.Copy();
+				myDpHero = otherDpHero.Copy();
+				otherDpHero = tempDpHero.Copy();
 				
-				team.AddDpHero(myDpCode._id, myDpCode._code, otherCode._pos);
-				team.AddDpHero(otherCode._id, otherCode._code, myDpCode._pos);
+				team.AddDpHero(myDpHero._id, myDpHero._code, otherDpHero._pos);
+				team.AddDpHero(otherDpHero._id, otherDpHero._code, myDpHero._pos);
 			}
 		}
 		else
@@ -533,15 +533,15 @@ public class UnitEditFrame
 	{
 		TeamData.Team team = _formationEdit.GetCurTeam();
 		
-		bool isAllOm = true;
+		bool isAllSupporter = true;
 		
 		foreach(TeamData.Team.DpHero dpHero in team._dpHeroList)
 		{
-			// Class 4 is the value that marks a hero as not enough on its own; a team made only of
-			// such heroes cannot start a battle.
-			if(TableData.GetInt("db_hero", dpHero._code.ToString(), "class") != 4)
+			// A supporter is not enough on its own; a team made only of supporters cannot start a
+			// battle.
+			if(TableData.GetInt("db_hero", dpHero._code.ToString(), "class") != BattleSetting.kClassType_Supporter)
 			{
-				isAllOm = false;
+				isAllSupporter = false;
 				break;
 			}
 		}
@@ -558,7 +558,7 @@ public class UnitEditFrame
 			                               BasicMsgBox.Type.Basic,
 			                               null);
 		}
-		else if(isAllOm)
+		else if(isAllSupporter)
 		{
 			CommonUi._basicMsgBox.Activate(null, 
 			                               59, 

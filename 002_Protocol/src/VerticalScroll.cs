@@ -44,9 +44,9 @@ public class VerticalScroll
 
 	public void Uninit()
 	{
-		foreach(VerticalScrollCell weekRewardCell in _scrollViewItemList)
+		foreach(VerticalScrollCell cell in _scrollViewItemList)
 		{
-			weekRewardCell.Uninit();
+			cell.Uninit();
 		}
         _scrollViewItemList.Clear();
 

@@ -31,7 +31,7 @@ public class WantedUnit
 
     /// <summary>
     /// Code is assigned after enemy so the spawned model faces the right way, and after Id because
-    /// SetPos reads id for one model.
+    /// GetModelPos reads id for one model.
     /// </summary>
     public void SetJoin(int _id, int _code, int _userLv, int _unitLv, string _userName, bool _enemy = false)
     {
@@ -138,8 +138,8 @@ public class WantedUnit
                 // A nonzero code always spawns a new model without destroying any previous one, so
                 // changing Code on a filled slot without Clear leaves the old model in place.
                 _character = Pj1._gameMgr.PopHeroModel(_go.transform.Find("IsAdd").gameObject, code.ToString(),false, false, false, isPersonCode);
-                _character.transform.localPosition = SetPos(code);
-                _character.transform.localScale = SetScale(code);
+                _character.transform.localPosition = GetModelPos(code);
+                _character.transform.localScale = GetModelScale(code);
                 // Enemy models are turned 180 degrees to face the player's side.
                 _character.transform.localEulerAngles = new UnityEngine.Vector3(0, enemy ? 180 : 0, 0);
             }
@@ -153,7 +153,7 @@ public class WantedUnit
         }
     }
 
-    private UnityEngine.Vector3 SetPos(int code)
+    private UnityEngine.Vector3 GetModelPos(int code)
     {
         UnityEngine.Vector3 vec = UnityEngine.Vector3.zero;
 
@@ -196,7 +196,7 @@ public class WantedUnit
         return vec;
     }
 
-    private UnityEngine.Vector3 SetScale(int code)
+    private UnityEngine.Vector3 GetModelScale(int code)
     {
 		// Models not listed below keep the default scale of 210 on x and y.
 		UnityEngine.Vector3 vec = new UnityEngine.Vector3(210f, 210f, 1f);

@@ -56,8 +56,8 @@ public class HeroAction : BaseAction
         // and leaves no target parts.
         if (viewerActionNode.Attributes["display_type"] != null)
         {
-            string line_name = viewerActionNode.Attributes["display_type"].Value;
-            switch (line_name)
+            string displayType = viewerActionNode.Attributes["display_type"].Value;
+            switch (displayType)
             {
                 case "Atk_GroupHit_GroupHit":
                     HeroActPart.TargetAct.New_StepList(this, _actionNode, heroActPartList_ForDispDetailSkillAni);
@@ -72,7 +72,7 @@ public class HeroAction : BaseAction
                     break;
                 
                 default:
-                    Util.Assert(false, line_name);
+                    Util.Assert(false, displayType);
                     break;
             }
         }

@@ -253,9 +253,9 @@ namespace HeroActPart
 			
 			PatroclusUtil.PatroclusMotionType patroclusMotionType = PatroclusUtil.PatroclusMotionType.NotPatroclus;
 			{ // パトロクロスのタイプ。
-				uint isPatroclus = Util.GetHeroPersonCode( actionHeroObj._heroCode.ToString() );
+				uint personCode = Util.GetHeroPersonCode( actionHeroObj._heroCode.ToString() );
 				// Other heroes keep NotPatroclus.
-				if ( isPatroclus == 34u && isSkillAction ) { // 34　パトロクロス
+				if ( personCode == 34u && isSkillAction ) { // 34　パトロクロス
 					patroclusMotionType = PatroclusUtil.GetPatroclusMotionType( _parentAction._skillCode, _targetStep );
 				}
 			}
