@@ -119,8 +119,7 @@ public class AttendancePrize
         check.SetActive(day < GameData._attendanceData.LastDay);
         today.SetActive(day == GameData._attendanceData.LastDay);
         
-        string str = string.Format(TableData.GetStr("db_text_ui", "num_days_attendance", "text"), day);
-        lbl_day.text = str;
+        lbl_day.text = string.Format(TableData.GetStr("db_text_ui", "num_days_attendance", "text"), day);
 
         CommonPrize prize = GameData._attendanceData.GetAttendancePrize(day);
         // The count uses thousands separators, so 12000 shows as "12,000". It stays visible only

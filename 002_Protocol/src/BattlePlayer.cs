@@ -1173,10 +1173,7 @@ public class BattlePlayer
 
 	public bool IsEnd()
 	{
-		// The local shadows the field, so this only asserts the sequence is still active when
-		// asked.
-		bool _isActiveBattleSeq = true;
-		Util.Assert(IsActiveBattleSeq() == _isActiveBattleSeq);
+		Util.Assert(IsActiveBattleSeq());
 
 		if (_curState == null)
 		{

@@ -407,9 +407,7 @@ public class CollectedHero
 
 	private bool CheckCollected(int code)
 	{
-		bool collected 								 = GameData._bookData.IsCollected(code);
-
-		return collected;
+		return GameData._bookData.IsCollected(code);
 	}
 
 	private void SelectThumb(BookThumbCell selectThumb)

@@ -271,8 +271,7 @@ public class CollectedPicture
 
 		_selectedHeroPic							 = _heroPicList[picObjIdx];
 
-		Vector3 left								 = CommonUi._bookLeftPos;
-		Vector3 pos									 = left;
+		Vector3 pos									 = CommonUi._bookLeftPos;
 		// Slots 6 to 11 are on the right half of the spread, so the tooltip opens on the right
 		// side.
 		if (_heroPicList.LastIndexOf(_selectedHeroPic) % _maxNumPageInnerPic >= (_maxNumPageInnerPic/2))
@@ -292,8 +291,7 @@ public class CollectedPicture
 		if (result == "success")
 		{
 			XmlNode heroNode						 = mapNode["hero"];
-			Vector3 left							 = CommonUi._bookLeftPos;
-			Vector3 pos								 = left;
+			Vector3 pos								 = CommonUi._bookLeftPos;
 
 			if (_heroPicList.LastIndexOf(_selectedHeroPic) % _maxNumPageInnerPic >= (_maxNumPageInnerPic/2))
 			{

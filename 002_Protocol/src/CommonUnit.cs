@@ -349,8 +349,8 @@ public class CommonUnit {
 			string key = TableData.MakeKey(code);
 			int heroClass = TableData.GetInt("db_hero", key, "class");
 			string classSpriteName = Util.GetHeroClassSpriteName(heroClass);
-			string gradeSpriteName = Util.GetHeroGradeSpriteName(code.ToString());
-			string gradeBgSpriteName = Util.GetHeroGradeBgSpriteName(code.ToString());
+			string gradeSpriteName = Util.GetHeroGradeSpriteName(code);
+			string gradeBgSpriteName = Util.GetHeroGradeBgSpriteName(code);
 			
 			Util.SetHeroThumb(heroGo.transform.FindChild("Info/Sprite_Thumb").GetComponent<UITexture>(), portraitStr, UIDrawCall.Clipping.AlphaClip);
 			heroGo.transform.FindChild("Info/Sprite_Class").GetComponent<UISprite>().spriteName = classSpriteName;

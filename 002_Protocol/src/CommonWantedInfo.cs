@@ -221,7 +221,7 @@ public class CommonWantedInfo
 
             if (i < _hero._skillDataList.Count)
             {
-				SkillData skillData = _hero._skillDataList[i] as SkillData;
+				SkillData skillData = _hero._skillDataList[i];
 				
 				string skillType = TableData.GetStr("db_skill", skillData._id.ToString(), "type");
                 if (skillType == "Magic"
@@ -299,7 +299,7 @@ public class CommonWantedInfo
 		if (index >= _hero._skillDataList.Count)
 			return;
 		
-		SkillData skillData = _hero._skillDataList[index] as SkillData;
+		SkillData skillData = _hero._skillDataList[index];
         uint skillCode = skillData._id;
 				
 		ShowSkillInfo(skillCode);

@@ -87,8 +87,7 @@ public class FormationCell
                         // 200 gives a bar value of 0.25.
                         if (showHp)
                         {
-                            float realHp = (float)((float)hero._hp / (float)hero._hpMax);
-                            sliderHP.value = realHp;
+                            sliderHP.value = (float)hero._hp / hero._hpMax;
                         }
                     }
                 }

@@ -323,8 +323,7 @@ public class FormationEdit
 
     private int GetIndexToPos(int x, int y)
     {
-        int idx = x * 3 + y;
-        return idx;
+        return x * 3 + y;
     }
 
     private void CellClear()

@@ -161,7 +161,7 @@ public class FriendsFind
             GameObject sampleCell = _friendScrollGo.transform.Find("scroll_view_item_parent/Friend_Sample").gameObject;
             frCell.Init(_friendScrollGo, sampleCell, fd, new FriendFindListScrollCell.OnClickHandler(_friendScroll.Repositioning));
             frCell._onDelteHandler = (new FriendFindListScrollCell.OnDeleteHandler(_friendScroll.DeleteCell));
-            _friendScroll.AddItem(frCell as VerticalScrollCell);
+            _friendScroll.AddItem(frCell);
         }
 
         if (frNodeList.Count > 0)

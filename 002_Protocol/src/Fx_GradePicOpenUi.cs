@@ -32,8 +32,8 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     /// <summary>
     /// The sprite index is the grade minus one, e.g. grade 3 gives "grade_2".
     /// </summary>
-    private string HeroGradeSprtName { get { int heroGrade = (int)Util.GetHeroGrade(_heroCode); return string.Format("grade_{0}", heroGrade - 1); } }
-    private string HeroBgSprtName { get { int heroGrade = (int)Util.GetHeroGrade(_heroCode); return string.Format("picture_bg{0}", heroGrade - 1); } }
+    private string HeroGradeSprtName { get { int heroGrade = Util.GetHeroGrade(_heroCode); return string.Format("grade_{0}", heroGrade - 1); } }
+    private string HeroBgSprtName { get { int heroGrade = Util.GetHeroGrade(_heroCode); return string.Format("picture_bg{0}", heroGrade - 1); } }
 
     /// <summary>
     /// Jumps to the end state at once, stops the reveal coroutine and stops the draw sound.

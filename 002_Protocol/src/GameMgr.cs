@@ -1106,9 +1106,8 @@ public class GameMgr : MonoBehaviour {
             }
         }
         catch (System.Exception exception) {
-            var e = exception;
             if (BuildConfig._platform == BuildConfig.Platform.PC || BuildConfig._config == BuildConfig.Config.DEV) {
-                CommonUi.SetDevExceptionPopup(e);
+                CommonUi.SetDevExceptionPopup(exception);
             }
         }
 

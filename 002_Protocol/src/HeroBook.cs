@@ -280,13 +280,12 @@ public partial class HeroBook
 
 			int count = CollectedCount(codeList);
 
-			string name = episode;
 			string countString = string.Format("{0:00}/{1:00}", count, codeList.Count);
 
 			// 도감 컨텐츠의 버튼 만들기
 			BookContentsCell newCell = new BookContentsCell();
 			newCell.Init(sampleContent, contentParent);
-			newCell.Name = name;
+			newCell.Name = episode;
 			newCell.Count = countString;
 			newCell.PageId = id;
 			newCell.Select = false;
@@ -405,8 +404,6 @@ public partial class HeroBook
 	
 	private bool CheckCollected(int code)
 	{
-		bool pass = GameData._bookData.IsCollected(code);
-
-		return pass;
+		return GameData._bookData.IsCollected(code);
 	}
 }

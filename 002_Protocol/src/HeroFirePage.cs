@@ -266,15 +266,13 @@ public class HeroFirePage
         if (_hero.GetUnit() != -1)
         {
             // 함대에 편성중인 영웅들은 은퇴할 수 없어요.
-            var msgBox = CommonUi._basicMsgBox;
-            msgBox.Activate(null, 25, null);
+            CommonUi._basicMsgBox.Activate(null, 25, null);
             return;
         }
 
         // 해고하기
         if (GameData._itemData.IsFullStock()) {
-            var msgBox = CommonUi._basicMsgBox;
-            msgBox.Activate(OnMsgBoxHandler, 26, null, null, "Stock");
+            CommonUi._basicMsgBox.Activate(OnMsgBoxHandler, 26, null, null, "Stock");
             return;
         }
         

@@ -1302,7 +1302,7 @@ public class HeroPage : BasePage
 		// 현재 착용 중인 아이템의 부위
 		if (part != null)
 		{
-			((UILabel)_pageInvenGo.transform.Find("Label_Title").GetComponent<UILabel>()).text = TableData.GetStr("db_text_ui", "text_item_available", "text");
+			_pageInvenGo.transform.Find("Label_Title").GetComponent<UILabel>().text = TableData.GetStr("db_text_ui", "text_item_available", "text");
 
 			// 스크롤 리셋시키기
 			_itemScrollView.currentMomentum = Vector3.zero;
@@ -1350,7 +1350,7 @@ public class HeroPage : BasePage
 		}
 		else
 		{
-			((UILabel)_pageInvenGo.transform.Find("Label_Title").GetComponent<UILabel>()).text = TextMacro.TextUI.Text_창고;
+			_pageInvenGo.transform.Find("Label_Title").GetComponent<UILabel>().text = TextMacro.TextUI.Text_창고;
 
 			foreach (ItemData.Item item in GameData._itemData._eqItemDataList)
 			{
@@ -1876,7 +1876,7 @@ public class HeroPage : BasePage
 	/// </summary>
 	void SkillInfoView(int index)
 	{
-		if ((int)(index) >= _skillList.Count || _skillList[index]._id == 0) return;
+		if (index >= _skillList.Count || _skillList[index]._id == 0) return;
 
 		// 스킬 인덱스가 클릭한 영웅의 실제 스킬 인덱스와 다름.
 		uint skillCode = 0;

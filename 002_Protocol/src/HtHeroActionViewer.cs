@@ -170,7 +170,7 @@ public class HtHeroActionViewer : MonoBehaviour
         // entry.
         if (isSpecialAction && specialActionSkillCode != null && specialActionSkillCode != "0")
         {
-            actionNode = (XmlNode)heroActionViewerResNode.SelectSingleNode(string.Format(
+            actionNode = heroActionViewerResNode.SelectSingleNode(string.Format(
                 "./hero_action_list/hero[@code='{0}']/action[@type='{1}'][@skill_code='{2}'][@step='{3}']",
                 heroPersonCode,
                 type,
@@ -179,7 +179,7 @@ public class HtHeroActionViewer : MonoBehaviour
         }
         if (actionNode == null)
         {
-            actionNode = (XmlNode)heroActionViewerResNode.SelectSingleNode(string.Format(
+            actionNode = heroActionViewerResNode.SelectSingleNode(string.Format(
                 "./hero_action_list/hero[@code='{0}']/action[@type='{1}'][@step='{2}']",
                 heroPersonCode,
                 type,
@@ -187,7 +187,7 @@ public class HtHeroActionViewer : MonoBehaviour
         }
         if (actionNode == null)
         {
-            actionNode = (XmlNode)heroActionViewerResNode.SelectSingleNode(string.Format(
+            actionNode = heroActionViewerResNode.SelectSingleNode(string.Format(
                 "./defualt_hero_action_list/hero[@class='{0}']/action[@type='{1}'][@step='{2}']",
                 heroClass,
                 type,
@@ -196,7 +196,7 @@ public class HtHeroActionViewer : MonoBehaviour
 
         if (actionNode == null)
         {
-            actionNode = (XmlNode)heroActionViewerResNode.SelectSingleNode(string.Format(
+            actionNode = heroActionViewerResNode.SelectSingleNode(string.Format(
                 "./defualt_hero_action_list/hero[@arm_type='{0}']/action[@type='{1}'][@step='{2}']",
                 heroArmType,
                 type,
@@ -524,7 +524,7 @@ public class HtHeroActionViewer : MonoBehaviour
                 if (actHeroClass == 1 || 
                     actHeroClass == 2)
                 {
-                    XmlNode eventFxNode = (XmlNode)XmlRes.GetHeroActionViewerResNode().SelectSingleNode(string.Format(
+                    XmlNode eventFxNode = XmlRes.GetHeroActionViewerResNode().SelectSingleNode(string.Format(
                         "./event_fx_list/event[@name='{0}']",
                         "skill"));
 
@@ -551,7 +551,7 @@ public class HtHeroActionViewer : MonoBehaviour
             // Critical
             if (isCritical)
             {
-                XmlNode eventFxNode = (XmlNode)XmlRes.GetHeroActionViewerResNode().SelectSingleNode(string.Format(
+                XmlNode eventFxNode = XmlRes.GetHeroActionViewerResNode().SelectSingleNode(string.Format(
                     "./event_fx_list/event[@name='{0}']",
                     "critical"));
 

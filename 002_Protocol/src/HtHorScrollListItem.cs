@@ -254,11 +254,7 @@ public class HtHorScrollListItem
 
 	public float GetPixelWidth(GameObject obj)
 	{
-		float result = 0.0f;
-
-		result = UiUtil.GetMaxSpriteDimensionWidth(obj.transform);
-		
-		return result;
+		return UiUtil.GetMaxSpriteDimensionWidth(obj.transform);
 	}
 
 	/// <summary>

@@ -271,9 +271,9 @@ public class IntroStage : BaseStage
 		
 		if(newPageType == Page.SymbolSel)
 		{
-			int serverIndex			= 2;
+			int symbolIndex			= 2;
 			
-			Pj1.RequestWww("symbol_select", Protocol.SymbolSelect.MakeInput(serverIndex));
+			Pj1.RequestWww("symbol_select", Protocol.SymbolSelect.MakeInput(symbolIndex));
 		}
 		
 		switch (newPageType)

@@ -116,8 +116,7 @@ public class ItemData {
 		public bool IsBoostAvailable() {
 			int nextLevel = _level+1;
 			string key = TableData.MakeKey(_code.ToString(), nextLevel.ToString());
-			bool result = TableData.IsExist("db_itemUpgrade", key);
-			return result;
+			return TableData.IsExist("db_itemUpgrade", key);
 		}
 
 		public void AddPolish(Polish polish) {

@@ -39,7 +39,7 @@ public class LoadingMgr
         _loadingSlider.value = Pj1._gameMgr.GetInitValue();
 
         // The slider value from 0 to 1 becomes a whole percentage, e.g. 0.456 shows as "45%".
-        int count = (int)((float)_loadingSlider.value * 100f);
+        int count = (int)(_loadingSlider.value * 100f);
 
         _loadingLabel.text = "Database Loading : " + count + "%";
 

@@ -337,7 +337,7 @@ public class ResourcesBundle
 					try
 					{
 						
-						UnloadAsset((UnityEngine.Object)MaterialObjects[i]);
+						UnloadAsset(MaterialObjects[i]);
 					}
 					catch(System.SystemException)
 					{

@@ -75,7 +75,7 @@ public class StockCardPage
         _cardScroll = new HtHorScrollList();
         // The scroll list is rebuilt on every Active and released on Deactive, so it is null
         // whenever the tab is hidden.
-        _cardScroll.Init(_scrollViewGo, null, null, null, _interval + 30f, _width, -1f, 0.2f, (int)GameData._itemData._cardCntTable.Count);
+        _cardScroll.Init(_scrollViewGo, null, null, null, _interval + 30f, _width, -1f, 0.2f, GameData._itemData._cardCntTable.Count);
 		UpdateList();
 	}
 

@@ -247,7 +247,7 @@ public class StockItemPage
         {
             if (!GameData._itemData.IsFullStock())
             {
-                _scrollFeedBack.SetSearchRange(0, (int)GameData._itemData._eqItemStockSlotCount);
+                _scrollFeedBack.SetSearchRange(0, GameData._itemData._eqItemStockSlotCount);
             }
             else
             {
@@ -319,7 +319,7 @@ public class StockItemPage
 			int iMax = _stockItemList.Count;
 			if (_stockItemList.Count < GameData._itemData._eqItemStockSlotCount)
             {
-				iMax = (int)GameData._itemData._eqItemStockSlotCount;
+				iMax = GameData._itemData._eqItemStockSlotCount;
 			}
 			
 			for (int i = 0; i < _commonItemList.Count; ++i)
@@ -435,7 +435,7 @@ public class StockItemPage
 		}
 		else
 		{
-			_scrollFeedBack.SetSearchRange(0, (int)GameData._itemData._eqItemStockSlotCount);
+			_scrollFeedBack.SetSearchRange(0, GameData._itemData._eqItemStockSlotCount);
 		}
 		
 		long dropSilver = ItemUtil.GetIntValue(item._code.ToString(), ItemUtil.DbAtrbBase.type);
@@ -480,12 +480,12 @@ public class StockItemPage
 	/// </summary>
 	private void ExpandStock()
 	{
-		for (int i = (int)GameData._itemData._eqItemStockSlotCount - 5; i < GameData._itemData._eqItemStockSlotCount; i++)
+		for (int i = GameData._itemData._eqItemStockSlotCount - 5; i < GameData._itemData._eqItemStockSlotCount; i++)
 		{
 			_commonItemList[i].Active();
 		}
 		
-		for (int i = (int)GameData._itemData._eqItemStockSlotCount; i < _commonItemList.Count; i++)
+		for (int i = GameData._itemData._eqItemStockSlotCount; i < _commonItemList.Count; i++)
 		{
 			_commonItemList[i].Deactive();
 		}
@@ -498,7 +498,7 @@ public class StockItemPage
 		{
 			if (!GameData._itemData.IsFullStock()) 
             {
-				_scrollFeedBack.SetSearchRange(0, (int)GameData._itemData._eqItemStockSlotCount);
+				_scrollFeedBack.SetSearchRange(0, GameData._itemData._eqItemStockSlotCount);
 			}
             else 
             {

@@ -68,8 +68,7 @@ public class WantedUnit
 
     public bool IsEmpty()
     {
-        bool isEmpty = (Code == 0) ? true : false;
-        return isEmpty;
+        return Code == 0;
     }
 	
 	public bool IsPersonCode

@@ -17,7 +17,7 @@ namespace Protocol
             GameData._attendanceData.SetLastCheckTime();
 
             XmlDocument inputDoc = new XmlDocument();
-            XmlNode rootNode = Common.WriteInputHeader(inputDoc, "event_attendance_check_input", true, true);
+            Common.WriteInputHeader(inputDoc, "event_attendance_check_input", true, true);
 
 			return inputDoc;
 		}
@@ -46,12 +46,10 @@ namespace Protocol
                 foreach( XmlNode attendancePrizeNode in attendancePrizeNodeList )
                 {
                     int day = Convert.ToInt32(attendancePrizeNode.Attributes["day"].Value);
-                    XmlNode prizeNode = attendancePrizeNode["prize"];
-                    CommonPrize prize = new CommonPrize(prizeNode);
                     
                     // Prizes are added once per day entry. How a repeated day is handled is up to
                     // AddAttendancePrize.
-                    GameData._attendanceData.AddAttendancePrize(day, prize);
+                    GameData._attendanceData.AddAttendancePrize(day, new CommonPrize(attendancePrizeNode["prize"]));
                 }
 
                 // Server messages, such as prize mail, are added to the local message list.
@@ -71,8 +69,7 @@ namespace Protocol
                     message.Title.Param1 = titleNode.Attributes["param1"].Value;
                     message.Title.Param2 = titleNode.Attributes["param2"].Value;
 
-                    XmlNode prizeNode = msgNode["prize"];
-                    message.Prize = new CommonPrize(prizeNode);
+                    message.Prize = new CommonPrize(msgNode["prize"]);
 
                     GameData._messageData.Add(message);
                 }
