@@ -43,7 +43,7 @@ public class BtActionSelectPage
 
         // Five slot positions are stored before Refresh moves the slots, so later layouts always
         // start from the authored positions.
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < BattleSetting.kUnitChunkMaxSize; ++i)
         {
             UnityEngine.Transform curHeroTr = _rootTr.Find(string.Format("Hero_ActSel_{0}", i));            
             _selHeroPosList.Add(curHeroTr.position);

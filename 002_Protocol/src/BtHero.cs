@@ -28,7 +28,7 @@ public class BtHero {
 		_name			= TableData.GetStr( "db_hero" , _heroCode.ToString() , "name" );
 
 		// hero class
-		_classType		= 2;
+		_classType		= BattleSetting.kClassType_Specialist;
 		if( TableData.IsExist( "db_hero" , _heroCode.ToString() , "class" ) ) {
 			_classType	= TableData.GetInt( "db_hero" , _heroCode.ToString() , "class" );
 			_armType = TableData.GetInt( "db_hero" , _heroCode.ToString() , "arm_type" );
@@ -65,8 +65,8 @@ public class BtHero {
 
 		// Classes 1 and 2 prefer sp with u_skill and fall back to mp with m_skill; any other class
 		// reads only mp.
-		if( _classType == 1 ||
-			_classType == 2 ) {
+		if( _classType == BattleSetting.kClassType_Warrior ||
+			_classType == BattleSetting.kClassType_Specialist ) {
 			if( heroNode.Attributes[ "sp" ] != null ) {
 				// SetSp runs before _maxSp is read, so the first mp gauge ratio uses the previous
 				// _maxSp, which defaults to 100.
@@ -125,7 +125,7 @@ public class BtHero {
 		_name				= TableData.GetStr( "db_hero" , _heroCode.ToString() , "name" );
 
 		// hero class
-		_classType			= 2;
+		_classType			= BattleSetting.kClassType_Specialist;
 		if( TableData.IsExist ( "db_hero" , _heroCode.ToString() , "class" ) ) {
 			_classType		= TableData.GetInt( "db_hero" , _heroCode.ToString() , "class" );
 		} else {
@@ -257,8 +257,8 @@ public class BtHero {
 
 		_sp					=newSp;
 
-		if (_classType == 1 ||
-			_classType == 2)
+		if (_classType == BattleSetting.kClassType_Warrior ||
+			_classType == BattleSetting.kClassType_Specialist)
 		{// sp
 			if (setGaugeImmediately)
 			{
@@ -556,8 +556,8 @@ public class BtHero {
 	}
 	public void
 	ApplyHitResultEtc( BtHero actHero , XmlNode targetHeroNode , float targetActEndTime ) {
-		if( this._classType == 1 ||
-			this._classType == 2 ) {
+		if( this._classType == BattleSetting.kClassType_Warrior ||
+			this._classType == BattleSetting.kClassType_Specialist ) {
 			if( targetHeroNode.Attributes[ "sp" ] != null ) {
 				int newSp				= Util.ToInt32( targetHeroNode.Attributes[ "sp" ].Value );
 				SetSp( newSp );
@@ -579,7 +579,7 @@ public class BtHero {
 
 			// The move is capped at 0.15 seconds and has to finish before the target's action
 			// ends.
-			float	moveDur		= Mathf.Min( 0.15f , targetActEndTime - Time.time );
+			float	moveDur		= Mathf.Min( BattleSetting.kHitMoveDur , targetActEndTime - Time.time );
 			Util.Assert( moveDur > 0f , "" );
 
 			// Hero may be moved when it had been beyond edge the battlefield

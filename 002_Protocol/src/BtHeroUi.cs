@@ -42,7 +42,7 @@ public class BtHeroUi
 		_heroUiGo = btHero._heroCmpt.GetHeroHeaderUi();
 		_gaugeTr = _heroUiGo.transform.Find("Gauge");
 		// The sp gauge is the mana gauge for classes 3 and 4.
-		_gaugeTr.Find("Slider_Sp/Foreground").GetComponent<UISprite>().spriteName = (classType == 1 || classType == 2) ? "battle_sp" : "battle_mana";
+		_gaugeTr.Find("Slider_Sp/Foreground").GetComponent<UISprite>().spriteName = (classType == BattleSetting.kClassType_Warrior || classType == BattleSetting.kClassType_Specialist) ? "battle_sp" : "battle_mana";
 		_gaugeTr.Find("Sprite_Sp_Full").gameObject.SetActive(false);
 		_heroUiGo.transform.Find("Sprite_Target").gameObject.SetActive(false);
 		_heroUiGo.transform.Find("Sprite_Side").GetComponent<UISprite>().spriteName = side == BtHero.Side.Left ? "battle_side_left" : "battle_side_right";

@@ -206,8 +206,8 @@ public class BtPrepareState : BtBaseState
 
 				btHero._heroCmpt.GetHeroHeaderUi().SetActive(true);
 
-                // Boost effect only for class types 1 and 2 at full sp, here 100.
-                if ((btHero._classType == 1 || btHero._classType == 2) && btHero._sp >= 100)
+                // Boost effect only for warriors and specialists at full sp.
+                if ((btHero._classType == BattleSetting.kClassType_Warrior || btHero._classType == BattleSetting.kClassType_Specialist) && btHero._sp >= BtHero.kSpGuageFullValue)
 				{
 					btHero._boostingFx.SetActive( true );
 				}

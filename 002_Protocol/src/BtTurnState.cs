@@ -90,8 +90,8 @@ public class BtTurnState : BtBaseState
 			Pj1._battlePlayer._btActionSelectPage.Deactivate();
 		}
 		
-		// Closes only the message box with index 800, leaving other boxes open.
-		if( CommonUi._basicMsgBox.IsActive() && CommonUi._basicMsgBox._msgIndex == 800 )
+		// Closes only the give-up message box, leaving other boxes open.
+		if( CommonUi._basicMsgBox.IsActive() && CommonUi._basicMsgBox._msgIndex == BattleUi.kGiveupMsgIndex )
 		{
 			CommonUi._basicMsgBox.Deactivate();
 		}

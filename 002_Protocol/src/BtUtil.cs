@@ -85,7 +85,7 @@ public class BtUtil
 		{
 			string heroCode = heroEle.GetAttribute("code");
 			int classType = TableData.GetInt("db_hero", heroCode, "class");
-			string skillCode = TableData.GetStr("db_hero", heroCode, (classType == 1 || classType == 2) ? "u_skill" : "m_skill");
+			string skillCode = TableData.GetStr("db_hero", heroCode, (classType == BattleSetting.kClassType_Warrior || classType == BattleSetting.kClassType_Specialist) ? "u_skill" : "m_skill");
 			heroEle.SetAttribute("class", classType.ToString());
 			if (skillCode.Length > 0 && skillCode != "0")
 			{

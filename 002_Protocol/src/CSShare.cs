@@ -64,7 +64,7 @@ internal class CSShare
 		public static double calcHeroSpiritAttack(double hero_level, double hero_class, double hero_arm_type, double hero_final_str, double hero_final_spd, double hero_final_spr, double hero_final_int)
 		{
 			double result;
-			if (hero_class == 3.0)
+			if (hero_class == HERO_CLASS_MAGICIAN)
 			{
 				double heroMagicAttack = CSDispatch.calcHeroMagicAttack(hero_level, hero_final_int);
 				result = heroMagicAttack * hero_final_int * 0.025;
@@ -94,7 +94,7 @@ internal class CSShare
 			{
 				attack = CSDispatch.calcHeroPhysicalAttack(hero_level, hero_class, hero_arm_type, hero_final_str, hero_final_spd, hero_final_spr);
 			}
-			else if (hero_class == 2.0)
+			else if (hero_class == HERO_CLASS_ARCHER)
 			{
 				// Class 2 physical attack comes from the spirit formula, not the plain physical
 				// one.
@@ -115,11 +115,11 @@ internal class CSShare
 		public static double calcHeroFinalSpiritAttack(double hero_level, double hero_class, double hero_arm_type, double hero_final_str, double hero_final_spd, double hero_final_spr, double hero_final_int, double hero_spr_atk_plus)
 		{
 			double attack = 0.0;
-			if (hero_class == 3.0)
+			if (hero_class == HERO_CLASS_MAGICIAN)
 			{
 				attack = CSDispatch.calcHeroSpiritAttack(hero_level, hero_class, hero_arm_type, hero_final_str, hero_final_spd, hero_final_spr, hero_final_int);
 			}
-			else if (hero_class == 2.0)
+			else if (hero_class == HERO_CLASS_ARCHER)
 			{
 				attack = CSDispatch.calcHeroSpiritAttack(hero_level, hero_class, 5.0, hero_final_str, hero_final_spd, hero_final_spr, hero_final_int);
 			}
@@ -167,7 +167,7 @@ internal class CSShare
 		public static double calcHeroMagicDefense(double hero_level, double hero_class, double hero_final_int)
 		{
 			double defense = hero_level * (150.0 + 22.5 * hero_final_int) / (320.0 - hero_final_int) + 10.0;
-			if (hero_class == 3.0)
+			if (hero_class == HERO_CLASS_MAGICIAN)
 			{
 				defense *= 1.2;
 			}
@@ -246,7 +246,7 @@ internal class CSShare
 			{
 				result = 320.0 - hero_final_spd * 0.7;
 			}
-			else if (hero_class == 3.0)
+			else if (hero_class == HERO_CLASS_MAGICIAN)
 			{
 				result = 320.0 - hero_final_spd * 0.7;
 			}
@@ -325,7 +325,7 @@ internal class CSShare
 			double monsterSprDef = monster["spr_def"];
 			double monsterMagDef = monster["mag_def"];
 			double damage = 0.0;
-			if (heroClass == 1.0 || heroClass == 2.0)
+			if (heroClass == HERO_CLASS_KNIGHT || heroClass == HERO_CLASS_ARCHER)
 			{
 				double finalPhyAtk = CSDispatch.calcHeroFinalPhysicalAttack(level, heroClass, armType, finalStr, finalSpd, finalSpr, finalInt, phyAtkItem);
 				double phyDamage = CSDispatch.calcHeroPhysicalDamage(finalPhyAtk, monsterPhyDef);
@@ -333,7 +333,7 @@ internal class CSShare
 				double sprDamage = CSDispatch.calcHeroSpiritDamage(finalSprAtk, monsterSprDef);
 				damage = phyDamage * 0.75 + sprDamage * 0.25;
 			}
-			else if (heroClass == 3.0)
+			else if (heroClass == HERO_CLASS_MAGICIAN)
 			{
 				double finalMagAtk = CSDispatch.calcHeroFinalMagicAttack(level, finalInt, magAtkItem);
 				double magDamage = CSDispatch.calcHeroMagicDamage(finalMagAtk, monsterMagDef);
@@ -368,7 +368,7 @@ internal class CSShare
 			double monsterSprAtk = monster["spr_atk"];
 			double monsterMagAtk = monster["mag_atk"];
 			double damage = 0.0;
-			if (monsterClass == 1.0)
+			if (monsterClass == MONSTER_CLASS_KNIGHT)
 			{
 				double finalPhyDef = CSDispatch.calcHeroFinalPhysicalDefense(level, armType, finalStr, phyDefItem);
 				double phyDamage = CSDispatch.calcMonsterPhysicalDamage(monsterPhyAtk, finalPhyDef);
@@ -400,7 +400,7 @@ internal class CSShare
 			double magAtkItem = hero["mag_atk_item"];
 			double ttcItem = hero["ttc_item"];
 			double heal = 0.0;
-			if (heroClass == 4.0)
+			if (heroClass == HERO_CLASS_HELPER)
 			{
 				heal = CSDispatch.calcHeroFinalMagicAttack(level, finalInt, magAtkItem);
 			}
@@ -437,7 +437,7 @@ internal class CSShare
 			}
 			else
 			{
-				result = 10000.0;
+				result = HERO_DEFAULT_ATTACK_TIME;
 			}
 			return result;
 		}
@@ -453,7 +453,7 @@ internal class CSShare
 			double pureDamagePerSec = CSDispatch.calcHeroPureDamagePerSec(monsterDamagePerSec, hero_hps);
 			if (pureDamagePerSec > 0.0)
 			{
-				result = 10.0;
+				result = RECOVERY_TIME;
 			}
 			return result;
 		}

@@ -338,7 +338,7 @@ public class CommonHeroInfo
 
         // Classes 1 and 2 show physical attack in the attack row. All other classes show magic
         // attack in that same row.
-        if (heroClass == 1 || heroClass == 2)
+        if (heroClass == BattleSetting.kClassType_Warrior || heroClass == BattleSetting.kClassType_Specialist)
         {
             _heroInfoGo.transform.Find ("Stats/Label_phyAtt_type").GetComponent <UILabel> ().text = ItemUtil.GetAtrbTypeName(ItemUtil.Atrb.물공);
             _heroInfoGo.transform.Find ("Stats/Label_phyAtt").GetComponent <UILabel> ().text = dicFinalStat[ItemUtil.Atrb.물공];   

@@ -181,8 +181,8 @@ public class CommonWantedInfo
 		
 		// Classes 1 and 2 show physical attack in the attack slot. All other classes show magic
 		// attack there.
-		if (heroClass == 1
-		 || heroClass == 2)
+		if (heroClass == BattleSetting.kClassType_Warrior
+		 || heroClass == BattleSetting.kClassType_Specialist)
 		{
 			_wantedInfoGo.transform.Find("Stats/Label_phyAtt_type").GetComponent<UILabel>().text = ItemUtil.GetAtrbTypeName(ItemUtil.Atrb.물공);
 			_wantedInfoGo.transform.Find("Stats/Label_phyAtt").GetComponent<UILabel>().text = stats[ItemUtil.Atrb.물공];

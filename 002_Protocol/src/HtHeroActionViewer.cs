@@ -160,7 +160,7 @@ public class HtHeroActionViewer : MonoBehaviour
 
         // Class 4 uses the "counter_attack" action type only when a counter attack is requested.
         // Every other class keeps "normal" or "special".
-        if (heroClass == 4 && isCounterAtk)
+        if (heroClass == (int)BattleDefine.HeroClass.Priest && isCounterAtk)
         {
             type = "counter_attack";
         }
@@ -521,8 +521,8 @@ public class HtHeroActionViewer : MonoBehaviour
             if (type == "special")
             {
                 // for Knight & Warrior Only
-                if (actHeroClass == 1 || 
-                    actHeroClass == 2)
+                if (actHeroClass == (int)BattleDefine.HeroClass.Knight || 
+                    actHeroClass == (int)BattleDefine.HeroClass.Warrior)
                 {
                     XmlNode eventFxNode = XmlRes.GetHeroActionViewerResNode().SelectSingleNode(string.Format(
                         "./event_fx_list/event[@name='{0}']",
@@ -606,7 +606,7 @@ public class HtHeroActionViewer : MonoBehaviour
 
         // The "TD" variant is used for normal attacks by any class other than 1, as long as the
         // target sits at some relative position.
-        bool isTdAttackSfx = heroClass != 1 && !isSpecialAction && targetRelativePos != TargetActUtil.TargetRelativePos.None;
+        bool isTdAttackSfx = heroClass != (int)BattleDefine.HeroClass.Knight && !isSpecialAction && targetRelativePos != TargetActUtil.TargetRelativePos.None;
 
         string aniName = TargetActUtil.GetAttackAniName(heroClass, targetRelativePos, aniNode.Attributes["name"].Value, isTdAttackSfx);
         // The hit time is the animation's frame divided by 30, added to the start. Frame 15 with a
@@ -748,7 +748,7 @@ public class HtHeroActionViewer : MonoBehaviour
                         List<string> cellPosArray = Util.Split(fxNode.Attributes["cell_pos"].Value, ",");
                         int cellX = Util.ToInt32(cellPosArray[0]);
                         int cellY = Util.ToInt32(cellPosArray[1]);
-                        Vector3 cellScrPos = Util.GetScrPos(cellX, cellY, 1);
+                        Vector3 cellScrPos = Util.GetScrPos(cellX, cellY, __cellSize);
                         Pj1._btTriggerMgr.AddTrigger(new HtTrigger.PlayBattleFx(evtHitTime, fxName, cellScrPos, dir));
                     }
                     else
@@ -1002,7 +1002,7 @@ public class HtHeroActionViewer : MonoBehaviour
             }
 
             // Fx
-            bool isTdHitFx = actHeroClass != 1 && !isSpecialAction && targetRelativePos != TargetActUtil.TargetRelativePos.None;
+            bool isTdHitFx = actHeroClass != (int)BattleDefine.HeroClass.Knight && !isSpecialAction && targetRelativePos != TargetActUtil.TargetRelativePos.None;
             foreach (XmlNode fxNode in fxNodeList)
             {
                 if (isEvade && (fxNode.Attributes["always"] == null || fxNode.Attributes["always"].Value == "0"))

@@ -251,7 +251,7 @@ public class ItemUtil
 	public static int GetTotalPower(List<ItemData.Item> itemList, HeroData.Hero hero, int classType)
 	{
 		Dictionary<Atrb, string> stat = Formula.GetHtCoreFinalStat(hero, itemList, true, true, true);
-		Atrb attack = (classType == 1 || classType == 2) ? Atrb.물공 : Atrb.마공;
+		Atrb attack = (classType == BattleSetting.kClassType_Warrior || classType == BattleSetting.kClassType_Specialist) ? Atrb.물공 : Atrb.마공;
 		int power = Convert.ToInt32(stat[Atrb.생명]) / 10;
 		foreach (Atrb atrb in new Atrb[] { attack, Atrb.필공, Atrb.물방, Atrb.마방, Atrb.필방 })
 			power += Convert.ToInt32(stat[atrb]);

@@ -119,10 +119,11 @@ public class PopupPictureScroll
         _selectedPicList = selectedPicList;
         _picDataList.Clear();
 
-        // At tutorial step 4, two placeholder pictures (ids -1 and -2) are put at the front of the
-        // shared list. The GetHeroPic checks keep repeated opens from inserting them twice.
+        // At the picture tutorial step, two placeholder pictures (ids -1 and -2) are put at the
+        // front of the shared list. The GetHeroPic checks keep repeated opens from inserting them
+        // twice.
         if (Pj1._tutorialMgr != null &&
-            TutorialGlobalData._outGame_Tutorial_Server_Step == 4)
+            TutorialGlobalData._outGame_Tutorial_Server_Step == (int)TutorialStep.Picture)
         {
             // 기본 그림을 임시로 추가
             PictureData.HeroPic pic = new PictureData.HeroPic();

@@ -240,7 +240,7 @@ public class PvpBattleResultPage
 
                 // Classes 1 and 2 take sp when it is present, and the others take mp. If neither
                 // is found the value stays 0 and an assert fires.
-                if ((hero._classType == 1 || hero._classType == 2) && heroNode.Attributes["sp"] != null)
+                if ((hero._classType == BattleSetting.kClassType_Warrior || hero._classType == BattleSetting.kClassType_Specialist) && heroNode.Attributes["sp"] != null)
                 {
                     assistPoint = Convert.ToInt32(heroNode.Attributes["sp"].Value);
                 }

@@ -56,8 +56,8 @@ public class TargetActUtil
 		case BattleSetting.kClassType_Warrior:
 		case BattleSetting.kClassType_Specialist:
 			{
-				// These classes pay a fixed 100, floored at 0.
-				spNew = Math.Max( hero._sp - 100, 0 );
+				// These classes pay a full gauge, floored at 0.
+				spNew = Math.Max( hero._sp - BtUtil.kMaxSp, 0 );
 			}
 			break;
 			

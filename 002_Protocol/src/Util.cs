@@ -2328,7 +2328,7 @@ public class Util
 	public static string ComposeSkillUseVoiceSoundName(int heroClass, string heroCharacter)
 	{
 		string skillUserVoiceSndName = null;
-		if (heroClass == 1 || heroClass == 2)	// 전 / 궁
+		if (heroClass == BattleSetting.kClassType_Warrior || heroClass == BattleSetting.kClassType_Specialist)	// 전 / 궁
 		{
 			skillUserVoiceSndName = Util.ComposeHeroCharacterSoundName("mlv_skill_ready", heroCharacter);
 		}

@@ -29,11 +29,11 @@ public class HeroAction : BaseAction
 
         // SP is read only for class types 1 and 2 and MP only for 3 and 4, both into _sp; any
         // other class keeps the value set by the base constructor.
-        if ((actionNode.Attributes["sp"] != null) && (_btHero._classType == 1 || _btHero._classType == 2))
+        if ((actionNode.Attributes["sp"] != null) && (_btHero._classType == BattleSetting.kClassType_Warrior || _btHero._classType == BattleSetting.kClassType_Specialist))
         {
             _sp = System.Convert.ToInt32(actionNode.Attributes["sp"].Value);
         }
-        else if ((actionNode.Attributes["mp"] != null) && (_btHero._classType == 3 || _btHero._classType == 4))
+        else if ((actionNode.Attributes["mp"] != null) && (_btHero._classType == BattleSetting.kClassType_Magician || _btHero._classType == BattleSetting.kClassType_Supporter))
         {
             _sp = System.Convert.ToInt32(actionNode.Attributes["mp"].Value);
         }
@@ -82,7 +82,7 @@ public class HeroAction : BaseAction
             // single target part with no target, so the action still plays without anyone being
             // hit.
             if (
-                (_btHero._classType == 3 || _btHero._classType == 4) &&
+                (_btHero._classType == BattleSetting.kClassType_Magician || _btHero._classType == BattleSetting.kClassType_Supporter) &&
                 actionNode.ChildNodes.Count == 0 &&
                 actionNode.Attributes["mp"] != null &&
                 ! _btHero.GetStateStrSet().Contains(BtHero.State.fascinated.ToString())
@@ -545,7 +545,7 @@ public class LeaderSkillAction : BaseAction
                             // The SP gauge uses a fixed 100 as its full value, while the MP gauge
                             // below uses the hero's max SP; for example an SP of 150 fills the
                             // gauge at 1.0.
-                            targetHero._btHeroUi.SetGauge(BtHeroUi.GaugeType.Sp, Mathf.Min(targetHero._sp / 100f, 1.0f), 0.0f, Time.time + 0.5f, 0.5f);
+                            targetHero._btHeroUi.SetGauge(BtHeroUi.GaugeType.Sp, Mathf.Min(targetHero._sp / (float)BtHero.kSpGuageFullValue, 1.0f), 0.0f, Time.time + 0.5f, 0.5f);
                         }
 
                         if (leaderSkillTargetNode.Attributes["mp_add"] != null)

@@ -24,7 +24,7 @@ namespace HeroActPart
 			base.Activate();
 
 			// Fixed 0.2 s pause before the turn's actions.
-			_endTime = Time.time + 0.2f;
+			_endTime = Time.time + BattleSetting.kHeroActPartTurnStartDur;
 		}
  
 		public override void Deactivate()
