@@ -98,8 +98,8 @@ public class CommonItem{
 		//! empty item search
 		for( int i=0; i<_commonItemBufferList.Count; ++i)
 		{
-			// The first entry not in use is reused. The pool grows at line 113 only when every
-			// entry is taken.
+			// The first entry not in use is reused. The pool grows below only when every entry is
+			// taken.
 			if( _commonItemBufferList[i]._use == false )
 			{
 				// LinkUninit destroys and nulls _itemGo, so a pooled entry is rebuilt here before

@@ -73,10 +73,10 @@ namespace Spine
 
 	public class AnimationState
 	{
-		public delegate void EndDelegate(AnimationState state, int trackIndex);
+		public delegate void StartEndDelegate(AnimationState state, int trackIndex);
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Event e);
 		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
-		public event EndDelegate End;
+		public event StartEndDelegate End;
 		public event EventDelegate Event; // raised by an animation's event keys; blank data has none
 		public event CompleteDelegate Complete;
 

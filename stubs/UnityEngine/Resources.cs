@@ -93,7 +93,9 @@ namespace UnityEngine
 		public string text => WWW.Decode(_bytes);
 	}
 
-	// Builds a prefab from a view file: <object> elements with <component> children (see brief "Layout").
+	// Builds a prefab from a view file: <object> elements (name, active, layer, tag, position,
+	// rotation, scale) with <object> and <component type="..."> children, whose other attributes set
+	// fields; a value "@path" refers to an object in the same file.
 	static class ViewFile
 	{
 		internal static GameObject Load(string file)
