@@ -21,7 +21,6 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     public RandomAcquireDefaultIcon.CallBack _callBack = null;
 
     private int soundkey = -1;
-    private bool _revealStarted = false;
     /// <summary>
     /// Pic_Normal uses one pack image; every other pack type uses the other.
     /// </summary>
@@ -40,7 +39,7 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     /// </summary>
     public void Skip()
     {
-        StopCoroutine("Start");
+        StopCoroutine("Reveal");
         _heroPicOpenFx.SetActive(false);
         _heroPackSprite.alpha = 0.0f;
         _heroPackSprite.GetComponent<TweenPosition>().enabled = false;
@@ -64,13 +63,11 @@ public class Fx_GradePicOpenUi : MonoBehaviour
         NGUITools.SetLayer(_heroPicOpenFx, this.gameObject.layer + 1);
     }
 
-    IEnumerator Start()
+    /// <summary>
+    /// Not named Start, which Unity would run once more by itself besides OnEnable's start.
+    /// </summary>
+    IEnumerator Reveal()
     {
-        if(_revealStarted)
-        {
-            yield break;
-        }
-        _revealStarted = true;
         _heroPackSprite.alpha = 1.0f;
         _heroPackSprite.spriteName = HeroPackSprtName;
         _heroPackSprite.GetComponent<TweenPosition>().enabled = true;
@@ -101,20 +98,19 @@ public class Fx_GradePicOpenUi : MonoBehaviour
     void OnEnable()
     {
         soundkey = Pj1._soundMgr.AddSound("sfx_portrait_draw", false);
-        // Started by name so OnDisable can stop it with StopCoroutine("Start"). Re-enabling
+        // Started by name so OnDisable can stop it with StopCoroutine("Reveal"). Re-enabling
         // restarts the whole reveal and plays the sound again.
-        StartCoroutine("Start");
+        StartCoroutine("Reveal");
     }
 
     /// <summary>
-    /// Resets the card to hidden for the next enable and frees the hero texture loaded in Start.
+    /// Resets the card to hidden for the next enable and frees the hero texture loaded in Reveal.
     /// </summary>
     void OnDisable()
     {
         _heroPicObj.SetActive(false);
         _heroBackEffect.SetActive(false);
-        StopCoroutine("Start");
-        _revealStarted = false;
+        StopCoroutine("Reveal");
         Resources.UnloadAsset(_heroThumbSprite.mainTexture);
     }
 
