@@ -6,6 +6,7 @@ public class ShopTests
 	static readonly string Login = PlayerRun.Login ("tester");
 	// The first click on the camp closes the attendance popup.
 	static readonly string Shop = Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Shop\nsec 1\n";
+	static readonly string Stock = Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nsec 2\n";
 	const string P = Pages + "UI_ShopCashPage(Clone)/Anchor/";
 	const string Top = Pages + "UI_CommonTopUI(Clone)/Anchor/";
 	const string Msg = Pages + "UI_Popup_BasicMsgBox(Clone)/Anchor/";
@@ -16,8 +17,7 @@ public class ShopTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string s = Pages + "UI_Stock(Clone)/Anchor/";
-			string screen = run.Play (Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nsec 2\n"
-				+ "click " + s + "item/scroll_view/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\nclick " + s + "Tooltips/ItemInfo/Frame_ItemInfo/Bn_2\nsec 1\n"
+			string screen = run.Play (Stock + "click " + s + "item/scroll_view/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\nclick " + s + "Tooltips/ItemInfo/Frame_ItemInfo/Bn_2\nsec 1\n"
 				+ "click " + s + "item/Bn_expendBox\nsec 1\nclick " + Msg + "Button02\nsec 1\nscreen\n"
 				+ "click " + s + "Tab_Bn/Bn_card_Off\nclick " + s + "card/CardList/scroll_view/HorItem_1/Bn_sale\nclick " + s + "card/Popup_SellCard/Bn_Sell\nsec 1\nscreen");
 			Assert.Contains ("LB_boxSlotNum  \"(2/25)\"", screen);
@@ -36,8 +36,7 @@ public class ShopTests
 		using (PlayerRun run = new PlayerRun ())
 		{
 			string s = Pages + "UI_Stock(Clone)/Anchor/";
-			string output = run.Play (Login + "click " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nclick " + Pages + "UI_CampMainPage(Clone)/Anchor/Bn_Stock\nsec 2\n"
-				+ "click " + s + "item/Bn_sale\nclick " + s + "item/scroll_view/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\n"
+			string output = run.Play (Stock + "click " + s + "item/Bn_sale\nclick " + s + "item/scroll_view/scroll_view_item_parent/ItemSlot_0/Item_0\nsec 1\n"
 				+ "click " + s + "Tab_Bn/Bn_card_Off\nsec 1\nclick " + s + "Tab_Bn/Bn_item_Off\nsec 1\nscreen");
 			Assert.Contains ("<item_sell><item id=\"3\" /></item_sell>", output);
 			Assert.Contains ("ItemSlot_0/Item_0/Item/Texture_Item  [item_10201_AlphaClip]", Last (output));
