@@ -155,6 +155,7 @@ public class BtBattleEndProtocolState : BtBaseState
 			}			
 			break;
 
+		case Pj1.GameEvent.RaidBattleEndOutput:
 		case Pj1.GameEvent.PvpBattleEndOutput:
 			{
 				XmlDocument doc = eventData as XmlDocument;
