@@ -26,14 +26,14 @@ public class CinemaTrigger
 	}
 	
 	/// <summary>
-	/// Works on the map's row list held by the table and removes from it every row not at this
-	/// node, then clears it if any remain. Later lookups on the same map see the reduced list.
+	/// Works on a copy of the map's row list and removes from it every row not at this node, then
+	/// clears it if any remain; the table's own rows are left for later lookups.
 	/// </summary>
 	public bool IsHereAnyScene(DgNode.NodeId nodeId)
 	{
 		if (GameData._dungeonData._level == 0)
 		{
-			var rows = _table._rows[_mapResId];
+			var rows = new System.Collections.Generic.List<System.Collections.Generic.List<string>>(_table._rows[_mapResId]);
 			
 			var tmpRows = new System.Collections.Generic.List<int>();
 			// Node key is "pathId:nodeNo", e.g. path 3, node 12 gives "3:12".
