@@ -101,6 +101,11 @@ public class CinemaTrigger
 							continue;
 						}
 					}
+					else
+					{
+						tmpRows.Add(i);
+						continue;
+					}
 					
 					if (battleSeqIdx != -1 && rows[i][idxBattleSeqIdx] != battleSeqIdx.ToString())
 						tmpRows.Add(i);
